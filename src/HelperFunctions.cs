@@ -33,10 +33,10 @@ public static class HelperFunctions {
 	public static Vector3 ScreenPointToWorldPosition(Vector2 screenPoint, float depth, Camera camera){
 		return NormalizedScreenPointToWorldPosition( ScreenPointToNormalizedScreenPoint(screenPoint), depth, camera);
 	}
-	public static Vector3 ScreenPointToWorldPosition(Vector2 screenPoint, float depth) {
+	public static Vector3 ScreenPointToWorldPosition(Vector2 screenPoint, float depth = 0) {
 		return NormalizedScreenPointToWorldPosition( ScreenPointToNormalizedScreenPoint(screenPoint), depth );
 	}
-	public static Vector3 NormalizedScreenPointToWorldPosition(Vector2 screenPoint, float depth) {		
+	public static Vector3 NormalizedScreenPointToWorldPosition(Vector2 screenPoint, float depth = 0) {		
 		return NormalizedScreenPointToWorldPosition(screenPoint, depth, MainCameraControls.instance.camera);
 	}
 	public static Vector3 NormalizedScreenPointToWorldPosition(Vector2 screenPoint, float depth, Camera camera) {

@@ -31,7 +31,7 @@ public class ItemController : ObjectController
     {
         return AddNewSkyItem(skyItemContainer.itemData, skyItemContainer.goToTransform, skyItemContainer.citizen);
     }
-    public SkyItem AddNewSkyItem(ItemData item, Transform parentBuilding, Citizen citizen)
+    public SkyItem AddNewSkyItem(ItemData item, Transform parentBuilding, Citizen citizen = null)
     {
         return AddSkyItem(item, parentBuilding, citizen, SkyItem.SkyItemTier.tier1);
     }

@@ -88,7 +88,7 @@ public class CameraPanning : MoveableObject
 	}
 	
 	//Quadradtic Curve
-	public void MoveCameraCurvedToPositionsAccesser(Globals.AreaLevel areaLevel, System.Action action)
+	public void MoveCameraCurvedToPositionsAccesser(Globals.AreaLevel areaLevel, System.Action action = null)
 	{				
 		if(isPanning)
 			return;
@@ -220,4 +220,145 @@ public class CameraPanning : MoveableObject
 		
 		yield return null;
 	}	
+}
+
+[RequireComponent(typeof(Camera))]
+public class MainCameraControls : MonoBehaviour
+{
+	private static MainCameraControls _instance;
+	public static MainCameraControls instance
+	{
+		get
+		{
+			if(_instance == null)
+			{
+				_instance = FindObjectOfType(typeof(MainCameraControls)) as MainCameraControls;
+			}
+			return _instance;
+		}
+	}
+	
+	public CameraPanning cameraPanning;
+	
+	// zoom is the camera's orthographic size: minZoom is close in, maxZoom shows the most of the town
+	public float minZoom = 3;
+	public float maxZoom = 6;
+	
+	public float startScreenZoom = 6;
+	public Vector3 startScreenPosition;
+	
+	public bool lockCamera;
+	
+	// the part of the town that is open, in world units
+	public Rect levelSize;
+	public Rect lvlSize
+	{
+		get { return levelSize; }
+	}
+	
+	// where the camera's transform may go at the current zoom
+	protected Rect cameraTransformBounds;
+	
+	public float zoom
+	{
+		get { return camera.orthographicSize; }
+		set
+		{
+			camera.orthographicSize = value;
+			CalculateCameraTransformBounds();
+		}
+	}
+	
+	public void SetLevelSize()
+	{
+		levelSize = HelperFunctions.GetAvailableGridSize();
+		CalculateCameraTransformBounds();
+	}
+	
+	public void CalculateCameraTransformBounds()
+	{
+		cameraTransformBounds = BoundsForZoomLevel(zoom);
+	}
+	
+	protected Rect BoundsForZoomLevel(float zoomLevel)
+	{
+		float halfWidth = zoomLevel * camera.pixelWidth / camera.pixelHeight;
+		float halfHeight = zoomLevel;
+		float xMin = levelSize.xMin + halfWidth, xMax = levelSize.xMax - halfWidth;
+		float yMin = levelSize.yMin + halfHeight, yMax = levelSize.yMax - halfHeight;
+		if(xMin > xMax)
+		{
+			xMin = xMax = levelSize.center.x;
+		}
+		if(yMin > yMax)
+		{
+			yMin = yMax = levelSize.center.y;
+		}
+		return new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
+	}
+	
+	public Vector3 ConstrainPoint(Vector3 point)
+	{
+		return ConstrainPointForZoomLevel(point, zoom);
+	}
+	
+	public Vector3 ConstrainPointForZoomLevel(Vector3 point, float zoomLevel)
+	{
+		Rect bounds = BoundsForZoomLevel(zoomLevel);
+		return new Vector3(Mathf.Clamp(point.x, bounds.xMin, bounds.xMax), Mathf.Clamp(point.y, bounds.yMin, bounds.yMax), point.z);
+	}
+	
+	public void SetStartScreenCameraSettings()
+	{
+		lockCamera = true;
+		zoom = startScreenZoom;
+		transform.position = new Vector3(startScreenPosition.x, startScreenPosition.y, transform.position.z);
+	}
+	
+	public void SetIngameCameraSettings()
+	{
+		lockCamera = false;
+		SetLevelSize();
+		LerpCameraZoomAccesser(maxZoom);
+	}
+	
+	// moves the camera to the position, kept inside the level when constrain is set
+	public void LerpCameraToPositionAccesser(Vector3 position)
+	{
+		LerpCameraToPositionAccesser(position, true);
+	}
+	
+	public void LerpCameraToPositionAccesser(Vector3 position, bool constrain)
+	{
+		LerpCameraToPositionAccesser(position, constrain, cameraPanning.standardTimeToLerp);
+	}
+	
+	public void LerpCameraToPositionAccesser(Vector3 position, bool constrain, System.Action callback)
+	{
+		LerpCameraToPositionAccesser(position, constrain, cameraPanning.standardTimeToLerp, callback);
+	}
+	
+	public void LerpCameraToPositionAccesser(Vector3 position, bool constrain, float timeToMove)
+	{
+		LerpCameraToPositionAccesser(position, constrain, timeToMove, null);
+	}
+	
+	public void LerpCameraToPositionAccesser(Vector3 position, bool constrain, float timeToMove, System.Action callback)
+	{
+		if(constrain)
+		{
+			position = ConstrainPoint(position);
+		}
+		cameraPanning.LerpCameraToPositionAccesser(position, timeToMove, callback);
+	}
+	
+	public void LerpCameraZoomAccesser(float zoomValue)
+	{
+		LerpCameraZoomAccesser(zoomValue, cameraPanning.standardTimeToLerp);
+	}
+	
+	public void LerpCameraZoomAccesser(float zoomValue, float timeToZoom)
+	{
+		cameraPanning.LerpCameraZoomAccesser(zoomValue, timeToZoom);
+	}
 }

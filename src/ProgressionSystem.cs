@@ -253,7 +253,7 @@ public class ProgressionSystem : Serializer
 
 	private void OnLevelUp()
 	{ 
-		GameController.instance.stateController.SaveGameState();
+		GameController.instance.stateController.SaveGameState(true);
 		if(levelChangedEvent != null)
 		{
 			levelChangedEvent(GetLevel());

@@ -23,6 +23,9 @@ public class ServerCommunication : MonoBehaviour {
 	}
 
 	public SpectatorInfo spectatorInfo;
+
+	// the game's server
+	public static string serverAddress = "https://api.game-backend.example/api/v1/";
 	
 	public int userID = -1;
 	public string userShortCode = string.Empty;
@@ -89,7 +92,7 @@ public class ServerCommunication : MonoBehaviour {
 		headers.Add("Accept", "application/json");
 		headers.Add("X-Device-Type", string.Empty + Application.platform);
 
-		StartCoroutine(ServerCall("https://api.game-backend.example/api/v1/users", new byte[1], headers, onSuccess, onFailed));
+		StartCoroutine(ServerCall(serverAddress + "users", new byte[1], headers, onSuccess, onFailed));
 	}
 
 	public void GetRandomUser(Action<string> onSuccess, Action<int, string> onFailed = null) {
@@ -98,7 +101,7 @@ public class ServerCommunication : MonoBehaviour {
 		headers.Add("Accept", "application/json");
 		headers.Add("X-Device-Type", string.Empty + Application.platform);
 
-		StartCoroutine(ServerCall("https://api.game-backend.example/api/v1/users/random", null, headers, onSuccess, onFailed));
+		StartCoroutine(ServerCall(serverAddress + "users/random", null, headers, onSuccess, onFailed));
 	}
 
 	public void GetSaveGames(string shortCode, Action<string> onSuccess, Action<int, string> onFailed = null) {
@@ -108,7 +111,7 @@ public class ServerCommunication : MonoBehaviour {
 		headers.Add("X-Short-Code", shortCode);
 		headers.Add("X-Device-Type", string.Empty + Application.platform);
 
-		StartCoroutine(ServerCall("https://api.game-backend.example/api/v1/save-games", null, headers, onSuccess, onFailed));
+		StartCoroutine(ServerCall(serverAddress + "save-games", null, headers, onSuccess, onFailed));
 	}
 
 	public void GetSaveGame(int saveID, string shortCode, Action<string> onSuccess, Action<int, string> onFailed = null) {
@@ -118,7 +121,7 @@ public class ServerCommunication : MonoBehaviour {
 		headers.Add("X-Short-Code", shortCode);
 		headers.Add("X-Device-Type", string.Empty + Application.platform);
 		
-		StartCoroutine(ServerCall("https://api.game-backend.example/api/v1/save-games/" + saveID, null, headers, onSuccess, onFailed));
+		StartCoroutine(ServerCall(serverAddress + "save-games/" + saveID, null, headers, onSuccess, onFailed));
 	}
 
 	public void SaveData(int saveID, string data, Action<string> onSuccess, Action<int, string> onFailed = null) {
@@ -131,7 +134,7 @@ public class ServerCommunication : MonoBehaviour {
 		
 		byte[] bytes = Encoding.Default.GetBytes(data.ToCharArray());
 		
-		StartCoroutine(ServerCall("https://api.game-backend.example/api/v1/save-games/" + saveID, bytes, headers, onSuccess, onFailed));
+		StartCoroutine(ServerCall(serverAddress + "save-games/" + saveID, bytes, headers, onSuccess, onFailed));
 	}
 
 	IEnumerator ServerCall(string url, byte[] data, Dictionary<string, string> headers, Action<string> onSuccess, Action<int, string> onFailed = null) {

@@ -51,6 +51,16 @@ public class StateController : Serializer
 	
 	#region saving and loading the functions
 
+	public override void Save()
+	{
+		SaveGameState(true);
+	}
+
+	public override void Load()
+	{
+		LoadGameState(state => gameState = state);
+	}
+
 	public void SetupStateController()
 	{
 		SubscribeToEvents();

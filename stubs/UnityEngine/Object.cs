@@ -37,7 +37,6 @@ namespace UnityEngine {
 			if (t != null) { t.position = position; t.rotation = rotation; }
 			return clone;
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
 		public static Object FindObjectOfType(Type type) {
 			foreach (var go in PlayerLoop.scene.ToList())
@@ -47,6 +46,9 @@ namespace UnityEngine {
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T[] FindObjectsOfType<T>() where T : Object {
+			return PlayerLoop.scene.ToList().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).Where(c => !c.destroyed).ToArray();
+		}
 
 		internal virtual Object ShallowCopy() { return (Object)MemberwiseClone(); }
 	}

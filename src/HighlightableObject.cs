@@ -1,0 +1,72 @@
+using UnityEngine;
+
+// lights the object up by tinting its highlight sprite: for a frame, constantly, or flashing between two colours
+public class HighlightableObject : MonoBehaviour {
+
+	public SpriteRenderer highlightRenderer;		// set in the inspector; the object's own sprite if not set
+
+	protected bool constant;
+	protected bool flashing;
+	protected int onUntilFrame = -1;
+	protected Color color = Color.white;
+	protected Color flashColor = Color.clear;
+	protected float flashTime = 1f;
+	protected Color originalColor;
+	protected bool originalEnabled;
+
+	void Awake() {
+		if (highlightRenderer == null) {
+			highlightRenderer = GetComponent<SpriteRenderer>();
+		}
+		if (highlightRenderer != null) {
+			originalColor = highlightRenderer.color;
+			originalEnabled = highlightRenderer.enabled;
+		}
+	}
+
+	// lit this frame only; call it every frame to keep it lit
+	public void On(Color color) {
+		this.color = color;
+		onUntilFrame = Time.frameCount + 1;
+	}
+
+	public void ConstantOn(Color color) {
+		this.color = color;
+		constant = true;
+	}
+
+	public void ConstantOff() {
+		constant = false;
+	}
+
+	public void FlashingOn(Color color, Color flashColor, float flashTime) {
+		this.color = color;
+		this.flashColor = flashColor;
+		this.flashTime = flashTime;
+		flashing = true;
+	}
+
+	public void FlashingOff() {
+		flashing = false;
+	}
+
+	void Update() {
+		if (highlightRenderer == null) {
+			return;
+		}
+		if (flashing) {
+			float t = Mathf.Abs(((Time.time / flashTime) % 2f) - 1f);
+			Show(Color.Lerp(flashColor, color, t));
+		} else if (constant || Time.frameCount <= onUntilFrame) {
+			Show(color);
+		} else {
+			highlightRenderer.color = originalColor;
+			highlightRenderer.enabled = originalEnabled;
+		}
+	}
+
+	void Show(Color c) {
+		highlightRenderer.enabled = true;
+		highlightRenderer.color = c;
+	}
+}

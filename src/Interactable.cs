@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+// something the player can touch; where it is decides whether touches are allowed right now
+public class Interactable : MonoBehaviour {
+
+	public enum Position {
+		World,
+		LowerGUI,
+		UpperGUI
+	}
+
+	// set in the inspector: in the town, or on the lower or upper part of the GUI
+	public Position position = Position.World;
+
+	static List<Position> allowedPositions = new List<Position>() { Position.World, Position.LowerGUI, Position.UpperGUI };
+
+	public static void SetAllowedNone() {
+		allowedPositions.Clear();
+	}
+
+	public static void SetAllowedAll() {
+		allowedPositions = new List<Position>() { Position.World, Position.LowerGUI, Position.UpperGUI };
+	}
+
+	public static void AddAllowed(Position position) {
+		if (!allowedPositions.Contains(position)) {
+			allowedPositions.Add(position);
+		}
+	}
+
+	protected bool interactionIsAllowed() {
+		return allowedPositions.Contains(position);
+	}
+
+	// the camera that shows it
+	public Camera viewCamera {
+		get {
+			return position == Position.World ? MainCameraControls.instance.camera : GUICamera.instance.camera;
+		}
+	}
+}

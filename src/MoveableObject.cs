@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections;
+
+// moves its transform along lines and curves over time
+public class MoveableObject : MonoBehaviour {
+
+	public float moveTime = 1f;
+	protected Vector3 startPosition;
+
+	protected void SetupMoveableObject() {
+		startPosition = transform.position;
+	}
+
+	protected void MoveLinearToPosition(Vector3 start, Vector3 end, float time) {
+		StartCoroutine(MoveLinearToPositionRoutine(start, end, time));
+	}
+
+	protected IEnumerator MoveLinearToPositionRoutine(Vector3 start, Vector3 end, float time) {
+		float elapsed = 0f;
+		while (elapsed < time) {
+			transform.position = Vector3.Lerp(start, end, elapsed / time);
+			elapsed += Time.deltaTime;
+			yield return null;
+		}
+		transform.position = end;
+	}
+
+	// a quadratic bezier curve from start through the pull of the control point to end
+	protected IEnumerator MoveCurvedToPositionRoutine(Vector3 start, Vector3 end, Vector3 controlPoint, float time) {
+		float elapsed = 0f;
+		while (elapsed < time) {
+			float t = elapsed / time;
+			transform.position = (1 - t) * (1 - t) * start + 2 * (1 - t) * t * controlPoint + t * t * end;
+			elapsed += Time.deltaTime;
+			yield return null;
+		}
+		transform.position = end;
+	}
+
+	// the vector at a right angle to the given one, of the given length
+	protected Vector3 FindPerpendicularVector(Vector3 vector, float distance) {
+		return new Vector3(-vector.y, vector.x, 0).normalized * distance;
+	}
+}

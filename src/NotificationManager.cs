@@ -1,0 +1,15 @@
+using UnityEngine;
+using System;
+
+// the device's local notifications that remind the player to come back
+public static class NotificationManager {
+
+	public static float reminderHours = 24;
+
+	// moves the reminder to a day from now
+	public static void UpdateReminderNotifications() {
+		DateTime reminder = DateTime.Now.AddHours(reminderHours);
+		PlayerPrefs.SetString("ReminderNotification", reminder.ToString("o"));
+		Debug.Log("Reminder notification set for " + reminder);
+	}
+}
