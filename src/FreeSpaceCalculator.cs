@@ -59,13 +59,13 @@ public class FreeSpaceCalculator : MonoBehaviour {
   IEnumerator CheckFor2x2(List<GridTile> grid) {
     foreach(GridTile tile in grid) {
       if(
-        tile.isFree == FreeState.free
+        tile.isFree == GridTile.BlockedType.IsFree
         && tile.GetNorthEast() != null
-        && tile.GetNorthEast().isFree == FreeState.free
+        && tile.GetNorthEast().isFree == GridTile.BlockedType.IsFree
         && tile.GetSouthEast() != null
-        && tile.GetSouthEast().isFree == FreeState.free
+        && tile.GetSouthEast().isFree == GridTile.BlockedType.IsFree
         && tile.GetEast() != null
-        && tile.GetEast().isFree == FreeState.free
+        && tile.GetEast().isFree == GridTile.BlockedType.IsFree
         ) {
         canPlace2x2 = true;
         yield break;
@@ -79,23 +79,23 @@ public class FreeSpaceCalculator : MonoBehaviour {
   IEnumerator CheckFor3x3(List<GridTile> grid) {
     foreach(GridTile tile in grid) {
       if(
-        tile.isFree == FreeState.free
+        tile.isFree == GridTile.BlockedType.IsFree
         && tile.GetEast() != null
-        && tile.GetEast().isFree == FreeState.free
+        && tile.GetEast().isFree == GridTile.BlockedType.IsFree
         && tile.GetWest() != null
-        && tile.GetWest().isFree == FreeState.free
+        && tile.GetWest().isFree == GridTile.BlockedType.IsFree
         && tile.GetSouth() != null
-        && tile.GetSouth().isFree == FreeState.free
+        && tile.GetSouth().isFree == GridTile.BlockedType.IsFree
         && tile.GetNorth() != null
-        && tile.GetNorth().isFree == FreeState.free
+        && tile.GetNorth().isFree == GridTile.BlockedType.IsFree
         && tile.GetNorthEast() != null
-        && tile.GetNorthEast().isFree == FreeState.free
+        && tile.GetNorthEast().isFree == GridTile.BlockedType.IsFree
         && tile.GetSouthWest() != null
-        && tile.GetSouthWest().isFree == FreeState.free
+        && tile.GetSouthWest().isFree == GridTile.BlockedType.IsFree
         && tile.GetSouthEast() != null
-        && tile.GetSouthEast().isFree == FreeState.free
+        && tile.GetSouthEast().isFree == GridTile.BlockedType.IsFree
         && tile.GetNorthWest() != null
-        && tile.GetNorthWest().isFree == FreeState.free
+        && tile.GetNorthWest().isFree == GridTile.BlockedType.IsFree
         ) {
         canPlace3x3 = true;
         yield break;

@@ -40,7 +40,7 @@ public class SlimeController : ConnectController
 
   public Slime AddSlime(Vector2 worldCord, bool shouldAddToBackend)
   {
-    if (!TheGrid.instance.IsTileValidWorldCords(worldCord) || TheGrid.instance.GetTileAtWorldPosition(worldCord).isFree != GridTile.IsFree.IsFree)
+    if (!TheGrid.instance.IsTileValidWorldCords(worldCord) || TheGrid.instance.GetTileAtWorldPosition(worldCord).isFree != GridTile.BlockedType.IsFree)
     {
       return null;
     }

@@ -1,0 +1,27 @@
+using UnityEngine;
+using System.Collections;
+
+// the builder's blueprint: unfolds from the builder and becomes the ghost of the newly unlocked building
+public class BuildingBluePrint : MonoBehaviour {
+
+	public float unfoldTime = 1f;
+
+	public void StartCoroutineAccesser(StructureData structureData, Vector3 startPosition) {
+		StartCoroutine(Unfold(structureData, startPosition));
+	}
+
+	protected IEnumerator Unfold(StructureData structureData, Vector3 startPosition) {
+		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
+		if (spriteRenderer != null) {
+			spriteRenderer.sprite = structureData.bluePrintSprite;
+			spriteRenderer.enabled = true;
+		}
+		transform.position = startPosition;
+		yield return new WaitForSeconds(unfoldTime);
+		if (spriteRenderer != null) {
+			spriteRenderer.enabled = false;
+		}
+		Vector3 center = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0.5f, 0.5f));
+		GameController.instance.buildingController.NewGhostStructure(structureData, GhostStructureSpawner.BuildingType.structure, center);
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+// a citizen caught by a monster; spelling the cage's verb brings the tool that breaks it open
+[RequireComponent(typeof(Clickable))]
+public class Cage : SceneObject {
+
+	public VerbumDatabase.Verb verb = VerbumDatabase.Verb.Break;
+	public CitizenData citizenInCageData;
+
+	public VerbInteraction verbInteraction {
+		get { return GetComponent<VerbInteraction>(); }
+	}
+
+	public void SetupCage(CitizenData citizenData) {
+		citizenInCageData = citizenData;
+		CageCitizen cageCitizen = GetComponentInChildren<CageCitizen>();
+		if (cageCitizen != null) {
+			cageCitizen.SetupCageCitizen(citizenData);
+		}
+		verbInteraction.verbType = verb;
+		verbInteraction.SetupVerbInteraction();
+		GetComponent<Clickable>().interAct += Clicked;
+	}
+
+	protected void Clicked(MouseTouchState mouseTouchState, ref bool used) {
+		GameController.instance.lettersController.ClickedObjectWithVerb(verb, transform);
+		used = true;
+	}
+
+	// the citizen is free and walks the town again
+	public void Cleanup() {
+		GetComponent<Clickable>().interAct -= Clicked;
+		GameController.instance.citizenController.AddNewCitizen(transform.position, citizenInCageData);
+	}
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using System.Collections;
+
+// a tree, flower or city decoration; if its data has a verb, a click spells it and its tool does it
+[RequireComponent(typeof(Clickable))]
+public class Decor : Structure {
+
+	public DecorData decorData;
+	public bool placedByPlayer;
+
+	public float easeInTime = 0.5f;
+
+	public VerbInteraction_Decor verbInteraction_decor {
+		get { return GetComponent<VerbInteraction_Decor>(); }
+	}
+
+	protected override float buildTime {
+		get { return decorData.buildTime; }
+	}
+
+	protected override StateController.StateControllerType controllerType {
+		get { return StateController.StateControllerType.decor; }
+	}
+
+	public void SetupDecor(DecorData decorData, bool placedByPlayer) {
+		this.decorData = decorData;
+		this.placedByPlayer = placedByPlayer;
+		spriteRenderer.sprite = decorData.sprite;
+		lockToGrid.xSize = decorData.xSize;
+		lockToGrid.ySize = decorData.ySize;
+		if (verbInteraction_decor != null) {
+			verbInteraction_decor.verbType = decorData.verb;
+			verbInteraction_decor.SetupVerbInteraction();
+		}
+		GetComponent<Clickable>().interAct += Clicked;
+	}
+
+	protected void Clicked(MouseTouchState mouseTouchState, ref bool used) {
+		if (state != StructureState.StructureNormal || decorData.verb == VerbumDatabase.Verb.none || GameController.instance.interaction.IsEditMode()) {
+			return;
+		}
+		GameController.instance.lettersController.ClickedObjectWithVerb(decorData.verb, transform);
+		used = true;
+	}
+
+	// grows up from nothing, then calls back
+	public void EaseInAccesser(System.Action callback = null) {
+		StartCoroutine(EaseIn(callback));
+	}
+
+	protected IEnumerator EaseIn(System.Action callback) {
+		Vector3 scale = transform.localScale;
+		float t = 0;
+		while (t < 1) {
+			transform.localScale = new Vector3(Ease.ElasticOut(0, scale.x, t), Ease.ElasticOut(0, scale.y, t), scale.z);
+			t += Time.deltaTime / easeInTime;
+			yield return null;
+		}
+		transform.localScale = scale;
+		if (callback != null) {
+			callback();
+		}
+	}
+
+	public override void DestroyStructure() {
+		GameController.instance.decorController.RemoveDecorAccesser(this);
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+// a smelly cloud the fart monster leaves; spelling "blow" brings the fan that blows it away
+[RequireComponent(typeof(Clickable))]
+public class FartCloud : SceneObject {
+
+	public void Setup() {
+		VerbInteraction verbInteraction = GetComponent<VerbInteraction>();
+		verbInteraction.verbType = VerbumDatabase.Verb.Blow;
+		verbInteraction.SetupVerbInteraction();
+		GetComponent<Clickable>().interAct += Clicked;
+	}
+
+	protected void Clicked(MouseTouchState mouseTouchState, ref bool used) {
+		GameController.instance.lettersController.ClickedObjectWithVerb(VerbumDatabase.Verb.Blow, transform);
+		used = true;
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+// what the ghost structure builds when it is placed
+public class GhostStructureSpawner : MonoBehaviour {
+
+	public enum BuildingType {
+		structure,
+		decor,
+		road
+	}
+
+	public BuildingType buildingType;
+	protected BuildingData buildingData;
+
+	public void SetupGhostStructure<T>(T buildingData, BuildingType buildingType) where T : BuildingData {
+		this.buildingData = buildingData;
+		this.buildingType = buildingType;
+		GhostStructure ghost = GetComponent<GhostStructure>() ?? transform.parent.GetComponent<GhostStructure>();
+		ghost.Setup(buildingData, this);
+	}
+
+	// builds it; what is bought in the shop is paid for, what is moved in edit mode is not
+	public void Spawn(Vector3 position) {
+		bool buy = !GameController.instance.interaction.IsEditMode();
+		switch (buildingType) {
+		case BuildingType.structure:
+			GameController.instance.buildingController.AddNewBuilding(position, (StructureData)buildingData, Structure.StructureState.StructureConstruction);
+			buy = false;
+			break;
+		case BuildingType.decor:
+			GameController.instance.decorController.AddNewDecor(position, (DecorData)buildingData, Structure.StructureState.StructureConstruction, true);
+			break;
+		case BuildingType.road:
+			GameController.instance.roadController.AddRoad(position, (RoadData)buildingData, true);
+			GameController.instance.roadController.NewConnectorCreated();
+			break;
+		}
+		if (buy) {
+			CoinController.instance.AddCoins(-buildingData.price);
+		}
+	}
+}

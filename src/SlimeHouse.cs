@@ -1,0 +1,2 @@
+public class SlimeHouse : MonsterHouse {
+}

@@ -1,0 +1,87 @@
+using UnityEngine;
+using System;
+
+// something built in the town and held on the grid by its LockToGrid
+public class Structure : SceneObject {
+
+	public enum StructureState {
+		StructureNormal,
+		StructureConstruction,		// being built: its hour glass runs
+		StructurePassive			// taking part in a verb interaction
+	}
+
+	public StructureState state;
+	public DateTime purchaseTimeStamp;
+
+	public HourGlass hourGlass;		// set in the inspector, a child that shows while it is built
+
+	public LockToGrid lockToGrid {
+		get { return GetComponent<LockToGrid>(); }
+	}
+
+	public HighlightableObject highlightableObject {
+		get { return GetComponent<HighlightableObject>(); }
+	}
+
+	public SpriteRenderer spriteRenderer {
+		get { return GetComponent<SpriteRenderer>(); }
+	}
+
+	// seconds it takes to build
+	protected virtual float buildTime {
+		get { return 0; }
+	}
+
+	protected virtual StateController.StateControllerType controllerType {
+		get { return StateController.StateControllerType.building; }
+	}
+
+	// stands it on the grid and takes its tiles
+	public void StructureBaseSetup() {
+		scenePosition = transform.position;
+		if (lockToGrid != null) {
+			lockToGrid.LockTiles();
+		}
+		if (hourGlass != null) {
+			hourGlass.TimerEvent += FinishedConstruction;
+		}
+	}
+
+	public void SetInitialState(StructureState structureState) {
+		SetState(structureState);
+		if (structureState == StructureState.StructureConstruction && hourGlass != null) {
+			float built = (float)(DateTime.Now.ToUniversalTime() - purchaseTimeStamp).TotalSeconds;
+			hourGlass.StartTimer(Mathf.Max(0, buildTime - built));
+		}
+	}
+
+	public virtual void SetState(StructureState structureState) {
+		bool changed = state != structureState;
+		state = structureState;
+		if (changed && !GameController.instance.isStartScreen) {
+			GameController.instance.stateController.UpdateState(state, controllerType, identifier);
+		}
+	}
+
+	protected void FinishedConstruction(bool finished) {
+		SetState(StructureState.StructureNormal);
+	}
+
+	public bool CanEdit() {
+		return state == StructureState.StructureNormal;
+	}
+
+	// takes the structure off the grid before it is destroyed
+	public virtual void CleanUpStructure() {
+		if (lockToGrid != null) {
+			lockToGrid.UnlockTiles();
+		}
+		if (hourGlass != null) {
+			hourGlass.TimerEvent -= FinishedConstruction;
+		}
+	}
+
+	// removes it from the town through its controller
+	public virtual void DestroyStructure() {
+	}
+}
