@@ -33,10 +33,13 @@ public class Interactable : MonoBehaviour {
 		return allowedPositions.Contains(position);
 	}
 
+	// the layer of the objects the GUI camera shows
+	public const int guiLayer = 5;
+
 	// the camera that shows it
 	public Camera viewCamera {
 		get {
-			return position == Position.World ? MainCameraControls.instance.camera : GUICamera.instance.camera;
+			return gameObject.layer == guiLayer ? GUICamera.instance.camera : MainCameraControls.instance.camera;
 		}
 	}
 }

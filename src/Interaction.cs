@@ -78,7 +78,7 @@ public class Interaction : MonoBehaviour {
 				hits.Add(interactable);
 			}
 		}
-		return hits.OrderBy(i => i.position == Interactable.Position.World ? 1 : 0).ThenBy(i => i.transform.position.z).ToList();
+		return hits.OrderBy(i => i.gameObject.layer == Interactable.guiLayer ? 0 : 1).ThenBy(i => i.transform.position.z).ToList();
 	}
 
 	static IEnumerable<Interactable> FindInteractables() {

@@ -9,7 +9,7 @@ public class SceneObject : MonoBehaviour {
 	protected bool pauseGame;
 
 	// the position on the ground; objects lower on the screen are drawn in front
-	public Vector2 scenePosition {
+	public virtual Vector2 scenePosition {
 		get {
 			return transform.position;
 		}

@@ -402,7 +402,7 @@ public class TheGrid : MonoBehaviour
 		return null;
 	}
 
-    public GridTile GetNearestGridTile(Vector2 worldPosition, bool includeOccupiedTiles)
+    public GridTile GetNearestGridTile(Vector2 worldPosition, bool includeOccupiedTiles = false)
     {
         Vector2 gridCoords = WorldToGrid(worldPosition);
 

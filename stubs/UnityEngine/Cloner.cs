@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine {
 	static class Cloner {
-		internal static Object Clone(Object original) {
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation) {
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var go = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
 			if (go == null) {
@@ -21,6 +21,8 @@ namespace UnityEngine {
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 			clone.name = go.name + "(Clone)";
+			if (position.HasValue) clone.transform.position = position.Value;
+			if (rotation.HasValue) clone.transform.rotation = rotation.Value;
 			foreach (var cloned in clone.transform.Hierarchy().ToList())
 				if (cloned.activeInHierarchy)
 					foreach (var mb in cloned.components.OfType<MonoBehaviour>().ToList()) PlayerLoop.Awaken(mb);

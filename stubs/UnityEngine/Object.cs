@@ -30,13 +30,8 @@ namespace UnityEngine {
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (Alive(obj)) PlayerLoop.QueueDestroy(obj, Time.time + t); }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			var clone = Cloner.Clone(original);
-			Transform t = clone is GameObject ? ((GameObject)clone).transform : clone is Component ? ((Component)clone).transform : null;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 
 		public static Object FindObjectOfType(Type type) {
 			foreach (var go in PlayerLoop.scene.ToList())

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// the puff of smoke where decor disappears; it goes when it has played
+public class NinjaSmokeParticle : MonoBehaviour {
+
+	public static GameObject prefab {
+		get { return Resources.Load("Particles/NinjaSmokeParticle", typeof(GameObject)) as GameObject; }
+	}
+
+	public float lifeTime = 1f;
+
+	void Start() {
+		Destroy(gameObject, lifeTime);
+	}
+}
