@@ -17,6 +17,8 @@ public class Verb_toolObject : MonoBehaviour {
 	protected VerbInteraction verbInteraction;
 	protected int toolCount;
 
+	public bool isActive { get; protected set; }
+
 	public Animator animator {
 		get { return GetComponent<Animator>(); }
 	}
@@ -46,6 +48,7 @@ public class Verb_toolObject : MonoBehaviour {
 
 	// shows the tool next to the object, or puts it away
 	public virtual void SetToolState(bool b) {
+		isActive = b;
 		toolCount = 0;
 		if (b) {
 			transform.position = affectedTransform.position + (Vector3)verbumData.offset;

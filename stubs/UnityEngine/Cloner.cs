@@ -62,7 +62,7 @@ namespace UnityEngine {
 
 		// Unity serializes public fields and [SerializeField] ones; the engine's own keep all theirs.
 		static bool Serialized(FieldInfo field) {
-			if (field.IsNotSerialized || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType)) return false;
+			if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType)) return false;
 			return field.IsPublic || field.IsDefined(typeof(SerializeField), false) || field.DeclaringType.Assembly == typeof(Object).Assembly;
 		}
 

@@ -23,9 +23,7 @@ namespace UnityEngine {
 
 		// A blank texture of the image's size.
 		internal static Texture2D FromFile(string file) {
-			var head = new byte[24];
-			using (var stream = File.OpenRead(file)) stream.Read(head, 0, head.Length);
-			return FromBytes(head);
+			return FromBytes(File.ReadAllBytes(file));
 		}
 		internal static Texture2D FromBytes(byte[] head) {
 			bool png = head.Length >= 24 && head[1] == 'P' && head[2] == 'N' && head[3] == 'G';

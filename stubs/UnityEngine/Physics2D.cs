@@ -1,5 +1,10 @@
-// Stand-in for Unity's 2D colliders (UnityEngine): shapes in the world that a touch can hit.
+// Stand-in for Unity's colliders (UnityEngine): 2D shapes in the world that a touch can hit.
 namespace UnityEngine {
+	// The 3D collider; the game's objects use 2D ones.
+	public class Collider : Component {
+		public bool enabled = true;
+	}
+
 	public class Collider2D : Behaviour {
 		public bool isTrigger;
 		public Vector2 center;

@@ -163,6 +163,11 @@ namespace UnityEngine {
 			return null;
 		}
 
+		// the objects of the scene, active or not
+		public static Object[] FindObjectsOfTypeAll(Type type) {
+			return PlayerLoop.scene.SelectMany(go => go.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
+		}
+
 		public static void UnloadAsset(Object asset) {
 			foreach (var key in loaded.Where(p => ReferenceEquals(p.Value, asset)).Select(p => p.Key).ToList()) loaded.Remove(key);
 		}

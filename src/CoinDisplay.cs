@@ -1,0 +1,17 @@
+using UnityEngine;
+
+// the coin counter of the GUI; coins fly to it
+public class CoinDisplay : AnimatedClickableGUIObject {
+
+	public TextMesh coinText;
+
+	public Vector3 getPosition {
+		get { return transform.position; }
+	}
+
+	void Update() {
+		if (coinText != null) {
+			coinText.text = string.Empty + CoinController.instance.coins;
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using System;
+
+// the buttons that confirm or cancel what is being placed
+public class ConfirmMenu : MonoBehaviour {
+
+	public enum Status {
+		STATUS_CONFIRM,
+		STATUS_CANCEL
+	}
+
+	static ConfirmMenu _instance;
+	public static ConfirmMenu instance {
+		get {
+			if (_instance == null) {
+				_instance = FindObjectOfType(typeof(ConfirmMenu)) as ConfirmMenu;
+			}
+			return _instance;
+		}
+	}
+
+	public event Action<Status> PressedButtonEvent;
+
+	public Clickable confirmButton;
+	public Clickable cancelButton;
+
+	void Awake() {
+		confirmButton.interAct += (MouseTouchState m, ref bool used) => { ButtonClicked(Status.STATUS_CONFIRM); used = true; };
+		cancelButton.interAct += (MouseTouchState m, ref bool used) => { ButtonClicked(Status.STATUS_CANCEL); used = true; };
+	}
+
+	public void ShowButtons() {
+		confirmButton.gameObject.SetActive(true);
+		cancelButton.gameObject.SetActive(true);
+	}
+
+	public void HideButtons() {
+		confirmButton.gameObject.SetActive(false);
+		cancelButton.gameObject.SetActive(false);
+	}
+
+	public void ButtonClicked(Status status) {
+		if (PressedButtonEvent != null) {
+			PressedButtonEvent(status);
+		}
+	}
+}

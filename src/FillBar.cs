@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// a bar that fills from the left: fill out of totalFill
+public class FillBar : MonoBehaviour {
+
+	public Transform fill;		// set in the inspector; scaled along x
+	public float totalFill = 1;
+
+	public void SetFill(float amount) {
+		float part = totalFill <= 0 ? 0 : Mathf.Clamp01(amount / totalFill);
+		fill.localScale = new Vector3(part, fill.localScale.y, fill.localScale.z);
+	}
+}

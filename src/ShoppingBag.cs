@@ -1,0 +1,28 @@
+using UnityEngine;
+
+// the shop's bag: a click opens the menu of things to buy, another closes it
+public class ShoppingBag : MonoBehaviour {
+
+	public GameObject menu;		// the menu items and the menu camera's view
+
+	protected bool open;
+
+	public bool IsOpen() {
+		return open;
+	}
+
+	public void OpenClose() {
+		SetOpen(!open);
+	}
+
+	public void CloseOverride() {
+		SetOpen(false);
+	}
+
+	protected void SetOpen(bool state) {
+		open = state;
+		ShopController.instance.menuOpen = state;
+		menu.SetActive(state);
+		AudioController.instance.PlaySoundEffectNow("General Click Sound");
+	}
+}
