@@ -1,5 +1,112 @@
-// The start: does Unity's part for the game (builds the scenes, runs the player loop).
+// The start: does Unity's part for the game. Builds the scenes, starts the game's server stand-in, runs the
+// player loop and reads input lines from standard input until they end, then quits as Unity does.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
 public static class Program {
-	public static void Main(string[] args) {
+	public static GameServer.Server server;
+
+	public static int Main(string[] args) {
+		Start();
+		PlayerLoop.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
+		string line;
+		while ((line = Console.In.ReadLine()) != null) {
+			Input(line);
+		}
+		PlayerLoop.Quit();
+		server.Dispose();
+		return 0;
+	}
+
+	// the game's assets are in src/, as Unity's are in Assets/
+	public static void Start() {
+		Application.dataPath = FindSource();
+		if (server == null) {
+			server = new GameServer.Server();
+		}
+		ServerCommunication.serverAddress = server.address;
+		Scenes.Register();
+	}
+
+	static string FindSource() {
+		foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
+			for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent) {
+				if (File.Exists(Path.Combine(dir.FullName, "src", "Game.csproj"))) return Path.Combine(dir.FullName, "src");
+			}
+		}
+		throw new DirectoryNotFoundException("src/Game.csproj not found above " + Directory.GetCurrentDirectory());
+	}
+
+	public static void Frames(int count) {
+		for (int i = 0; i < count; i++) PlayerLoop.Frame();
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	// one line of input: wait, key, hold, release, click, drag or look
+	public static void Input(string line) {
+		var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return;
+		switch (words[0]) {
+			case "wait":
+				Frames((int)Math.Ceiling(F(words[1]) / Time.deltaTime));
+				break;
+			case "key":
+				UnityEngine.Input.SetKey(Key(words[1]), true);
+				Frames(1);
+				UnityEngine.Input.SetKey(Key(words[1]), false);
+				Frames(1);
+				break;
+			case "hold":
+				UnityEngine.Input.SetKey(Key(words[1]), true);
+				Frames(1);
+				break;
+			case "release":
+				UnityEngine.Input.SetKey(Key(words[1]), false);
+				Frames(1);
+				break;
+			case "click":
+				UnityEngine.Input.mousePosition = new Vector3(F(words[1]), F(words[2]), 0);
+				UnityEngine.Input.SetMouseButton(0, true);
+				Frames(1);
+				UnityEngine.Input.SetMouseButton(0, false);
+				Frames(1);
+				break;
+			case "drag":
+				var from = new Vector3(F(words[1]), F(words[2]), 0);
+				var to = new Vector3(F(words[3]), F(words[4]), 0);
+				UnityEngine.Input.mousePosition = from;
+				UnityEngine.Input.SetMouseButton(0, true);
+				Frames(1);
+				for (int i = 1; i <= 10; i++) {
+					UnityEngine.Input.mousePosition = Vector3.Lerp(from, to, i / 10f);
+					Frames(1);
+				}
+				UnityEngine.Input.SetMouseButton(0, false);
+				Frames(1);
+				break;
+			case "look":
+				Look();
+				break;
+			default:
+				Debug.LogWarning("Unknown input: " + line);
+				break;
+		}
+	}
+
+	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
+
+	// the text stand-in for the renderer: each object that is drawn, and where on the screen
+	public static void Look() {
+		foreach (var renderer in UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled)) {
+			var camera = renderer.gameObject.layer == Interactable.guiLayer ? GUICamera.instance.camera : Camera.main;
+			if (camera == null) continue;
+			var screen = camera.WorldToScreenPoint(renderer.transform.position);
+			var text = renderer.GetComponent<TextMesh>();
+			Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "look: {0} at {1:F0} {2:F0}{3}", renderer.name, screen.x, screen.y, text != null ? " \"" + text.text + "\"" : ""));
+		}
 	}
 }

@@ -36,12 +36,14 @@ namespace UnityEngine {
 	// The states of an animator and the parameters that move it from one to the next; the host
 	// builds it as the editor's animator window would.
 	public class RuntimeAnimatorController : Object {
-		internal class State { internal string name, tag; internal float length; }
+		internal class State { internal string name, tag, message; internal float length; }
 		internal class Transition { internal string from, to, parameter; }
 		internal readonly List<State> states = new List<State>();
 		internal readonly List<Transition> transitions = new List<Transition>();
 
 		public void AddState(string name, string tag, float length) { states.Add(new State { name = name, tag = tag, length = length }); }
+		// The animation event: the message sent to the object's scripts when the state has played.
+		public void AddEvent(string state, string message) { states.First(s => s.name == state).message = message; }
 		// From any state when from is null; on the end of the state when parameter is null.
 		public void AddTransition(string from, string to, string parameter) { transitions.Add(new Transition { from = from, to = to, parameter = parameter }); }
 	}
@@ -96,7 +98,10 @@ namespace UnityEngine {
 		internal override void EngineUpdate() {
 			var s = Current;
 			if (s == null) return;
+			bool playing = stateTime < s.length;
 			stateTime += Time.deltaTime * speed;
+			if (playing && stateTime >= s.length && s.message != null)
+				foreach (var mb in gameObject.GetComponents<MonoBehaviour>()) PlayerLoop.Send(mb, s.message);
 			foreach (var t in runtimeAnimatorController.transitions) {
 				if ((t.from != null && t.from != s.name) || t.to == s.name) continue;
 				bool go = t.parameter == null ? stateTime >= s.length : GetBool(t.parameter) || triggers.Remove(t.parameter);

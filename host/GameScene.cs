@@ -1,0 +1,126 @@
+// The game scene "scene" as the editor holds it: cameras, the GameController object with its controllers and
+// databases, the grid, the GUI, the prefabs the controllers instantiate and the Resources they load.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes {
+	static readonly Vector3 guiOrigin = new Vector3(1000, 0, 0);
+
+	static void BuildGame() {
+		// cameras
+		var mainCamera = Camera(Obj("Main Camera", null), 6f);
+		mainCamera.tag = "MainCamera";
+		mainCamera.transform.position = new Vector3(5, 6, -10);
+		var controls = mainCamera.AddComponent<MainCameraControls>();
+		controls.startScreenPosition = new Vector3(5, 6, 0);
+		var panning = mainCamera.AddComponent<CameraPanning>();
+		controls.cameraPanning = panning;
+		panning.moveTime = 2f;
+		panning.areaPannings = Values<Globals.AreaLevel>().Select(a => {
+			var point = Obj("Bezier " + a, null, typeof(BezierPointContainer));
+			point.transform.position = new Vector3(5 + 10 * (int)a, 6, 0);
+			return new AreaPanning { areaLevel = a, bezierPoints = new List<BezierPointContainer> { point.GetComponent<BezierPointContainer>() } };
+		}).ToList();
+
+		var guiCamera = Camera(Obj("GUICamera", null, typeof(GUICamera)), 6f);
+		guiCamera.transform.position = guiOrigin + new Vector3(0, 0, -10);
+		Resources.Register("Objects/GUICamera", guiCamera);
+		var menuCamera = Camera(Obj("MenuCamera", null, typeof(MenuCamera)), 2f);
+		menuCamera.transform.position = new Vector3(0, -100, -10);
+		var particleCamera = Camera(Obj("ParticleCamera", null, typeof(ParticleCamera)), 6f);
+		particleCamera.GetComponent<ParticleCamera>().fireworkPrefab = Pre("Firework", typeof(Firework), typeof(SpriteRenderer));
+		Resources.Register("Objects/ParticleCamera", particleCamera);
+
+		// the game's controllers, on one object
+		var gc = Obj("GameController", null);
+		var game = gc.AddComponent<GameController>();
+		gc.AddComponent<VerbumDatabase>();
+		gc.AddComponent<FartCageController>();
+		gc.AddComponent<ItemController>();
+		gc.AddComponent<WordController>();
+		gc.AddComponent<StartScreenController>();
+		gc.AddComponent<StartGameController>();
+		Wire(game);
+		game.versionNumber = "1.0";
+		game.firstStart = true;
+		Resources.Register("Controllers/GameController", gc);
+
+		FillDatabases(game);
+		BuildGrid(game);
+		BuildControllers(game);
+		BuildGUI(game);
+
+		// the services
+		var audio = Obj("AudioController", null, typeof(AudioController)).GetComponent<AudioController>();
+		audio.soundEffects = SoundEffects.Select(n => new AudioClip { name = n, length = 0.5f }).ToList();
+		var coins = Obj("CoinController", null, typeof(CoinController)).GetComponent<CoinController>();
+		coins.coinPrefab = CoinPrefab();
+		Obj("ServerCommunication", null, typeof(ServerCommunication));
+		Obj("EditController", null, typeof(EditController));
+		BuildCrossPromotion();
+
+		var shop = Obj("ShopController", null, typeof(ShopController)).GetComponent<ShopController>();
+		shop.menuItemWidth = 2;
+		var menuItem = Pre("MenuItem", typeof(MinimoMenuItem));
+		Sprite(menuItem, "menu item");
+		menuItem.AddComponent<BoxCollider2D>();
+		menuItem.layer = Interactable.guiLayer;
+		menuItem.GetComponent<Clickable>().position = Interactable.Position.UpperGUI;
+		shop.menuItemPrefab = menuItem;
+		var menu = Obj("ShopMenu", null);
+		menu.transform.position = new Vector3(0, -100, 0);
+		shop.natureParent = Obj("Nature", menu.transform);
+		shop.cityDecorParent = Obj("CityDecor", menu.transform);
+		shop.roadsParent = Obj("Roads", menu.transform);
+		shop.structuresParent = Obj("Structures", menu.transform);
+		Resources.Register("Controllers/ShopController", shop.gameObject);
+		MainGUI.instance.shopGUI.shoppingBag.menu = menu;
+		menu.SetActive(false);
+
+		var pathFinding = Obj("PathFindingController", null, typeof(PathFindingController)).GetComponent<PathFindingController>();
+		pathFinding.straightMoveCost = 10;
+		pathFinding.diagonalMoveCost = 14;
+		Resources.Register("Controllers/PathFindingController", pathFinding.gameObject);
+
+		var tutorial = Obj("TutorialController", null, typeof(TutorialController)).GetComponent<TutorialController>();
+		var finger = Obj("Finger", null, typeof(Tutorial_Finger));
+		Sprite(finger, "finger");
+		tutorial.finger = finger.GetComponent<Tutorial_Finger>();
+		tutorial.finger.fingerUpSprite = Blank("finger up");
+		tutorial.finger.fingerDownSprite = Blank("finger down");
+		var treeSpawners = Obj("TutorialTrees", null);
+		tutorial.treeSpawns = new[] { 2f, 4f, 6f }.Select(x => {
+			var spawner = Obj("TreeSpawner", treeSpawners.transform, typeof(DecorSpawner)).GetComponent<DecorSpawner>();
+			spawner.decorType = DecorDatabase.DecorType.greenPineTree;
+			spawner.transform.position = new Vector3(x, 3, 3);
+			return spawner;
+		}).ToList();
+		Resources.Register("Controllers/TutorialController", tutorial.gameObject);
+
+		// a developer's scene has the test setup in it, its debug keys on
+		var test = Obj("TestSetup", null, typeof(TestSetup)).GetComponent<TestSetup>();
+		test.enableDebugKeys = true;
+		test.mouseTex = Blank("mouse").texture;
+		test.structures = new List<StructureDatabase.StructureType> { StructureDatabase.StructureType.bakery };
+		test.structurePositions = new List<Vector2> { new Vector2(4, 2) };
+		test.citizens = new List<CitizenDatabase.CitizenType> { CitizenDatabase.CitizenType.baker };
+		test.items = new List<ItemDatabase.Noun> { ItemDatabase.Noun.bread };
+		test.monsters = Values<MonsterDatabase.MonsterType>().ToList();
+
+		var localization = Pre("LocalizationController", typeof(LocalizationController)).GetComponent<LocalizationController>();
+		localization.stringFiles = new[] { (TextAsset)Resources.Load("Localization/English/Strings", typeof(TextAsset)) };
+		Resources.Register("Standard/EditMode/LocalizationController", localization.gameObject);
+
+		var shadow = Pre("shadow", typeof(Shadow));
+		Sprite(shadow, "shadow");
+		Resources.Register("InScene/shadow", shadow);
+	}
+
+	// the inspector's references from the GameController to its components
+	static void Wire(GameController game) {
+		foreach (var field in typeof(GameController).GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType) && !f.IsStatic))
+			field.SetValue(game, game.GetComponent(field.FieldType));
+	}
+}

@@ -1,0 +1,87 @@
+// Stand-in for the game's server (the backend that ServerCommunication calls): an HTTP server on 127.0.0.1
+// that keeps users and save games in memory and answers the routes the game uses.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Newtonsoft.Json;
+
+namespace GameServer {
+	public class Server : IDisposable {
+		class User { public int id; public string shortCode, longCode; public Dictionary<int, string> saves = new Dictionary<int, string>(); }
+
+		readonly HttpListener listener = new HttpListener();
+		readonly List<User> users = new List<User>();
+		readonly Random random = new Random(0);
+
+		// the address the game's ServerCommunication.serverAddress is pointed at
+		public string address { get; private set; }
+
+		public Server() {
+			var socket = new TcpListener(IPAddress.Loopback, 0);
+			socket.Start();
+			int port = ((IPEndPoint)socket.LocalEndpoint).Port;
+			socket.Stop();
+			address = "http://127.0.0.1:" + port + "/api/v1/";
+			listener.Prefixes.Add(address);
+			listener.Start();
+			listener.BeginGetContext(Answer, null);
+		}
+
+		public int userCount { get { lock (users) return users.Count; } }
+
+		void Answer(IAsyncResult result) {
+			HttpListenerContext context;
+			try { context = listener.EndGetContext(result); listener.BeginGetContext(Answer, null); }
+			catch (Exception) { return; }
+			int status = 200;
+			object body;
+			lock (users) body = Route(context.Request, ref status);
+			var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(body));
+			context.Response.StatusCode = status;
+			context.Response.ContentType = "application/json";
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+
+		object Route(HttpListenerRequest request, ref int status) {
+			var path = request.Url.AbsolutePath.Substring("/api/v1/".Length).Trim('/').Split('/');
+			bool write = request.HttpMethod == "POST" || request.HttpMethod == "PUT";
+			if (path[0] == "users" && path.Length == 1 && write) {
+				var user = new User { id = users.Count + 1, shortCode = Code(6), longCode = Code(24) };
+				users.Add(user);
+				return new { user.id, user.shortCode, user.longCode };
+			}
+			if (path[0] == "users" && path.Length == 2 && path[1] == "random" && users.Count > 0) {
+				var user = users[random.Next(users.Count)];
+				return new { user.id, user.shortCode };
+			}
+			if (path[0] == "save-games") {
+				var user = write ? users.FirstOrDefault(u => u.longCode == request.Headers["X-Long-Code"])
+					: users.FirstOrDefault(u => u.shortCode == request.Headers["X-Short-Code"]);
+				int id;
+				if (user != null && path.Length == 1 && !write) return user.saves.Select(s => new { id = s.Key }).ToArray();
+				if (user != null && path.Length == 2 && int.TryParse(path[1], out id)) {
+					if (write) {
+						using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) user.saves[id] = reader.ReadToEnd();
+						return new { id, saved = true };
+					}
+					string data;
+					if (user.saves.TryGetValue(id, out data)) return new { id, saveData = data };
+				}
+			}
+			status = 404;
+			return new { error = "Not found" };
+		}
+
+		string Code(int length) {
+			const string letters = "abcdefghijklmnopqrstuvwxyz0123456789";
+			return new string(Enumerable.Range(0, length).Select(i => letters[random.Next(letters.Length)]).ToArray());
+		}
+
+		public void Dispose() { listener.Close(); }
+	}
+}
