@@ -37,3 +37,45 @@ public class JobTests {
 		Assert.NotEmpty(game.lettersController.skyLettersInScene);
 	}
 }
+
+public class TownJobTests {
+	static GameController game { get { return GameController.instance; } }
+
+	[Fact]
+	public void SavingAndContinuing_ASavedTownIsLoadedBackInItsSlot() {
+		TestTown.Start();
+		TestGame.Input("key M");
+		game.decorController.AddNewDecor(new Vector2(3, 3), DecorDatabase.DecorType.blueOakTree, true);
+		game.progressionSystem.AddXp(3);
+		TestGame.Input("key X");
+		TestGame.Wait(1);
+
+		TestGame.Reopen(Scenes.Game);
+		TestGame.Wait(8);
+		game.startGameController.StartGame(HelperFunctions.SaveKey.WORLD1);
+		TestGame.Wait(4);
+		Assert.Equal(100, CoinController.instance.coins);
+		Assert.Equal(3, game.progressionSystem.xp);
+		Assert.Contains(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
+	}
+
+	[Fact]
+	public void Letters_OvensSendLettersUpIntoTheSky() {
+		TestTown.Start();
+		TestGame.Wait(12);
+		var letters = game.lettersController.skyLettersInScene;
+		Assert.True(letters.Count >= game.lettersController.minimumLettersInTheSky);
+		var oven = game.ovenController.OvenFromArea(Globals.AreaLevel.area0);
+		Assert.All(letters, l => Assert.True(l.transform.position.y > oven.transform.position.y));
+	}
+
+	[Fact]
+	public void Coins_BounceOutAndAreCountedWhenTheyReachTheCounter() {
+		TestTown.Start();
+		CoinController.instance.SpawnCoins(new Vector3(5, 2, 0), 3);
+		Assert.Equal(0, CoinController.instance.coins);
+		TestGame.Wait(10);
+		Assert.Equal(3, CoinController.instance.coins);
+		Assert.Empty(Object.FindObjectsOfType<Coin>());
+	}
+}

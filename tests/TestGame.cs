@@ -22,6 +22,23 @@ public static class TestGame {
 		Program.Input(line);
 	}
 
+	// a test that runs the game again: the saved towns stay
+	public static void Reopen(string scene) {
+		PlayerLoop.LoadScene(scene);
+	}
+
+	// drags with the mouse from one point of the town to another
+	public static void Drag(Vector3 from, Vector3 to) {
+		var a = Camera.main.WorldToScreenPoint(from);
+		var b = Camera.main.WorldToScreenPoint(to);
+		Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
+	}
+
+	public static void Click(Vector3 world, Camera camera) {
+		var a = camera.WorldToScreenPoint(world);
+		Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", a.x, a.y));
+	}
+
 	public static void Wait(float seconds) {
 		Program.Input("wait " + seconds);
 	}
@@ -33,5 +50,16 @@ public static class TestGame {
 		Input("click 512 256");
 		Input("click 448 160");
 		Wait(6);
+	}
+}
+
+public static class TestTown {
+	// a town started in the first slot without the tutorial, as the inspector's skipTutorialOnFirstStart does
+	public static void Start() {
+		TestGame.Open(Scenes.Game);
+		TestGame.Wait(8);
+		GameController.instance.skipTutorialOnFirstStart = true;
+		GameController.instance.startGameController.StartGame(HelperFunctions.SaveKey.WORLD1);
+		TestGame.Wait(4);
 	}
 }

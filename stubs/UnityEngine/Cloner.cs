@@ -95,8 +95,8 @@ namespace UnityEngine {
 				copy = list;
 				return true;
 			}
-			if (type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null) {
-				copy = Activator.CreateInstance(type);
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract) {
+				copy = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(value, copy, map);
 				return true;
 			}
