@@ -79,3 +79,102 @@ public class TownJobTests {
 		Assert.Empty(Object.FindObjectsOfType<Coin>());
 	}
 }
+
+public class PlayJobTests {
+	static GameController game { get { return GameController.instance; } }
+
+	// a sky letter of the given kind, in a sky the ovens have not filled
+	static SkyLetter NewSkyLetter(CharType charType) {
+		foreach (var l in game.lettersController.skyLettersInScene.ToList()) game.lettersController.RemoveLetter(l);
+		var letter = game.lettersController.AddSkyLetter(new Vector3(1, 8, 0), new Vector3(1, 8, 0), charType, Globals.AreaLevel.area0);
+		TestGame.Wait(1.5f);
+		return letter;
+	}
+
+	// a town with a bakery and a citizen who wants bread
+	static Citizen TownWithHungryCitizen() {
+		TestTown.Start();
+		game.buildingController.AddNewBuilding(new Vector2(4, 3), StructureDatabase.StructureType.bakery);
+		var citizen = game.citizenController.AddNewCitizen(new Vector2(5, 2), CitizenDatabase.CitizenType.baker);
+		TestGame.Wait(1);
+		citizen.wantsItemType = ItemDatabase.Noun.bread;
+		return citizen;
+	}
+
+	[Fact]
+	public void Spelling_TheRightLettersAnswerTheWordAndAWrongOneIsRefused() {
+		var citizen = TownWithHungryCitizen();
+		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
+		var spellword = game.lettersController.spellword;
+		Assert.NotNull(spellword);
+		Assert.Equal("bread", string.Concat(spellword.letters.Select(l => l.letter)));
+		TestGame.Wait(1);
+
+		var wrong = NewSkyLetter(CharType.char25);
+		var question = spellword.GetUnanswerQuestionLetter();
+		TestGame.Drag(wrong.transform.position, question.transform.position);
+		Assert.False(question.answered);
+		Assert.Equal(1, game.stateController.gameState.words.Find(w => w.itemType == ItemDatabase.Noun.bread).timesSpelledIncorrectly);
+
+		while (spellword.GetUnanswerQuestionLetter() != null) {
+			question = spellword.GetUnanswerQuestionLetter();
+			var right = NewSkyLetter(question.charType);
+			TestGame.Drag(right.transform.position, question.transform.position);
+			Assert.True(question.answered);
+		}
+		TestGame.Wait(6);
+		Assert.Equal(1, game.stateController.gameState.words.Find(w => w.itemType == ItemDatabase.Noun.bread).timesSpelledCorrectly);
+		Assert.Contains(game.itemController.skyItemsInScene, i => i.item.itemType == ItemDatabase.Noun.bread);
+	}
+
+	[Fact]
+	public void Items_ASkyItemDraggedToTheCitizenWhoWantsItPaysCoinsAndXp() {
+		var citizen = TownWithHungryCitizen();
+		var item = game.itemController.AddNewSkyItem(game.itemDatabase.GetItem(ItemDatabase.Noun.bread), game.buildingController.buildingsInScene[0].transform, citizen);
+		TestGame.Wait(1);
+		float xp = game.progressionSystem.xp;
+		TestGame.Drag(item.transform.position, citizen.transform.position);
+		Assert.Equal(ItemDatabase.Noun.none, citizen.wantsItemType);
+		TestGame.Wait(10);
+		Assert.True(CoinController.instance.coins > 0);
+		Assert.True(game.progressionSystem.xp > xp);
+		Assert.DoesNotContain(item, game.itemController.skyItemsInScene);
+	}
+
+	[Fact]
+	public void Shop_RefusesWhatTheCoinsCannotBuyAndPlacesABoughtDecorThatIsBuiltOverTime() {
+		TestTown.Start();
+		MainGUI.instance.shopGUI.shoppingBag.OpenClose();
+		var shop = ShopController.instance;
+		Assert.True(shop.menuOpen);
+		shop.AttemptPurchase(0);
+		Assert.Null(game.buildingController.activeGhostStructure);
+
+		TestGame.Input("key M");
+		shop.AttemptPurchase(0);
+		var ghost = game.buildingController.activeGhostStructure;
+		Assert.NotNull(ghost);
+		Assert.True(game.interaction.IsBuildMode());
+		Assert.True(ghost.CanPlace());
+		ConfirmMenu.instance.ButtonClicked(ConfirmMenu.Status.STATUS_CONFIRM);
+		TestGame.Wait(1);
+		Assert.False(game.interaction.IsBuildMode());
+		var decor = game.decorController.decorInScene.Last();
+		Assert.Equal(Structure.StructureState.StructureConstruction, decor.state);
+		Assert.Equal(100 - shop.selectedMenu[0].GetPrice(), CoinController.instance.coins);
+		TestGame.Wait(decor.decorData.buildTime + 1);
+		Assert.Equal(Structure.StructureState.StructureNormal, decor.state);
+	}
+
+	[Fact]
+	public void Roads_JoinTheirNeighboursIntoShapes() {
+		TestTown.Start();
+		var first = game.roadController.AddRoad(new Vector2(2, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		var second = game.roadController.AddRoad(new Vector2(2.5f, 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		var lone = game.roadController.AddRoad(new Vector2(6, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		Assert.Equal(1, first.numberOfConnections);
+		Assert.Equal(1, second.numberOfConnections);
+		Assert.Equal(0, lone.numberOfConnections);
+		Assert.True(first.connectedTile.isPassable);
+	}
+}
