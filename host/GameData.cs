@@ -52,6 +52,8 @@ public static partial class Scenes {
 			verbType = v, sprite = Blank(v + " tool"), interactionCounts = 3, offset = new Vector2(1, 0), unlocked = true, animator = ToolAnimator()
 		}).ToList();
 
+		foreach (var database in game.GetComponents<Database>()) database.configFileName = database.GetType().Name + ".json";
+
 		var tool = Pre("VerbTool", typeof(Dragable), typeof(Animator));
 		Sprite(tool, "tool");
 		tool.AddComponent<BoxCollider2D>();
@@ -63,7 +65,7 @@ public static partial class Scenes {
 		exitPrefab.GetComponent<Clickable>().position = Interactable.Position.LowerGUI;
 		game.verbumDatabase.exitButton = exitPrefab;
 
-		// what each level opens: a building with its letters, words, citizen, decor and road
+		// what each level opens: a building with its letters, words and citizen; the level after, decor and a road
 		var areas = new List<AreaData>();
 		int level = 1;
 		foreach (var area in Values<Globals.AreaLevel>()) {
@@ -74,9 +76,9 @@ public static partial class Scenes {
 				building.levelLetters.AddRange(Enumerable.Range(0, 3).Select(i => new LevelupLetterData { levelToUnlock = level, charType = (CharType)(5 + 3 * index + i) }).Where(l => (int)l.charType <= 28));
 				building.levelWords.Add(new LevelupWordData { levelToUnlock = level, itemType = game.structureDatabase.GetStructure(building.structureType).itemTypes[0] });
 				building.levelCitizen.Add(new LevelupCitizenData { levelToUnlock = level, citizenType = (CitizenDatabase.CitizenType)index });
-				building.levelDecor.Add(new LevelupDecorData { levelToUnlock = level, decorType = Values<DecorDatabase.DecorType>()[10 + index] });
+				building.levelDecor.Add(new LevelupDecorData { levelToUnlock = level + 1, decorType = Values<DecorDatabase.DecorType>()[10 + index] });
 				if (index < Values<RoadDatabase.RoadType>().Length - 1) {
-					building.levelRoad.Add(new LevelupRoadData { levelToUnlock = level, roadType = (RoadDatabase.RoadType)(index + 1) });
+					building.levelRoad.Add(new LevelupRoadData { levelToUnlock = level + 1, roadType = (RoadDatabase.RoadType)(index + 1) });
 				}
 				data.levelUpBuildingData.Add(building);
 			}

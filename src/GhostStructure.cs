@@ -66,6 +66,11 @@ public class GhostStructure : MonoBehaviour {
 		ConfirmMenu.instance.PressedButtonEvent -= PressedButton;
 		ConfirmMenu.instance.HideButtons();
 		GameController.instance.interaction.SetBuildMode(false);
+		// a building from the builder ends the level up: the game goes on with its GUI
+		if (spawner.buildingType == GhostStructureSpawner.BuildingType.structure && !GameController.instance.interaction.IsEditMode()) {
+			MainGUI.instance.RevertVisibleGUI();
+			GameController.instance.PauseGame(false);
+		}
 		if (GameController.instance.buildingController.activeGhostStructure == this) {
 			GameController.instance.buildingController.activeGhostStructure = null;
 		}

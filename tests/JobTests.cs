@@ -178,3 +178,79 @@ public class PlayJobTests {
 		Assert.True(first.connectedTile.isPassable);
 	}
 }
+
+public class ProgressJobTests {
+	static GameController game { get { return GameController.instance; } }
+
+	[Fact]
+	public void XpAndLevels_ALevelUnlocksWhatItsDataListsAndShowsItsBuilding() {
+		TestTown.Start();
+		TestGame.Input("key L");
+		TestGame.Input("key L");
+		Assert.Equal(1, game.progressionSystem.GetLevel());
+		Assert.True(game.structureDatabase.GetStructure(StructureDatabase.StructureType.bakery).unlocked);
+		Assert.True(game.letterDatabase.IsCharUnlocked(CharType.char5));
+		Assert.True(game.itemDatabase.GetItem(ItemDatabase.Noun.bread).unlocked);
+		Assert.True(game.interaction.IsBuildMode());
+		TestGame.Wait(7);
+		var ghost = game.buildingController.activeGhostStructure;
+		Assert.NotNull(ghost);
+		TestGame.Drag(ghost.transform.position, new Vector3(5, 2.5f, 0));
+		Assert.True(ghost.CanPlace());
+		ConfirmMenu.instance.ButtonClicked(ConfirmMenu.Status.STATUS_CONFIRM);
+		TestGame.Wait(1);
+		Assert.Equal(StructureDatabase.StructureType.bakery, game.buildingController.buildingsInScene.Single().structureData.structureType);
+		Assert.False(game.pauseGame);
+	}
+
+	[Fact]
+	public void Areas_OpenAtTheirLevelAndTheLiteVersionStopsAtItsCap() {
+		TestTown.Start();
+		float width = MainCameraControls.instance.levelSize.width;
+		game.progressionSystem.AddXp(10);
+		Assert.Equal(Globals.AreaLevel.area1, game.progressionSystem.areaLevel);
+		Assert.True(TheGrid.instance.regions[1].unlocked);
+		Assert.True(MainCameraControls.instance.levelSize.width > width);
+		for (int i = 0; i < 20; i++) game.progressionSystem.AddXp(1);
+		Assert.Equal(game.progressionSystem.maxLevelForLiteVersion, game.progressionSystem.GetLevel());
+	}
+
+	[Fact]
+	public void DebugSetup_KeysAddCoinsXpSlimeAndSaveTheDatabases() {
+		TestTown.Start();
+		TestGame.Input("key M");
+		Assert.Equal(100, CoinController.instance.coins);
+		TestGame.Input("key G");
+		Assert.True(TheGrid.instance.showGrid);
+		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(6, 2, 0));
+		TestGame.Input("key S");
+		Assert.NotNull(TheGrid.instance.GetTileAtWorldPosition(new Vector2(6, 2)).connectStructure as Slime);
+		TestGame.Input("key K");
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "configFilesJson", "ItemDatabase.json")));
+	}
+
+	[Fact]
+	public void DayAndNight_TheSunAndMoonMoveWithTheTimeOfDay() {
+		TestTown.Start();
+		var day = game.dayNightControl;
+		day.timeOfDay = 0f;
+		TestGame.Wait(0.1f);
+		float sunAtDawn = day.theSun.transform.localPosition.y;
+		day.timeOfDay = 0.5f;
+		TestGame.Wait(0.1f);
+		Assert.True(day.theSun.transform.localPosition.y < sunAtDawn);
+		Assert.True(day.nightSky.color.a > day.sunRays.color.a);
+	}
+
+	[Fact]
+	public void Camera_PansByDragAndStaysInTheLevel() {
+		TestTown.Start();
+		var camera = MainCameraControls.instance;
+		camera.zoom = camera.minZoom;
+		var start = camera.transform.position;
+		TestGame.Input("drag 800 300 300 300");
+		Assert.True(camera.transform.position.x > start.x);
+		for (int i = 0; i < 5; i++) TestGame.Input("drag 900 300 100 300");
+		Assert.Equal(camera.levelSize.xMax, camera.transform.position.x + camera.zoom * 4f / 3f, 2);
+	}
+}

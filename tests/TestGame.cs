@@ -14,6 +14,7 @@ public static class TestGame {
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "minimo-test-" + Guid.NewGuid() + ".json");
 		log = new StringWriter();
 		Console.SetOut(log);
+		UnityEngine.Random.InitState(0);
 		Program.Start();
 		PlayerLoop.LoadScene(scene);
 	}
