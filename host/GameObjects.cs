@@ -393,6 +393,7 @@ public static partial class Scenes {
 		scroll.layer = Interactable.guiLayer;
 		Sprite(scroll, "scroll area");
 		scroll.AddComponent<BoxCollider2D>();
+		scroll.AddComponent<Dragable>().position = Interactable.Position.LowerGUI;
 		scroll.GetComponent<CrossPromotionScrollController>().listParent = list;
 	}
 

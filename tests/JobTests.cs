@@ -254,3 +254,100 @@ public class ProgressJobTests {
 		Assert.Equal(camera.levelSize.xMax, camera.transform.position.x + camera.zoom * 4f / 3f, 2);
 	}
 }
+
+public class ServiceJobTests {
+	static GameController game { get { return GameController.instance; } }
+
+	[Fact]
+	public void Language_SwitchingToDanishReloadsTheStringsAndLabels() {
+		TestTown.Start();
+		var label = new GameObject("Label").AddComponent<LocalizedLabel>();
+		label.gameObject.AddComponent<TextMesh>();
+		label.stringKey = "bread";
+		TestGame.Wait(0.1f);
+		Assert.Equal("bread", label.GetComponent<TextMesh>().text);
+		TestGame.Input("hold Q");
+		TestGame.Input("key Alpha1");
+		TestGame.Input("release Q");
+		Assert.Equal("Danish", LocalizationController.currentLanguage);
+		Assert.Equal("brød", Local.STR["bread"]);
+		Assert.Equal("brød", label.GetComponent<TextMesh>().text);
+		Assert.Equal("Danish", PlayerPrefs.GetString("CurrentTextLanguage"));
+		LocalizationController.get.ChangeLanguage("English");
+	}
+
+	[Fact]
+	public void CitySign_TheAvatarChosenOnTheSignIsSaved() {
+		TestTown.Start();
+		game.citySignController.inGameSign.gameObject.SetActive(true);
+		game.citySignController.inGameSign.Init();
+		TestGame.Click(game.citySignController.inGameSign.transform.position, Camera.main);
+		Assert.Equal(1, game.citySignController.GetAvatarID());
+		Assert.Equal(1, game.stateController.gameState.avatarID);
+		Assert.Equal(game.citySignController.avatars[1], game.citySignController.inGameSign.avatarRenderer.sprite);
+	}
+
+	[Fact]
+	public void Online_ATownSavedToTheServerIsVisitedAsASpectator() {
+		// a server of its own, on which this town is the only one to visit
+		var shared = Program.server;
+		Program.server = new GameServer.Server();
+		try {
+			TestTown.Start();
+			VisitATown();
+		}
+		finally {
+			Program.server.Dispose();
+			Program.server = shared;
+		}
+	}
+
+	static void VisitATown() {
+		TestGame.Wait(2);
+		Assert.True(ServerCommunication.instance.userID > 0);
+		game.decorController.AddNewDecor(new Vector2(3, 3), DecorDatabase.DecorType.blueOakTree, true);
+		game.stateController.SaveGameState(true);
+		TestGame.Wait(2);
+		TestGame.Input("key W");
+		TestGame.Wait(6);
+		Assert.True(game.isOnlineSpectator);
+		Assert.Contains(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
+		Assert.True(SpectatorGUI.instance.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void CrossPromotion_TheListIsReadFromItsXmlAndScrolls() {
+		TestGame.Open(Scenes.Game);
+		TestGame.Wait(2);
+		var list = Object.FindObjectOfType<CrossPromotionController>();
+		var items = list.GetComponentsInChildren<CrossPromotionItem>();
+		Assert.Equal(new[] { "Numbers", "Colours" }, items.Select(i => i.headline));
+		var scroll = list.GetComponentInChildren<CrossPromotionScrollController>();
+		float x = list.transform.position.x;
+		var at = GUICamera.instance.camera.WorldToScreenPoint(scroll.transform.position);
+		TestGame.Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", at.x, at.y, at.x + 200));
+		Assert.True(list.transform.position.x < x);
+	}
+
+	[Fact]
+	public void Facebook_AnImageIsPostedAfterLoggingIn() {
+		TestGame.Open(Scenes.Game);
+		bool? posted = null;
+		FacebookImagePoster.instance.PostImage(new Texture2D(4, 4), "My town", m => posted = m.success);
+		TestGame.Wait(1);
+		Assert.True(posted);
+		Assert.Contains("Facebook: posted an image", TestGame.log.ToString());
+	}
+
+	[Fact]
+	public void CitizenAnimationTester_PlaysEachAnimation() {
+		TestGame.Open(Scenes.AnimationTester);
+		TestGame.Wait(1);
+		var tester = Object.FindObjectOfType<CitizenAnimationTester>();
+		tester.playanimation = CitizenAnimator.playAnimation.happy;
+		TestGame.Wait(0.1f);
+		var animator = tester.GetComponent<CitizenAnimator>();
+		Assert.True(animator.animator.GetCurrentAnimatorStateInfo(0).IsName("happy"));
+		Assert.Equal(game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.baker).headHappy, animator.headRenderer.sprite);
+	}
+}

@@ -55,8 +55,10 @@ namespace GameServer {
 				users.Add(user);
 				return new { user.id, user.shortCode, user.longCode };
 			}
-			if (path[0] == "users" && path.Length == 2 && path[1] == "random" && users.Count > 0) {
-				var user = users[random.Next(users.Count)];
+			// a random user who has a town to visit
+			var visitable = users.Where(u => u.saves.Count > 0).ToList();
+			if (path[0] == "users" && path.Length == 2 && path[1] == "random" && visitable.Count > 0) {
+				var user = visitable[random.Next(visitable.Count)];
 				return new { user.id, user.shortCode };
 			}
 			if (path[0] == "save-games") {

@@ -40,7 +40,8 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
+		// Waits a moment for the answer, so that a run takes the same frames whatever the machine.
+		public bool isDone { get { task.Wait(TimeSpan.FromSeconds(10)); return task.IsCompleted; } }
 		public string error { get { return isDone ? failure : null; } }
 		public byte[] bytes { get { return data; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
