@@ -22,12 +22,14 @@ public class ConnectStructure : Structure {
 		}
 	}
 
+	// joins its neighbours; the tiles citizens can walk to change with it
 	public void SetupStructure(GridTile gridTile) {
 		connectedTile = gridTile;
 		CalculateShape();
 		foreach (ConnectStructure neighbour in GetNeighbours()) {
 			neighbour.CalculateShape();
 		}
+		TheGrid.instance.UpdateAvailableTiles();
 	}
 
 	// the structures of the same kind on the tiles that share an edge with this one
@@ -70,6 +72,7 @@ public class ConnectStructure : Structure {
 				connectedTile.connectStructure = null;
 			}
 			connectedTile.isFree = GridTile.BlockedType.IsFree;
+			TheGrid.instance.UpdateAvailableTiles();
 		}
 	}
 }

@@ -351,3 +351,53 @@ public class ServiceJobTests {
 		Assert.Equal(game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.baker).headHappy, animator.headRenderer.sprite);
 	}
 }
+
+public class TownLifeJobTests {
+	static GameController game { get { return GameController.instance; } }
+
+	[Fact]
+	public void Citizens_WalkOnRoadsAndGetNeeds() {
+		TestTown.Start();
+		TestGame.Input("key L");
+		TestGame.Input("key L");
+		TestGame.Wait(7);
+		TestGame.Drag(game.buildingController.activeGhostStructure.transform.position, new Vector3(5, 2.5f, 0));
+		ConfirmMenu.instance.ButtonClicked(ConfirmMenu.Status.STATUS_CONFIRM);
+		foreach (var x in new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f })
+			game.roadController.AddRoad(new Vector2(x, x % 1 == 0 ? 1 : 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		game.roadController.NewConnectorCreated();
+		var citizen = game.citizenController.AddNewCitizen(new Vector2(2, 1), CitizenDatabase.CitizenType.baker);
+		var visited = new System.Collections.Generic.HashSet<GridTile>();
+		for (int i = 0; i < 40; i++) {
+			TestGame.Wait(0.5f);
+			visited.Add(TheGrid.instance.GetTileAtWorldPosition(citizen.scenePosition));
+		}
+		Assert.True(visited.Count > 2);
+		Assert.All(visited, t => Assert.True(t.isPassable));
+		Assert.Equal(ItemDatabase.Noun.bread, citizen.wantsItemType);
+	}
+
+	[Fact]
+	public void EditMode_AStructureIsPickedUpAndPlacedElsewhere() {
+		TestTown.Start();
+		var center = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(.5f, .5f));
+		var decor = game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.blueOakTree, true);
+		TestGame.Input("key M");
+		TestGame.Input("key E");
+		TestGame.Wait(2);
+		Assert.True(game.interaction.IsEditMode());
+		var gui = MainGUI.instance.editModeGui;
+		TestGame.Click(gui.pickUpButton.transform.position, GUICamera.instance.camera);
+		TestGame.Wait(1);
+		Assert.False(decor);
+		var ghost = game.buildingController.activeGhostStructure;
+		TestGame.Drag(ghost.transform.position, new Vector3(8, 3, 0));
+		TestGame.Click(gui.placeButton.transform.position, GUICamera.instance.camera);
+		TestGame.Wait(1);
+		var moved = game.decorController.decorInScene.Single(d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
+		Assert.Equal(8, moved.transform.position.x, 0);
+		Assert.Equal(100, CoinController.instance.coins);
+		TestGame.Click(gui.exitButton.transform.position, GUICamera.instance.camera);
+		Assert.False(game.interaction.IsEditMode());
+	}
+}
