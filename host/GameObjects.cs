@@ -49,6 +49,8 @@ public static partial class Scenes {
 		monsters.thiefHouse = House<ThiefHouse>("ThiefHouse", new Vector3(7, 0.5f, 0.5f));
 		monsters.tickleHouse = House<TickleHouse>("TickleHouse", new Vector3(12, 0.5f, 0.5f));
 		monsters.fartHouse = House<FartHouse>("FartHouse", new Vector3(16, 0.5f, 0.5f));
+		monsters.slimeMonsterStartPoint = new Vector2(-3, 1);
+		monsters.slimeMonsterAttackPoint = new Vector2(4, 1);
 		monsters.levelToIntroduceSlime = 2;
 		monsters.levelToIntroduceTheif = 3;
 		monsters.levelToIntroduceTickle = 4;

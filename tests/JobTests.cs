@@ -401,3 +401,97 @@ public class TownLifeJobTests {
 		Assert.False(game.interaction.IsEditMode());
 	}
 }
+
+public class VerbJobTests {
+	static GameController game { get { return GameController.instance; } }
+
+	// spells the word the spellword asks for with sky letters, as the player drags them
+	static void SpellTheWord() {
+		var spellword = game.lettersController.spellword;
+		TestGame.Wait(1);
+		while (spellword.GetUnanswerQuestionLetter() != null) {
+			var question = spellword.GetUnanswerQuestionLetter();
+			foreach (var l in game.lettersController.skyLettersInScene.ToList()) game.lettersController.RemoveLetter(l);
+			var letter = game.lettersController.AddSkyLetter(new Vector3(1, 8, 0), new Vector3(1, 8, 0), question.charType, Globals.AreaLevel.area0);
+			TestGame.Wait(1.5f);
+			TestGame.Drag(letter.transform.position, question.transform.position);
+		}
+		TestGame.Wait(6);
+	}
+
+	// holds the tool at the object for a while, as the fan is held at a cloud
+	static void HoldTool(Transform target, float seconds) {
+		var tool = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
+		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(tool.transform.position);
+		UnityEngine.Input.SetMouseButton(0, true);
+		Program.Frames(1);
+		for (float t = 0; t < seconds; t += Time.deltaTime) {
+			UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(target.position + new Vector3(1 + Mathf.Sin(t * 10) * 0.1f, 0, 0));
+			Program.Frames(1);
+		}
+		UnityEngine.Input.SetMouseButton(0, false);
+		Program.Frames(1);
+	}
+
+	// works the tool over the object, from side to side
+	static void UseTool(Transform target, int strokes) {
+		var tool = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
+		for (int i = 0; i < strokes; i++) {
+			var side = new Vector3(i % 2 == 0 ? 1 : -1, 0, 0);
+			TestGame.Drag(tool.transform.position, target.position - side);
+			TestGame.Drag(tool.transform.position, target.position + side);
+		}
+		TestGame.Wait(1);
+	}
+
+	[Fact]
+	public void Decor_ItsVerbIsSpelledAndDoneWithItsTool() {
+		TestTown.Start();
+		var decor = game.decorController.AddNewDecor(new Vector2(5, 3), DecorDatabase.DecorType.greenPineTree, true);
+		TestGame.Wait(1);
+		TestGame.Click(decor.transform.position, Camera.main);
+		Assert.Equal("saw", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		SpellTheWord();
+		Assert.True(decor.verbInteraction_decor.toolObject.isActive);
+		float xp = game.progressionSystem.xp;
+		UseTool(decor.transform, 3);
+		TestGame.Wait(2);
+		Assert.False(decor);
+		Assert.True(game.progressionSystem.xp > xp);
+	}
+
+	[Fact]
+	public void Monsters_ArriveWithXpAndGoHome() {
+		TestTown.Start();
+		for (int i = 0; i < 4; i++) game.progressionSystem.AddXp(1);
+		TestGame.Wait(3);
+		var slime = game.monsterController.monstersObjectsInScene.Single(m => m.monsterType == MonsterDatabase.MonsterType.slime);
+		Assert.True(MainCameraControls.instance.lockCamera);
+		TestGame.Wait(30);
+		Assert.False(slime);
+		Assert.False(MainCameraControls.instance.lockCamera);
+	}
+
+	[Fact]
+	public void FartMonster_CloudsAreBlownAwayWithTheFanAndTheFartCageFreesItsCitizen() {
+		TestTown.Start();
+		var cloud = game.fartCloudcontroller.AddFart(new Vector2(5, 3));
+		TestGame.Wait(1);
+		TestGame.Click(cloud.transform.position, Camera.main);
+		Assert.Equal("blow", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		SpellTheWord();
+		HoldTool(cloud.transform, 2);
+		TestGame.Wait(1);
+		Assert.False(cloud);
+
+		foreach (var c in new[] { CharType.char14, CharType.char15 }) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
+		var cage = game.fartCageController.AddNewFartCage(new Vector2(6, 3), CitizenDatabase.CitizenType.baker);
+		TestGame.Wait(1);
+		TestGame.Click(cage.transform.position, Camera.main);
+		SpellTheWord();
+		UseTool(cage.transform, 3);
+		TestGame.Wait(2);
+		Assert.False(cage);
+		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.baker);
+	}
+}
