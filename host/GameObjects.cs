@@ -45,10 +45,10 @@ public static partial class Scenes {
 
 		// the monsters' houses
 		var monsters = game.monsterController;
-		monsters.slimeHouse = House<SlimeHouse>("SlimeHouse", new Vector3(3, 0.5f, 0.5f));
-		monsters.thiefHouse = House<ThiefHouse>("ThiefHouse", new Vector3(7, 0.5f, 0.5f));
-		monsters.tickleHouse = House<TickleHouse>("TickleHouse", new Vector3(12, 0.5f, 0.5f));
-		monsters.fartHouse = House<FartHouse>("FartHouse", new Vector3(16, 0.5f, 0.5f));
+		monsters.slimeHouse = House<SlimeHouse>("SlimeHouse", new Vector3(3, 4, 4));
+		monsters.thiefHouse = House<ThiefHouse>("ThiefHouse", new Vector3(7, 4, 4));
+		monsters.tickleHouse = House<TickleHouse>("TickleHouse", new Vector3(12, 4, 4));
+		monsters.fartHouse = House<FartHouse>("FartHouse", new Vector3(16, 4, 4));
 		monsters.slimeMonsterStartPoint = new Vector2(-3, 1);
 		monsters.slimeMonsterAttackPoint = new Vector2(4, 1);
 		monsters.levelToIntroduceSlime = 2;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 
 // holds a sky letter on a rope below itself
 public class RopeGrapper : MonoBehaviour {
@@ -28,10 +29,11 @@ public class RopeGrapper : MonoBehaviour {
 		return attachTo;
 	}
 
-	// takes hold of the letter, or lets go of it with null, so it floats again
+	// takes hold of the letter, or lets go of it with null, so it floats again unless another rope holds it
 	public void SetAttachTo(Transform target) {
-		if (attachTo != null) {
-			SetFloating(attachTo, true);
+		Transform held = attachTo;
+		if (held != null && !Array.Exists(FindObjectsOfType<RopeGrapper>(), g => g != this && g.attachTo == held)) {
+			SetFloating(held, true);
 		}
 		attachTo = target;
 		if (attachTo != null) {

@@ -406,12 +406,12 @@ public class VerbJobTests {
 	static GameController game { get { return GameController.instance; } }
 
 	// spells the word the spellword asks for with sky letters, as the player drags them
-	static void SpellTheWord() {
+	public static void SpellTheWord() {
 		var spellword = game.lettersController.spellword;
 		TestGame.Wait(1);
 		while (spellword.GetUnanswerQuestionLetter() != null) {
 			var question = spellword.GetUnanswerQuestionLetter();
-			foreach (var l in game.lettersController.skyLettersInScene.ToList()) game.lettersController.RemoveLetter(l);
+			foreach (var l in game.lettersController.skyLettersInScene.Where(l => l.floatingInSky.enabled).ToList()) game.lettersController.RemoveLetter(l);
 			var letter = game.lettersController.AddSkyLetter(new Vector3(1, 8, 0), new Vector3(1, 8, 0), question.charType, Globals.AreaLevel.area0);
 			TestGame.Wait(1.5f);
 			TestGame.Drag(letter.transform.position, question.transform.position);
@@ -493,5 +493,92 @@ public class VerbJobTests {
 		TestGame.Wait(2);
 		Assert.False(cage);
 		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.baker);
+	}
+}
+
+public class MonsterJobTests {
+	static GameController game { get { return GameController.instance; } }
+
+	static void Unlock(params CharType[] letters) {
+		foreach (var c in letters) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
+	}
+
+	[Fact]
+	public void SlimeMonster_SlimeJoinsOnTheTilesAndTheVacuumCleansIt() {
+		TestTown.Start();
+		var first = game.slimeController.AddNewSlime(new Vector2(5, 2));
+		var second = game.slimeController.AddNewSlime(new Vector2(5.5f, 2.25f));
+		game.slimeController.NewConnectorCreated();
+		Assert.Equal(1, first.numberOfConnections);
+		Assert.Null(game.slimeController.AddNewSlime(new Vector2(5, 2)));
+		Unlock(CharType.char2, CharType.char11, CharType.char13);
+		TestGame.Click(first.transform.position, Camera.main);
+		Assert.Equal("clean", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		VerbJobTests.SpellTheWord();
+		TestGame.Wait(3);
+		var vacuum = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
+		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(vacuum.transform.position);
+		UnityEngine.Input.SetMouseButton(0, true);
+		for (int i = 0; i < 30; i++) {
+			UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(first.transform.position + new Vector3(0.5f, 0.5f, 0));
+			Program.Frames(1);
+		}
+		UnityEngine.Input.SetMouseButton(0, false);
+		TestGame.Wait(1);
+		Assert.False(first);
+		Assert.Equal(0, second.numberOfConnections);
+	}
+
+	[Fact]
+	public void ThiefMonster_StealsALetterOnARopeAndTheScissorsCutIt() {
+		TestTown.Start();
+		TestGame.Wait(10);
+		TestGame.Input("hold M");
+		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(5, 2, 0));
+		TestGame.Input("key Alpha2");
+		TestGame.Input("release M");
+		var thief = Object.FindObjectOfType<ThiefMonster>();
+		for (int i = 0; i < 120 && thief.ropeGrapper.GetAttachTo() == null; i++) TestGame.Wait(1);
+		var letter = thief.ropeGrapper.GetAttachTo();
+		Assert.NotNull(letter);
+		Assert.False(letter.GetComponent<FloatingInSky>().enabled);
+
+		// the thief takes it home, where it hangs on the house's rope
+		var house = game.monsterController.thiefHouse;
+		for (int i = 0; i < 120 && thief; i++) TestGame.Wait(1);
+		Assert.Equal(letter, house.ropeGrapper.GetAttachTo());
+		Unlock(CharType.char2, CharType.char20, CharType.char19);
+		MainCameraControls.instance.transform.position = new Vector3(house.transform.position.x, 3, -10);
+		var rope = house.ropeGrapper.rope;
+		TestGame.Click(rope.transform.position + new Vector3(0, 0.3f, 0), Camera.main);
+		Assert.Equal("cut", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		VerbJobTests.SpellTheWord();
+		for (int i = 0; i < 3; i++) {
+			var scissors = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
+			TestGame.Drag(scissors.transform.position, rope.transform.position);
+		}
+		TestGame.Wait(1);
+		Assert.Null(house.ropeGrapper.GetAttachTo());
+		Assert.True(letter.GetComponent<FloatingInSky>().enabled);
+	}
+
+	[Fact]
+	public void Cages_ACagedCitizenIsFreedWithTheHammer() {
+		TestTown.Start();
+		var cage = game.cageController.AddCage(new Vector2(12, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.farmer), true);
+		Unlock(CharType.char1, CharType.char17, CharType.char10);
+		TestGame.Wait(1);
+		MainCameraControls.instance.transform.position = new Vector3(12, 3, -10);
+		TestGame.Click(cage.transform.position, Camera.main);
+		Assert.Equal("break", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		VerbJobTests.SpellTheWord();
+		for (int i = 0; i < 3; i++) {
+			var hammer = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
+			TestGame.Drag(hammer.transform.position, cage.transform.position);
+			TestGame.Wait(1);
+		}
+		TestGame.Wait(2);
+		Assert.False(cage);
+		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.farmer);
 	}
 }
