@@ -7,13 +7,23 @@ public class JobTests {
 	static GameController game { get { return GameController.instance; } }
 
 	[Fact]
-	public void Intro_PlaysTheAdAndIntroThenLoadsTheGameScene() {
-		TestGame.Open(Scenes.First);
-		TestGame.Wait(3);
+	public void Intro_PlaysTheVideoThenLoadsTheGameScene() {
+		TestGame.Open(Scenes.Intro);
+		TestGame.Wait(2);
 		Assert.Equal(Scenes.Intro, PlayerLoop.loadedScene);
-		TestGame.Wait(6);
+		Assert.True(Object.FindObjectOfType<IntroScreen>().video.GetCurrentAnimatorStateInfo(0).IsName("video"));
+		TestGame.Wait(4);
 		Assert.Equal(Scenes.Game, PlayerLoop.loadedScene);
-		Assert.Contains("Advertisement: showing an ad", TestGame.log.ToString());
+	}
+
+	[Fact]
+	public void RestartWithAnAd_TheLiteVersionShowsAnAdThenLoadsTheLevel() {
+		TestGame.Open(Scenes.First);
+		TestGame.Wait(0.5f);
+		Assert.Equal(Scenes.First, PlayerLoop.loadedScene);
+		Assert.True(UnityEngine.Advertisements.Advertisement.isShowing);
+		TestGame.Wait(1);
+		Assert.Equal(Scenes.Intro, PlayerLoop.loadedScene);
 	}
 
 	[Fact]
