@@ -130,16 +130,7 @@ public static partial class Scenes {
 		// creatures
 		var citizen = Pre("Citizen", typeof(Citizen), typeof(Dragable));
 		citizen.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 1.2f);
-		var body = Obj("Body", citizen.transform, typeof(CitizenAnimator), typeof(Animator));
-		var animator = body.GetComponent<CitizenAnimator>();
-		animator.animator = body.GetComponent<Animator>();
-		animator.animator.runtimeAnimatorController = CitizenAnimatorController();
-		animator.bodyRenderer = Sprite(Obj("body", body.transform), "body");
-		animator.headRenderer = Sprite(Obj("head", body.transform), "head");
-		animator.armLeftRenderer = Sprite(Obj("armLeft", body.transform), "arm");
-		animator.armRightRenderer = Sprite(Obj("armRight", body.transform), "arm");
-		animator.legLeftRenderer = Sprite(Obj("legLeft", body.transform), "leg");
-		animator.legRightRenderer = Sprite(Obj("legRight", body.transform), "leg");
+		CitizenBody(Obj("Body", citizen.transform));
 		var bubble = Button("item", citizen.transform, new Vector3(0.5f, 1.2f, 0), Interactable.Position.World);
 		var citizenScript = citizen.GetComponent<Citizen>();
 		citizenScript.itemClickable = bubble;
@@ -232,12 +223,13 @@ public static partial class Scenes {
 		cage.AddComponent<BoxCollider2D>();
 		cage.GetComponent<TCage>().verb = verb;
 		var citizen = Obj("CageCitizen", cage.transform, typeof(CageCitizen)).GetComponent<CageCitizen>();
-		citizen.head = Sprite(Obj("head", citizen.transform), "head");
-		citizen.body = Sprite(Obj("body", citizen.transform), "body");
-		citizen.armLeft = Sprite(Obj("armLeft", citizen.transform), "arm");
-		citizen.armRight = Sprite(Obj("armRight", citizen.transform), "arm");
-		citizen.legLeft = Sprite(Obj("legLeft", citizen.transform), "leg");
-		citizen.legRight = Sprite(Obj("legRight", citizen.transform), "leg");
+		var parts = BodyParts(citizen.transform);
+		citizen.head = parts[0];
+		citizen.body = parts[1];
+		citizen.armLeft = parts[2];
+		citizen.armRight = parts[3];
+		citizen.legLeft = parts[4];
+		citizen.legRight = parts[5];
 		return cage;
 	}
 
@@ -339,12 +331,13 @@ public static partial class Scenes {
 			var go = Obj("CitizenUnlock" + i, unlock.transform, typeof(Unlock_Sprite_Citizen));
 			Sprite(go, "citizen unlock");
 			var u = go.GetComponent<Unlock_Sprite_Citizen>();
-			u.head = Sprite(Obj("head", go.transform), "head");
-			u.body = Sprite(Obj("body", go.transform), "body");
-			u.armLeft = Sprite(Obj("armLeft", go.transform), "arm");
-			u.armRight = Sprite(Obj("armRight", go.transform), "arm");
-			u.legLeft = Sprite(Obj("legLeft", go.transform), "leg");
-			u.legRight = Sprite(Obj("legRight", go.transform), "leg");
+			var parts = BodyParts(go.transform);
+			u.head = parts[0];
+			u.body = parts[1];
+			u.armLeft = parts[2];
+			u.armRight = parts[3];
+			u.legLeft = parts[4];
+			u.legRight = parts[5];
 			return (Unlock_Sprite)u;
 		}).ToList();
 		gui.unlockGUI = unlock;
@@ -402,16 +395,29 @@ public static partial class Scenes {
 	// a citizen with the animation tester, opened by naming the scene at the start
 	static void BuildAnimationTester() {
 		BuildGame();
-		var tester = Obj("CitizenAnimationTester", null, typeof(CitizenAnimationTester), typeof(Animator));
-		var animator = tester.AddComponent<CitizenAnimator>();
-		animator.animator = tester.GetComponent<Animator>();
-		animator.animator.runtimeAnimatorController = CitizenAnimatorController();
-		animator.bodyRenderer = Sprite(Obj("body", tester.transform), "body");
-		animator.headRenderer = Sprite(Obj("head", tester.transform), "head");
-		animator.armLeftRenderer = Sprite(Obj("armLeft", tester.transform), "arm");
-		animator.armRightRenderer = Sprite(Obj("armRight", tester.transform), "arm");
-		animator.legLeftRenderer = Sprite(Obj("legLeft", tester.transform), "leg");
-		animator.legRightRenderer = Sprite(Obj("legRight", tester.transform), "leg");
+		var tester = Obj("CitizenAnimationTester", null, typeof(CitizenAnimationTester));
+		CitizenBody(tester);
 		tester.GetComponent<CitizenAnimationTester>().type = CitizenDatabase.CitizenType.baker;
+	}
+
+	// a citizen's animated body of six parts
+	static CitizenAnimator CitizenBody(GameObject body) {
+		var animator = body.AddComponent<CitizenAnimator>();
+		animator.animator = body.AddComponent<Animator>();
+		animator.animator.runtimeAnimatorController = CitizenAnimatorController();
+		var parts = BodyParts(body.transform);
+		animator.headRenderer = parts[0];
+		animator.bodyRenderer = parts[1];
+		animator.armLeftRenderer = parts[2];
+		animator.armRightRenderer = parts[3];
+		animator.legLeftRenderer = parts[4];
+		animator.legRightRenderer = parts[5];
+		return animator;
+	}
+
+	// head, body, left and right arm, left and right leg
+	static SpriteRenderer[] BodyParts(Transform parent) {
+		return new[] { "head", "body", "armLeft", "armRight", "legLeft", "legRight" }
+			.Select(part => Sprite(Obj(part, parent), part.Replace("Left", "").Replace("Right", ""))).ToArray();
 	}
 }

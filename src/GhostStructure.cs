@@ -35,25 +35,11 @@ public class GhostStructure : MonoBehaviour {
 
 	// every tile under it is open and free
 	public bool CanPlace() {
-		List<GridTile> tiles = FootprintTiles();
+		List<GridTile> tiles = LockToGrid.TilesAt(transform.position, xSize, ySize);
 		if (tiles.Count < xSize * ySize) {
 			return false;
 		}
 		return tiles.TrueForAll(t => TheGrid.instance.CanPlaceStructureOnTileWorldCords(t.transform.position, buildingData.canPlaceOnBlockedByNeighbor || spawner.buildingType == GhostStructureSpawner.BuildingType.road));
-	}
-
-	protected List<GridTile> FootprintTiles() {
-		List<GridTile> tiles = new List<GridTile>();
-		GridTile front = TheGrid.instance.GetTileAtWorldPosition(new Vector2(transform.position.x, transform.position.y - TheGrid.instance.gridTileHeight * (ySize - 1) / 2f));
-		for (int i = 0; i < xSize && front != null; i++) {
-			GridTile tile = front;
-			for (int j = 0; j < ySize && tile != null; j++) {
-				tiles.Add(tile);
-				tile = tile.GetNorthWest();
-			}
-			front = front.GetNorthEast();
-		}
-		return tiles;
 	}
 
 	protected void PressedButton(ConfirmMenu.Status status) {

@@ -17,6 +17,11 @@ public class LockToGrid : MonoBehaviour {
 
 	// the tiles the structure covers when it stands at the position
 	public List<GridTile> TilesAt(Vector3 position) {
+		return TilesAt(position, xSize, ySize);
+	}
+
+	// the tiles of an xSize by ySize footprint, from its front tile along the north east and north west edges
+	public static List<GridTile> TilesAt(Vector3 position, int xSize, int ySize) {
 		List<GridTile> tiles = new List<GridTile>();
 		GridTile front = TheGrid.instance.GetTileAtWorldPosition(new Vector2(position.x, position.y - TheGrid.instance.gridTileHeight * (ySize - 1) / 2f));
 		for (int i = 0; i < xSize && front != null; i++) {
