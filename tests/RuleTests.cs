@@ -1,0 +1,127 @@
+// The rules, branches and error paths that the jobs rest on, grouped by the part they belong to.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RuleTests {
+	static GameController game { get { return GameController.instance; } }
+
+	[Fact]
+	public void Progression_LevelsFollowTheXpPerLevelOfTheirArea() {
+		TestTown.Start();
+		var progression = game.progressionSystem;
+		for (int level = 0; level < 8; level++) {
+			int xp = progression.XpRequiredToReachLevel(level);
+			Assert.Equal(level, progression.GetLevel(xp));
+			if (xp > 0) Assert.Equal(level - 1, progression.GetLevel(xp - 1));
+		}
+	}
+
+	[Fact]
+	public void Words_SpellingAdaptsToHowOftenAWordIsSpelledRightOrWrong() {
+		var word = new WordContainer(ItemDatabase.Noun.bread, 0, 0);
+		Assert.Equal(WordController.wordAdaptationState.state1, word.wordState);
+		word.timesSpelledCorrectly = 3;
+		Assert.Equal(WordController.wordAdaptationState.state2, word.wordState);
+		word.timesSpelledIncorrectly = 2;
+		Assert.Equal(WordController.wordAdaptationState.state1, word.wordState);
+		word.timesSpelledIncorrectly = 10;
+		Assert.Equal(WordController.wordAdaptationState.state1, word.wordState);
+		word.timesSpelledCorrectly = 300;
+		Assert.Equal(System.Enum.GetValues(typeof(WordController.wordAdaptationState)).Cast<WordController.wordAdaptationState>().Max(), word.wordState);
+	}
+
+	[Fact]
+	public void Letters_DanishLettersComeAfterTheAlphabetAndTheSkyHasACap() {
+		Assert.Equal(new[] { CharType.char1, CharType.char17, CharType.char27, CharType.char3 }, HelperFunctions.ConvertStringToCharTypes("brØd"));
+		Assert.Equal(new[] { 26, 28 }, HelperFunctions.ConvertStringToNumbers("æå"));
+		TestTown.Start();
+		var letters = game.lettersController;
+		letters.currentAllowedLettersInScene = 100;
+		int added = 0;
+		while (letters.AddSkyLetter(Vector3.zero, Vector3.zero, CharType.char0, Globals.AreaLevel.area0) != null && added < 50) added++;
+		Assert.Equal(letters.maximumLettersInTheSky, letters.skyLettersInScene.Count(l => l.partOfAreaLevel == Globals.AreaLevel.area0));
+		Assert.True(letters.AddSkyLetter(Vector3.zero, Vector3.zero, CharType.char0, Globals.AreaLevel.area1) != null);
+	}
+
+	[Fact]
+	public void Strings_TablesSkipCommentsKeepTheFirstOfADuplicateAndUnescape() {
+		TestTown.Start();
+		var table = new TextAsset(System.Text.Encoding.UTF8.GetBytes("a: one // comment\n// whole line\nb:two\\nlines\na: again\nnocolon\n")) { name = "test" };
+		Local.LoadStrings(table, "English");
+		Assert.Equal("one", Local.STR["a"]);
+		Assert.Equal("two\nlines", Local.STR["b"]);
+		Assert.Equal("_MISSING (c)_", Local.STR["c"]);
+		Assert.Contains("Duplicate key a", TestGame.log.ToString());
+		LocalizationController.get.ChangeLanguage("English");
+	}
+
+	[Fact]
+	public void Saves_PositionsAreRoundedAndOldSaveFormatsAreRead() {
+		var saved = new ControllerBackendObject(new Vector2(1.23456f, -2.3456f), 3);
+		Assert.Equal(1.23f, saved.xPosition, 5);
+		Assert.Equal(-2.35f, saved.yPosition, 5);
+		TestTown.Start();
+		GameState loaded = null;
+		string legacy = "{\"id\": 7, \"state\": \"{\\\"totalGold\\\": 12, \\\"decors\\\": [{\\\"decorType\\\": \\\"redCottonTree\\\"}]}\"}";
+		game.stateController.LoadGameState(s => loaded = s, legacy);
+		Assert.Equal(12, loaded.totalGold);
+		Assert.Equal(DecorDatabase.DecorType.greenSphereTree, loaded.decors.Single().decorType);
+	}
+
+	[Fact]
+	public void Server_AFailedCallReportsTheStatusCode() {
+		TestTown.Start();
+		int code = 0;
+		ServerCommunication.instance.GetSaveGame(9, "nobody", s => { }, (c, e) => code = c);
+		TestGame.Wait(0.5f);
+		Assert.Equal(404, code);
+	}
+
+	[Fact]
+	public void Touches_OnlyAllowedPartsOfTheScreenCanBeTouched() {
+		TestTown.Start();
+		var sign = game.citySignController.inGameSign;
+		sign.gameObject.SetActive(true);
+		sign.Init();
+		Interactable.SetAllowedNone();
+		Interactable.AddAllowed(Interactable.Position.LowerGUI);
+		TestGame.Click(sign.transform.position, Camera.main);
+		Assert.Equal(0, game.citySignController.GetAvatarID());
+		Interactable.SetAllowedAll();
+		TestGame.Click(sign.transform.position, Camera.main);
+		Assert.Equal(1, game.citySignController.GetAvatarID());
+	}
+
+	[Fact]
+	public void Paths_GoAlongRoadsAndThereIsNoneToATileRoadsDoNotReach() {
+		TestTown.Start();
+		foreach (var x in new[] { 2f, 2.5f, 3f, 3.5f })
+			game.roadController.AddRoad(new Vector2(x, x % 1 == 0 ? 1 : 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		var grid = TheGrid.instance;
+		var start = grid.GetTileAtWorldPosition(new Vector2(2, 1));
+		var end = grid.GetTileAtWorldPosition(new Vector2(3.5f, 1.25f));
+		var path = PathFindingController.instance.GeneratePath(start, end);
+		Assert.Equal(3, path.Count);
+		Assert.All(path, t => Assert.True(t.isPassable));
+		var away = grid.GetTileAtWorldPosition(new Vector2(8, 3));
+		Assert.Null(PathFindingController.instance.GeneratePath(start, away));
+	}
+
+	[Fact]
+	public void Grid_AStructureBlocksItsTilesAndItsNeighboursUntilItIsRemoved() {
+		TestTown.Start();
+		var building = game.buildingController.AddNewBuilding(new Vector2(5, 2.5f), StructureDatabase.StructureType.bakery);
+		var tiles = building.lockToGrid.TilesAt(building.transform.position);
+		Assert.Equal(4, tiles.Count);
+		Assert.All(tiles, t => Assert.Equal(GridTile.BlockedType.Blocked, t.isFree));
+		Assert.Contains(tiles[0].surrounding, t => t.isFree == GridTile.BlockedType.LockedByNeighbor);
+		Assert.False(grid.CanPlaceStructureOnTileWorldCords(tiles[0].transform.position));
+		game.buildingController.RemoveBuildingAccesser(building);
+		TestGame.Wait(0.5f);
+		Assert.All(tiles, t => Assert.Equal(GridTile.BlockedType.IsFree, t.isFree));
+	}
+
+	static TheGrid grid { get { return TheGrid.instance; } }
+}
