@@ -573,8 +573,16 @@ public class MonsterJobTests {
 	}
 
 	[Fact]
-	public void Cages_ACagedCitizenIsFreedWithTheHammer() {
+	public void TickleMonsterAndCages_ACitizenIsTickledAndACagedCitizenIsFreedWithTheHammer() {
 		TestTown.Start();
+		var tickled = game.citizenController.AddNewCitizen(new Vector2(5, 2), CitizenDatabase.CitizenType.baker);
+		TestGame.Input("hold M");
+		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(4, 2, 0));
+		TestGame.Input("key Alpha4");
+		TestGame.Input("release M");
+		for (int i = 0; i < 60 && tickled.citizenAnimator.playanimation != CitizenAnimator.playAnimation.tickled; i++) TestGame.Wait(1);
+		Assert.Equal(CitizenAnimator.playAnimation.tickled, tickled.citizenAnimator.playanimation);
+
 		var cage = game.cageController.AddCage(new Vector2(12, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.farmer), true);
 		Unlock(CharType.char1, CharType.char17, CharType.char10);
 		TestGame.Wait(1);
