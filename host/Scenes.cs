@@ -22,6 +22,7 @@ public static partial class Scenes {
 	static GameObject Obj(string name, Transform parent, params Type[] components) {
 		var go = parent != null && !PlayerLoop.InScene(parent.gameObject) ? PlayerLoop.Prefab(name) : new GameObject(name);
 		go.transform.parent = parent;
+		go.layer = parent != null ? parent.gameObject.layer : 0;
 		foreach (var c in components) go.AddComponent(c);
 		return go;
 	}
@@ -56,7 +57,6 @@ public static partial class Scenes {
 	// something that can be clicked: a sprite, its collider and the Clickable
 	static Clickable Button(string name, Transform parent, Vector3 localPosition, Interactable.Position position) {
 		var go = Obj(name, parent);
-		go.layer = parent != null ? parent.gameObject.layer : 0;
 		Sprite(go, name);
 		go.AddComponent<BoxCollider2D>();
 		var clickable = go.AddComponent<Clickable>();
