@@ -31,8 +31,6 @@ namespace GameServer {
 			listener.BeginGetContext(Answer, null);
 		}
 
-		public int userCount { get { lock (users) return users.Count; } }
-
 		void Answer(IAsyncResult result) {
 			HttpListenerContext context;
 			try { context = listener.EndGetContext(result); listener.BeginGetContext(Answer, null); }

@@ -91,7 +91,6 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 
 		// Where the object stands, with the size of what it shows.
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -167,16 +166,9 @@ namespace UnityEngine {
 			var local = position - transform.position;
 			return new Vector3(local.x / (orthographicSize * 2f * aspect) + 0.5f, local.y / (orthographicSize * 2f) + 0.5f, local.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 position) {
-			var p = transform.position;
-			return new Vector3(p.x + (position.x - 0.5f) * orthographicSize * 2f * aspect, p.y + (position.y - 0.5f) * orthographicSize * 2f, p.z + position.z);
-		}
 		public Vector3 WorldToScreenPoint(Vector3 position) {
 			var v = WorldToViewportPoint(position);
 			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 position) {
-			return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
 		}
 	}
 }

@@ -51,7 +51,6 @@ namespace UnityEngine {
 	public struct AnimatorStateInfo {
 		internal string name, tag;
 		public float length;
-		public float normalizedTime;
 		public bool IsName(string name) { return this.name == name; }
 		public bool IsTag(string tag) { return this.tag == tag; }
 	}
@@ -62,7 +61,6 @@ namespace UnityEngine {
 
 	public struct AnimationInfo {
 		public AnimationClip clip;
-		public float weight;
 	}
 
 	public class Animator : Behaviour {
@@ -87,12 +85,12 @@ namespace UnityEngine {
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			var s = Current;
 			if (s == null) return new AnimatorStateInfo();
-			return new AnimatorStateInfo { name = s.name, tag = s.tag, length = s.length, normalizedTime = s.length > 0f ? stateTime / s.length : 0f };
+			return new AnimatorStateInfo { name = s.name, tag = s.tag, length = s.length };
 		}
 
 		public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex) {
 			var s = Current;
-			return new[] { new AnimationInfo { clip = new AnimationClip { name = s == null ? "" : s.name, length = s == null ? 0f : s.length }, weight = 1f } };
+			return new[] { new AnimationInfo { clip = new AnimationClip { name = s == null ? "" : s.name, length = s == null ? 0f : s.length } } };
 		}
 
 		internal override void EngineUpdate() {

@@ -6,7 +6,6 @@ namespace UnityEngine {
 	}
 
 	public class Collider2D : Behaviour {
-		public bool isTrigger;
 		public Vector2 center;
 
 		public virtual Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.zero); } }

@@ -77,7 +77,6 @@ namespace UnityEngine {
 		public static bool GetKeyUp(KeyCode key) { return !keysLastFrame.Contains(key) && keysBefore.Contains(key); }
 		public static bool GetMouseButton(int button) { return buttonsLastFrame.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return buttonsLastFrame.Contains(button) && !buttonsBefore.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return !buttonsLastFrame.Contains(button) && buttonsBefore.Contains(button); }
 	}
 
 	// Kept in a file in the working folder, so that a saved game is there at the next start.
