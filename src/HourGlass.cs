@@ -10,10 +10,6 @@ public class HourGlass : MonoBehaviour {
 	protected float endTime;
 	protected bool running;
 
-	public bool isRunning {
-		get { return running; }
-	}
-
 	public void StartTimer(float seconds) {
 		endTime = Time.time + seconds;
 		running = true;
