@@ -21,10 +21,6 @@ public class Building : Structure {
 		buildingItem.SetItemState(true, itemSlotBigScale);
 	}
 
-	public override void CleanUpStructure() {
-		base.CleanUpStructure();
-	}
-
 	public override void DestroyStructure() {
 		GameController.instance.buildingController.RemoveBuildingAccesser(this);
 	}

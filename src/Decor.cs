@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 // a tree, flower or city decoration; if its data has a verb, a click spells it and its tool does it
 [RequireComponent(typeof(Clickable))]
@@ -45,21 +44,7 @@ public class Decor : Structure {
 
 	// grows up from nothing, then calls back
 	public void EaseInAccesser(System.Action callback = null) {
-		StartCoroutine(EaseIn(callback));
-	}
-
-	protected IEnumerator EaseIn(System.Action callback) {
-		Vector3 scale = transform.localScale;
-		float t = 0;
-		while (t < 1) {
-			transform.localScale = new Vector3(Ease.ElasticOut(0, scale.x, t), Ease.ElasticOut(0, scale.y, t), scale.z);
-			t += Time.deltaTime / easeInTime;
-			yield return null;
-		}
-		transform.localScale = scale;
-		if (callback != null) {
-			callback();
-		}
+		StartCoroutine(PopUp(easeInTime, callback));
 	}
 
 	public override void DestroyStructure() {

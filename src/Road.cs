@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 public class Road : ConnectStructure {
 
@@ -14,17 +13,8 @@ public class Road : ConnectStructure {
 		connectedTile = gridTile;
 		spriteRenderer.sprite = roadData.sprite;
 		if (animate) {
-			StartCoroutine(PopUp());
+			StartCoroutine(PopUp(0.5f, null));
 		}
-	}
-
-	protected IEnumerator PopUp() {
-		Vector3 scale = transform.localScale;
-		for (float t = 0; t < 1; t += Time.deltaTime * 2) {
-			transform.localScale = new Vector3(Ease.ElasticOut(0, scale.x, t), Ease.ElasticOut(0, scale.y, t), scale.z);
-			yield return null;
-		}
-		transform.localScale = scale;
 	}
 
 	// the road piece that joins on the same sides, if the road data has one

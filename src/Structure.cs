@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 // something built in the town and held on the grid by its LockToGrid
 public class Structure : SceneObject {
@@ -78,6 +79,19 @@ public class Structure : SceneObject {
 		}
 		if (hourGlass != null) {
 			hourGlass.TimerEvent -= FinishedConstruction;
+		}
+	}
+
+	// grows up from nothing with a bounce over the time, then calls back
+	protected IEnumerator PopUp(float time, Action callback) {
+		Vector3 scale = transform.localScale;
+		for (float t = 0; t < 1; t += Time.deltaTime / time) {
+			transform.localScale = new Vector3(Ease.ElasticOut(0, scale.x, t), Ease.ElasticOut(0, scale.y, t), scale.z);
+			yield return null;
+		}
+		transform.localScale = scale;
+		if (callback != null) {
+			callback();
 		}
 	}
 
