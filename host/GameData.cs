@@ -41,7 +41,7 @@ public static partial class Scenes {
 			charType = c, sprite = Blank(c.ToString()), outLineSprite = Blank(c + " outline"), unlocked = (int)c < 5
 		}).ToList();
 		game.decorDatabase.decors = Values<DecorDatabase.DecorType>().Select(d => new DecorData {
-			decorType = d, sprite = Blank(d.ToString()), xSize = 1, ySize = 1, buildTime = 5, price = 20, unlocked = (int)d < 10,
+			decorType = d, sprite = Blank(d.ToString()), xSize = 1, ySize = 1, buildTime = 5, price = 20, unlocked = (int)d < 10 || (int)d % 1000 == 0,
 			verb = (int)d < 1000 ? VerbumDatabase.Verb.Saw : VerbumDatabase.Verb.none
 		}).ToList();
 		game.roadDatabase.roads = Values<RoadDatabase.RoadType>().Select(r => new RoadData {

@@ -287,12 +287,14 @@ public static partial class Scenes {
 		gui.coinDisplay = coinDisplay;
 		gui.coin_general = part("Coin", new Vector3(5, 5, 0), typeof(AnimatedClickableGUIObject)).GetComponent<AnimatedClickableGUIObject>();
 		gui.shopButton = part("ShopButton", new Vector3(6, -4, 0), typeof(AnimatedClickableGUIObject)).GetComponent<AnimatedClickableGUIObject>();
-		var shopGUI = part("ShopGUI", new Vector3(0, 3, 0), typeof(ShopGUI)).GetComponent<ShopGUI>();
+		// the menu camera draws the shop's items over its middle
+		var shopGUI = part("ShopGUI", Vector3.zero, typeof(ShopGUI)).GetComponent<ShopGUI>();
+		shopGUI.GetComponent<BoxCollider2D>().enabled = false;
 		shopGUI.shoppingBag = Obj("ShoppingBag", shopGUI.transform, typeof(ShoppingBag)).GetComponent<ShoppingBag>();
-		shopGUI.natureTab = Button("NatureTab", shopGUI.transform, new Vector3(-3, 1.5f, 0), Interactable.Position.UpperGUI);
-		shopGUI.roadsTab = Button("RoadsTab", shopGUI.transform, new Vector3(-1, 1.5f, 0), Interactable.Position.UpperGUI);
-		shopGUI.structuresTab = Button("StructuresTab", shopGUI.transform, new Vector3(1, 1.5f, 0), Interactable.Position.UpperGUI);
-		shopGUI.cityDecorTab = Button("CityDecorTab", shopGUI.transform, new Vector3(3, 1.5f, 0), Interactable.Position.UpperGUI);
+		shopGUI.natureTab = Button("NatureTab", shopGUI.transform, new Vector3(-3, 2, 0), Interactable.Position.UpperGUI);
+		shopGUI.roadsTab = Button("RoadsTab", shopGUI.transform, new Vector3(-1, 2, 0), Interactable.Position.UpperGUI);
+		shopGUI.structuresTab = Button("StructuresTab", shopGUI.transform, new Vector3(1, 2, 0), Interactable.Position.UpperGUI);
+		shopGUI.cityDecorTab = Button("CityDecorTab", shopGUI.transform, new Vector3(3, 2, 0), Interactable.Position.UpperGUI);
 		gui.shopGUI = shopGUI;
 
 		var edit = Obj("EditModeGUI", root.transform, typeof(EditModeGUI)).GetComponent<EditModeGUI>();
@@ -370,22 +372,25 @@ public static partial class Scenes {
 	static void BuildCrossPromotion() {
 		var list = Obj("CrossPromotion", null, typeof(CrossPromotionController)).GetComponent<CrossPromotionController>();
 		list.gameObject.layer = Interactable.guiLayer;
-		list.transform.position = guiOrigin + new Vector3(0, -20, 0);
+		list.transform.position = guiOrigin + new Vector3(-7.5f, 0.5f, 0);
 		list.xmlFileLocation = new Uri(Path.Combine(Application.dataPath, "Resources", "CrossPromotion", "CrossPromotion.xml")).AbsoluteUri;
 		list.thisAppId = "minimo";
 		list.currentLanguage = "English";
 		list.defaultLanguage = "English";
-		list.minX = list.transform.position.x - 10;
 		var item = Pre("CrossPromotionItem", typeof(CrossPromotionItem));
 		item.layer = Interactable.guiLayer;
 		Sprite(item, "promotion");
 		item.AddComponent<BoxCollider2D>();
+		item.AddComponent<Clickable>().position = Interactable.Position.LowerGUI;
 		var promo = item.GetComponent<CrossPromotionItem>();
 		promo.guiIcon = Sprite(Obj("Icon", item.transform), "icon");
 		promo.guiLabel = Obj("Label", item.transform, typeof(TextMesh)).GetComponent<TextMesh>();
 		list.crossPromotionItemPrefab = item;
-		var scroll = Obj("Scroll", list.transform, typeof(CrossPromotionScrollController));
+		// the area that scrolls the list lies behind its items
+		var scroll = Obj("Scroll", null, typeof(CrossPromotionScrollController));
 		scroll.layer = Interactable.guiLayer;
+		scroll.transform.position = list.transform.position + new Vector3(0, 0, 1);
+		scroll.transform.localScale = new Vector3(1, 8, 1);
 		Sprite(scroll, "scroll area");
 		scroll.AddComponent<BoxCollider2D>();
 		scroll.AddComponent<Dragable>().position = Interactable.Position.LowerGUI;

@@ -26,9 +26,12 @@ public static partial class Scenes {
 
 		var guiCamera = Camera(Obj("GUICamera", null, typeof(GUICamera)), 6f);
 		guiCamera.transform.position = guiOrigin + new Vector3(0, 0, -10);
+		guiCamera.GetComponent<Camera>().depth = 1;
 		Resources.Register("Objects/GUICamera", guiCamera);
-		var menuCamera = Camera(Obj("MenuCamera", null, typeof(MenuCamera)), 2f);
+		// the shop's menu: the item the camera looks at is drawn in the middle of the screen, the others to its right
+		var menuCamera = Camera(Obj("MenuCamera", null, typeof(MenuCamera)), 10f);
 		menuCamera.transform.position = new Vector3(0, -100, -10);
+		menuCamera.GetComponent<Camera>().depth = 2;
 		var particleCamera = Camera(Obj("ParticleCamera", null, typeof(ParticleCamera)), 6f);
 		particleCamera.GetComponent<ParticleCamera>().fireworkPrefab = Pre("Firework", typeof(Firework), typeof(SpriteRenderer));
 		Resources.Register("Objects/ParticleCamera", particleCamera);
@@ -62,19 +65,23 @@ public static partial class Scenes {
 		BuildCrossPromotion();
 
 		var shop = Obj("ShopController", null, typeof(ShopController)).GetComponent<ShopController>();
-		shop.menuItemWidth = 2;
+		shop.menuItemWidth = 1;
 		var menuItem = Pre("MenuItem", typeof(MinimoMenuItem));
 		Sprite(menuItem, "menu item");
 		menuItem.AddComponent<BoxCollider2D>();
-		menuItem.layer = Interactable.guiLayer;
+		menuItem.layer = Interactable.menuLayer;
 		menuItem.GetComponent<Clickable>().position = Interactable.Position.UpperGUI;
 		shop.menuItemPrefab = menuItem;
 		var menu = Obj("ShopMenu", null);
 		menu.transform.position = new Vector3(0, -100, 0);
+		// a row for each category, out of the camera's view of the others
 		shop.natureParent = Obj("Nature", menu.transform);
-		shop.cityDecorParent = Obj("CityDecor", menu.transform);
 		shop.roadsParent = Obj("Roads", menu.transform);
+		shop.roadsParent.transform.localPosition = new Vector3(0, -30, 0);
 		shop.structuresParent = Obj("Structures", menu.transform);
+		shop.structuresParent.transform.localPosition = new Vector3(0, -60, 0);
+		shop.cityDecorParent = Obj("CityDecor", menu.transform);
+		shop.cityDecorParent.transform.localPosition = new Vector3(0, -90, 0);
 		Resources.Register("Controllers/ShopController", shop.gameObject);
 		MainGUI.instance.shopGUI.shoppingBag.menu = menu;
 		menu.SetActive(false);

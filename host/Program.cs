@@ -102,11 +102,13 @@ public static class Program {
 	// the text stand-in for the renderer: each object that is drawn, and where on the screen
 	public static void Look() {
 		foreach (var renderer in UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled)) {
-			var camera = renderer.gameObject.layer == Interactable.guiLayer ? GUICamera.instance.camera : Camera.main;
+			var camera = Interactable.ViewCamera(renderer.gameObject.layer);
 			if (camera == null) continue;
 			var screen = camera.WorldToScreenPoint(renderer.transform.position);
 			var text = renderer.GetComponent<TextMesh>();
-			Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "look: {0} at {1:F0} {2:F0}{3}", renderer.name, screen.x, screen.y, text != null ? " \"" + text.text + "\"" : ""));
+			var sprite = renderer as SpriteRenderer;
+			Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "look: {0} at {1:F0} {2:F0}{3}{4}", renderer.name, screen.x, screen.y,
+				sprite != null && sprite.sprite != null ? " " + sprite.sprite.name : "", text != null ? " \"" + text.text + "\"" : ""));
 		}
 	}
 }

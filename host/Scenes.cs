@@ -22,6 +22,9 @@ public static partial class Scenes {
 	static GameObject Obj(string name, Transform parent, params Type[] components) {
 		var go = parent != null && !PlayerLoop.InScene(parent.gameObject) ? PlayerLoop.Prefab(name) : new GameObject(name);
 		go.transform.parent = parent;
+		// the editor places a child by its local position
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = Vector3.one;
 		go.layer = parent != null ? parent.gameObject.layer : 0;
 		foreach (var c in components) go.AddComponent(c);
 		return go;

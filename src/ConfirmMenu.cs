@@ -27,6 +27,7 @@ public class ConfirmMenu : MonoBehaviour {
 	void Awake() {
 		confirmButton.interAct += (MouseTouchState m, ref bool used) => { ButtonClicked(Status.STATUS_CONFIRM); used = true; };
 		cancelButton.interAct += (MouseTouchState m, ref bool used) => { ButtonClicked(Status.STATUS_CANCEL); used = true; };
+		HideButtons();
 	}
 
 	public void ShowButtons() {

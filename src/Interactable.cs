@@ -33,13 +33,21 @@ public class Interactable : MonoBehaviour {
 		return allowedPositions.Contains(position);
 	}
 
-	// the layer of the objects the GUI camera shows
+	// the layers of the objects the GUI camera and the shop's menu camera show
 	public const int guiLayer = 5;
+	public const int menuLayer = 8;
 
 	// the camera that shows it
 	public Camera viewCamera {
 		get {
-			return gameObject.layer == guiLayer ? GUICamera.instance.camera : MainCameraControls.instance.camera;
+			return ViewCamera(gameObject.layer);
 		}
+	}
+
+	public static Camera ViewCamera(int layer) {
+		if (layer == menuLayer) {
+			return MenuCamera.instance.camera;
+		}
+		return layer == guiLayer ? GUICamera.instance.camera : Camera.main;
 	}
 }

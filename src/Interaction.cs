@@ -53,7 +53,7 @@ public class Interaction : MonoBehaviour {
 		}
 	}
 
-	// the topmost Interactable under the touch takes it, the GUI before the town
+	// the topmost Interactable under the touch takes it: what the camera drawn last shows, the GUI before the town
 	void TouchBegan() {
 		foreach (Interactable interactable in InteractablesAt(touch.position)) {
 			Clickable clickable = interactable as Clickable;
@@ -78,7 +78,7 @@ public class Interaction : MonoBehaviour {
 				hits.Add(interactable);
 			}
 		}
-		return hits.OrderBy(i => i.gameObject.layer == Interactable.guiLayer ? 0 : 1).ThenBy(i => i.transform.position.z).ToList();
+		return hits.OrderByDescending(i => i.viewCamera.depth).ThenBy(i => i.transform.position.z).ToList();
 	}
 
 	static IEnumerable<Interactable> FindInteractables() {

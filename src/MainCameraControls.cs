@@ -269,6 +269,11 @@ public class MainCameraControls : MonoBehaviour
 		}
 	}
 	
+	void Awake()
+	{
+		SetLevelSize();
+	}
+	
 	public void SetLevelSize()
 	{
 		levelSize = HelperFunctions.GetAvailableGridSize();

@@ -152,28 +152,35 @@ public class PlayJobTests {
 	}
 
 	[Fact]
-	public void Shop_RefusesWhatTheCoinsCannotBuyAndPlacesABoughtDecorThatIsBuiltOverTime() {
+	public void Shop_RefusesWhatTheCoinsCannotBuyAndPlacesWhatIsBoughtInEachCategory() {
 		TestTown.Start();
-		MainGUI.instance.shopGUI.shoppingBag.OpenClose();
-		var shop = ShopController.instance;
-		Assert.True(shop.menuOpen);
-		shop.AttemptPurchase(0);
+		TestGame.ClickAt("ShopButton");
+		Assert.True(ShopController.instance.menuOpen);
+		TestGame.Input("click 512 384");
 		Assert.Null(game.buildingController.activeGhostStructure);
 
 		TestGame.Input("key M");
-		shop.AttemptPurchase(0);
-		var ghost = game.buildingController.activeGhostStructure;
-		Assert.NotNull(ghost);
-		Assert.True(game.interaction.IsBuildMode());
-		Assert.True(ghost.CanPlace());
-		ConfirmMenu.instance.ButtonClicked(ConfirmMenu.Status.STATUS_CONFIRM);
-		TestGame.Wait(1);
+		int before = game.decorController.decorInScene.Count;
+		int x = 320;
+		foreach (var tab in new[] { "NatureTab", "RoadsTab", "StructuresTab", "CityDecorTab" }) {
+			if (!ShopController.instance.menuOpen) TestGame.ClickAt("ShopButton");
+			TestGame.ClickAt(tab);
+			TestGame.Input("click 512 384");
+			var ghost = TestGame.At(tab == "RoadsTab" ? "RoadGhost(Clone)" : "DecorGhost(Clone)");
+			TestGame.Input("drag " + ghost.x + " " + ghost.y + " " + x + " " + ghost.y);
+			x += 96;
+			TestGame.ClickAt("Confirm");
+			TestGame.Wait(1);
+		}
 		Assert.False(game.interaction.IsBuildMode());
-		var decor = game.decorController.decorInScene.Last();
-		Assert.Equal(Structure.StructureState.StructureConstruction, decor.state);
-		Assert.Equal(100 - shop.selectedMenu[0].GetPrice(), CoinController.instance.coins);
-		TestGame.Wait(decor.decorData.buildTime + 1);
-		Assert.Equal(Structure.StructureState.StructureNormal, decor.state);
+		Assert.Single(game.roadController.roadsInScene);
+		var bought = game.decorController.decorInScene.Skip(before).ToList();
+		Assert.Equal(new[] { DecorDatabase.DecorCategory.nature, DecorDatabase.DecorCategory.structure, DecorDatabase.DecorCategory.cityDecor },
+			bought.Select(d => d.decorData.GetCategory()));
+		Assert.Equal(100 - 3 * 20 - 5, CoinController.instance.coins);
+		Assert.Equal(Structure.StructureState.StructureConstruction, bought[2].state);
+		TestGame.Wait(bought[2].decorData.buildTime + 1);
+		Assert.Equal(Structure.StructureState.StructureNormal, bought[2].state);
 	}
 
 	[Fact]
@@ -323,6 +330,10 @@ public class ServiceJobTests {
 		Assert.True(game.isOnlineSpectator);
 		Assert.Contains(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
 		Assert.True(SpectatorGUI.instance.gameObject.activeSelf);
+		TestGame.ClickAt("Home");
+		TestGame.Wait(6);
+		Assert.False(game.isOnlineSpectator);
+		Assert.False(SpectatorGUI.instance.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -332,11 +343,15 @@ public class ServiceJobTests {
 		var list = Object.FindObjectOfType<CrossPromotionController>();
 		var items = list.GetComponentsInChildren<CrossPromotionItem>();
 		Assert.Equal(new[] { "Numbers", "Colours" }, items.Select(i => i.headline));
-		var scroll = list.GetComponentInChildren<CrossPromotionScrollController>();
+		TestGame.ClickAt("CrossPromotionItem(Clone)");
+		Assert.Contains("Goto: store/numbers", TestGame.log.ToString());
 		float x = list.transform.position.x;
-		var at = GUICamera.instance.camera.WorldToScreenPoint(scroll.transform.position);
-		TestGame.Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", at.x, at.y, at.x + 200));
-		Assert.True(list.transform.position.x < x);
+		var scroll = TestGame.At("Scroll");
+		// two items fill one column: a far drag either way keeps it in its bounds
+		TestGame.Input("drag " + scroll.x + " 200 " + (scroll.x + 900) + " 200");
+		Assert.Equal(x, list.transform.position.x);
+		TestGame.Input("drag " + (scroll.x + 900) + " 200 " + scroll.x + " 200");
+		Assert.Equal(x, list.transform.position.x);
 	}
 
 	[Fact]
@@ -388,26 +403,31 @@ public class TownLifeJobTests {
 	}
 
 	[Fact]
-	public void EditMode_AStructureIsPickedUpAndPlacedElsewhere() {
+	public void EditMode_AStructureIsPickedUpMovedPlacedAndDeleted() {
 		TestTown.Start();
 		var center = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(.5f, .5f));
-		var decor = game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.blueOakTree, true);
-		TestGame.Input("key M");
+		game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.blueOakTree, true);
 		TestGame.Input("key E");
 		TestGame.Wait(2);
 		Assert.True(game.interaction.IsEditMode());
-		var gui = MainGUI.instance.editModeGui;
-		TestGame.Click(gui.pickUpButton.transform.position, GUICamera.instance.camera);
-		TestGame.Wait(1);
-		Assert.False(decor);
-		var ghost = game.buildingController.activeGhostStructure;
-		TestGame.Drag(ghost.transform.position, new Vector3(8, 3, 0));
-		TestGame.Click(gui.placeButton.transform.position, GUICamera.instance.camera);
+		TestGame.ClickAt("PickUpButton");
+		Assert.DoesNotContain(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
+		var ghost = TestGame.At("DecorGhost(Clone)");
+		TestGame.Input("drag " + ghost.x + " " + ghost.y + " " + (ghost.x + 128) + " " + ghost.y);
+		TestGame.ClickAt("PlaceButton");
 		TestGame.Wait(1);
 		var moved = game.decorController.decorInScene.Single(d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
-		Assert.Equal(8, moved.transform.position.x, 0);
-		Assert.Equal(100, CoinController.instance.coins);
-		TestGame.Click(gui.exitButton.transform.position, GUICamera.instance.camera);
+		Assert.True(moved.transform.position.x > center.x + 0.5f);
+
+		// a bush where the tree stood is picked up and deleted
+		game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.greenBush1, true);
+		TestGame.Wait(1);
+		TestGame.ClickAt("PickUpButton");
+		TestGame.ClickAt("DeleteButton");
+		TestGame.Wait(1);
+		Assert.DoesNotContain(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.greenBush1);
+		Assert.Null(game.buildingController.activeGhostStructure);
+		TestGame.ClickAt("ExitButton");
 		Assert.False(game.interaction.IsEditMode());
 	}
 }

@@ -1,6 +1,8 @@
 // Builds a scene the way the start (host/) does and drives it the way a player does.
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +40,21 @@ public static class TestGame {
 	public static void Click(Vector3 world, Camera camera) {
 		var a = camera.WorldToScreenPoint(world);
 		Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", a.x, a.y));
+	}
+
+	// where `look` prints the object named so, the nth of that name
+	public static Vector2 At(string name, int nth = 0) {
+		int start = log.GetStringBuilder().Length;
+		Input("look");
+		var prefix = "look: " + name + " at ";
+		var words = log.ToString().Substring(start).Split('\n').Where(l => l.StartsWith(prefix)).ElementAt(nth).Substring(prefix.Length).Split(' ');
+		return new Vector2(float.Parse(words[0], CultureInfo.InvariantCulture), float.Parse(words[1], CultureInfo.InvariantCulture));
+	}
+
+	// clicks the object where `look` prints it
+	public static void ClickAt(string name, int nth = 0) {
+		var at = At(name, nth);
+		Input(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", at.x, at.y));
 	}
 
 	public static void Wait(float seconds) {

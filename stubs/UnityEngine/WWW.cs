@@ -10,6 +10,7 @@ namespace UnityEngine {
 	public class WWW {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
+		readonly int frame = Time.frameCount;
 		byte[] data = new byte[0];
 		string failure;
 
@@ -40,8 +41,9 @@ namespace UnityEngine {
 			}
 		}
 
-		// Waits a moment for the answer, so that a run takes the same frames whatever the machine.
-		public bool isDone { get { task.Wait(TimeSpan.FromSeconds(10)); return task.IsCompleted; } }
+		// Not done in the frame that made it; from the next frame on it waits a moment for the answer,
+		// so that a run takes the same frames whatever the machine.
+		public bool isDone { get { return Time.frameCount > frame && task.Wait(TimeSpan.FromSeconds(10)); } }
 		public string error { get { return isDone ? failure : null; } }
 		public byte[] bytes { get { return data; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
