@@ -26,7 +26,7 @@ public static partial class Scenes {
 			structureType = s, sprite = Blank(s.ToString()), bluePrintSprite = Blank("blueprint"), xSize = 2, ySize = 2, buildTime = 10,
 			price = 100, citizenType = new List<CitizenDatabase.CitizenType> { CitizenDatabase.CitizenType.baker },
 			itemTypes = s == StructureDatabase.StructureType.bakery
-				? new List<ItemDatabase.Noun> { ItemDatabase.Noun.bread, ItemDatabase.Noun.cake, ItemDatabase.Noun.pie }
+				? new List<ItemDatabase.Noun> { ItemDatabase.Noun.cake, ItemDatabase.Noun.bread, ItemDatabase.Noun.pie }
 				: new List<ItemDatabase.Noun> { (ItemDatabase.Noun)Values<ItemDatabase.Noun>()[(int)s % Values<ItemDatabase.Noun>().Length] }
 		}).ToList();
 		game.citizenDatabase.citizens = Values<CitizenDatabase.CitizenType>().Select(c => new CitizenData {
@@ -38,10 +38,10 @@ public static partial class Scenes {
 			monsterType = m, sprite = Blank(m + " monster"), speed = 1f, unlocked = true, animator = MonsterAnimator()
 		}).ToList();
 		game.letterDatabase.letterObjects = Values<CharType>().Select(c => new LetterData {
-			charType = c, sprite = Blank(c.ToString()), outLineSprite = Blank(c + " outline"), unlocked = (int)c < 5
+			charType = c, sprite = Blank(c.ToString()), outLineSprite = Blank(c + " outline"), unlocked = c == CharType.char0
 		}).ToList();
 		game.decorDatabase.decors = Values<DecorDatabase.DecorType>().Select(d => new DecorData {
-			decorType = d, sprite = Blank(d.ToString()), xSize = 1, ySize = 1, buildTime = 5, price = 20, unlocked = (int)d < 10 || (int)d % 1000 == 0,
+			decorType = d, sprite = Blank(d.ToString()), xSize = 1, ySize = 1, buildTime = 5, price = (int)d < 1000 ? 10 : 20, unlocked = (int)d < 10 || (int)d % 1000 == 0,
 			verb = (int)d < 1000 ? VerbumDatabase.Verb.Saw : VerbumDatabase.Verb.none
 		}).ToList();
 		game.roadDatabase.roads = Values<RoadDatabase.RoadType>().Select(r => new RoadData {
@@ -63,18 +63,25 @@ public static partial class Scenes {
 		Sprite(exitPrefab, "exit");
 		exitPrefab.AddComponent<BoxCollider2D>();
 		exitPrefab.GetComponent<Clickable>().position = Interactable.Position.LowerGUI;
+		exitPrefab.layer = Interactable.guiLayer;
+		exitPrefab.transform.position = guiOrigin + new Vector3(6, -4, 0);
 		game.verbumDatabase.exitButton = exitPrefab;
 
-		// what each level opens: a building with its letters, words and citizen; the level after, decor and a road
+		// what each level opens: an area the level before its first building; a building with its letters, words
+		// and citizen; the level after, decor and a road. The tutorial's words and the bakery's cake ask for a alone
+		// until its bird asks for b at level 3; the lite levels' monsters bring clean (2), cut (3), break (4),
+		// blow and pop (5).
+		const string letterOrder = "osnbtuplcierdkwfghjmqvxyzæøå";
 		var areas = new List<AreaData>();
 		int level = 1;
 		foreach (var area in Values<Globals.AreaLevel>()) {
-			var data = new AreaData { areaLevel = area, levelToUnlockArea = area == Globals.AreaLevel.area0 ? 0 : level, levelUpBuildingData = new List<LevelupBuildingData>() };
+			var data = new AreaData { areaLevel = area, levelToUnlockArea = area == Globals.AreaLevel.area0 ? 0 : level - 1, levelUpBuildingData = new List<LevelupBuildingData>() };
 			for (int b = 0; b < 2; b++, level += 2) {
 				int index = data.levelUpBuildingData.Count + 2 * (int)area;
 				var building = new LevelupBuildingData { levelToUnlock = level, structureType = (StructureDatabase.StructureType)index };
-				building.levelLetters.AddRange(Enumerable.Range(0, 3).Select(i => new LevelupLetterData { levelToUnlock = level, charType = (CharType)(5 + 3 * index + i) }).Where(l => (int)l.charType <= 28));
+				building.levelLetters.AddRange(letterOrder.Skip(3 * index).Take(3).Select(c => new LevelupLetterData { levelToUnlock = level, charType = (CharType)HelperFunctions.CharToAlphabetPosition(c) }));
 				building.levelWords.Add(new LevelupWordData { levelToUnlock = level, itemType = game.structureDatabase.GetStructure(building.structureType).itemTypes[0] });
+				if (index == 1) building.levelWords.Add(new LevelupWordData { levelToUnlock = level, itemType = ItemDatabase.Noun.bird });
 				building.levelCitizen.Add(new LevelupCitizenData { levelToUnlock = level, citizenType = (CitizenDatabase.CitizenType)index });
 				building.levelDecor.Add(new LevelupDecorData { levelToUnlock = level + 1, decorType = Values<DecorDatabase.DecorType>()[10 + index] });
 				if (index < Values<RoadDatabase.RoadType>().Length - 1) {

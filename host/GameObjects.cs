@@ -40,8 +40,14 @@ public static partial class Scenes {
 			Sprite(bar.fill.gameObject, "fill");
 			countdown.fillbar = bar;
 		}
+		// a new town's first road, kept inactive until a new town is set up
 		var editorObjects = Obj("EditorObjects", null);
 		game.editorController.editorParrentObjects.Add(editorObjects);
+		for (int i = 0; i < 6; i++) {
+			var road = Obj("RoadSpawner", editorObjects.transform, typeof(RoadSpawner));
+			road.transform.position = new Vector3(2 + 0.5f * i, 1 + 0.25f * i, 0);
+		}
+		editorObjects.SetActive(false);
 
 		// the monsters' houses
 		var monsters = game.monsterController;
@@ -80,7 +86,7 @@ public static partial class Scenes {
 		game.slimeController.controllerType = StateController.StateControllerType.slime;
 		game.fartCloudcontroller.controllerType = StateController.StateControllerType.fartCloud;
 		game.lettersController.controllerType = StateController.StateControllerType.letter;
-		game.itemController.controllerType = StateController.StateControllerType.letter;
+		game.itemController.controllerType = StateController.StateControllerType.item;
 		game.ovenController.controllerType = StateController.StateControllerType.oven;
 
 		// structures
@@ -314,7 +320,7 @@ public static partial class Scenes {
 		unlock.showScreenTime = 3f;
 		unlock.particleEffects = new[] { Obj("Confetti", unlock.transform, typeof(ParticleEmitter)).GetComponent<ParticleEmitter>() };
 		Func<string, SpriteRenderer> background = name => Sprite(Obj(name, unlock.transform), name);
-		Func<string, Unlock_Sprite> unlockSprite = name => { var go = Obj(name, unlock.transform, typeof(Unlock_Sprite)); Sprite(go, name); return go.GetComponent<Unlock_Sprite>(); };
+		Func<string, Unlock_Sprite> unlockSprite = name => Obj(name, unlock.transform, typeof(SpriteRenderer), typeof(Unlock_Sprite)).GetComponent<Unlock_Sprite>();
 		unlock.buildingBackgroundSprite = background("BuildingBackground");
 		unlock.buildingBackgroundHightlight = unlock.buildingBackgroundSprite.gameObject.AddComponent<HighlightableObject>();
 		unlock.buildingUnlockObject = unlockSprite("BuildingUnlock");
@@ -331,9 +337,10 @@ public static partial class Scenes {
 		unlock.citizenBackgroundHighlight = unlock.citizenBackgroundSprite.gameObject.AddComponent<HighlightableObject>();
 		unlock.citizenUnlockSprites = Enumerable.Range(0, 3).Select(i => {
 			var go = Obj("CitizenUnlock" + i, unlock.transform, typeof(Unlock_Sprite_Citizen));
-			Sprite(go, "citizen unlock");
 			var u = go.GetComponent<Unlock_Sprite_Citizen>();
+			// the parts get the art of the citizen it shows
 			var parts = BodyParts(go.transform);
+			foreach (var part in parts) part.sprite = null;
 			u.head = parts[0];
 			u.body = parts[1];
 			u.armLeft = parts[2];
@@ -346,8 +353,9 @@ public static partial class Scenes {
 
 		// the confirm menu, the city signs and the spectator's way home
 		var confirm = Obj("ConfirmMenu", root.transform, typeof(ConfirmMenu)).GetComponent<ConfirmMenu>();
-		confirm.confirmButton = Button("Confirm", root.transform, new Vector3(-1, -3, 0), Interactable.Position.LowerGUI);
-		confirm.cancelButton = Button("Cancel", root.transform, new Vector3(1, -3, 0), Interactable.Position.LowerGUI);
+		// on the upper GUI, which the tutorial leaves open while a bought tree is placed
+		confirm.confirmButton = Button("Confirm", root.transform, new Vector3(-1, 3.5f, 0), Interactable.Position.UpperGUI);
+		confirm.cancelButton = Button("Cancel", root.transform, new Vector3(1, 3.5f, 0), Interactable.Position.UpperGUI);
 
 		var signs = game.citySignController;
 		signs.avatars = Enumerable.Range(0, 4).Select(i => Blank("avatar " + i)).ToList();
@@ -356,7 +364,8 @@ public static partial class Scenes {
 		cityStartSign.slotChoices = Enumerable.Range(1, 3).Select(i => Button("Slot" + i, startSign.transform, new Vector3(-3 + 2 * i, -1.5f, 0), Interactable.Position.LowerGUI)).ToList();
 		cityStartSign.slotNames = cityStartSign.slotChoices.Select(c => c.gameObject.AddComponent<TextMesh>()).ToList();
 		signs.guiStartSign = cityStartSign;
-		var inGameSign = Button("CitySign", null, new Vector3(1, 1, 1), Interactable.Position.World).gameObject;
+		// clicked at the tutorial's end, while only the upper GUI takes touches
+		var inGameSign = Button("CitySign", null, new Vector3(1, 1, 1), Interactable.Position.UpperGUI).gameObject;
 		signs.inGameSign = inGameSign.AddComponent<CitySign>();
 		signs.inGameSign.cityNameText = Obj("Name", inGameSign.transform, typeof(TextMesh)).GetComponent<TextMesh>();
 		signs.inGameSign.avatarRenderer = Sprite(Obj("Avatar", inGameSign.transform), "avatar");

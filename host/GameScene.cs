@@ -97,6 +97,7 @@ public static partial class Scenes {
 		tutorial.finger = finger.GetComponent<Tutorial_Finger>();
 		tutorial.finger.fingerUpSprite = Blank("finger up");
 		tutorial.finger.fingerDownSprite = Blank("finger down");
+		finger.SetActive(false);
 		var treeSpawners = Obj("TutorialTrees", null);
 		tutorial.treeSpawns = new[] { 2f, 4f, 6f }.Select(x => {
 			var spawner = Obj("TreeSpawner", treeSpawners.transform, typeof(DecorSpawner)).GetComponent<DecorSpawner>();

@@ -101,7 +101,7 @@ public static class Program {
 
 	// the text stand-in for the renderer: each object that is drawn, and where on the screen
 	public static void Look() {
-		foreach (var renderer in UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled)) {
+		foreach (var renderer in UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.enabled && !(r is SpriteRenderer && ((SpriteRenderer)r).sprite == null))) {
 			var camera = Interactable.ViewCamera(renderer.gameObject.layer);
 			if (camera == null) continue;
 			var screen = camera.WorldToScreenPoint(renderer.transform.position);

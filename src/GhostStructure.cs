@@ -52,10 +52,12 @@ public class GhostStructure : MonoBehaviour {
 		ConfirmMenu.instance.PressedButtonEvent -= PressedButton;
 		ConfirmMenu.instance.HideButtons();
 		GameController.instance.interaction.SetBuildMode(false);
-		// a building from the builder ends the level up: the game goes on with its GUI
+		// a building from the builder ends its part of the level up: the game goes on with its GUI, and the
+		// rest of what the level unlocks is shown
 		if (spawner.buildingType == GhostStructureSpawner.BuildingType.structure && !GameController.instance.interaction.IsEditMode()) {
 			MainGUI.instance.RevertVisibleGUI();
 			GameController.instance.PauseGame(false);
+			MainGUI.instance.CheckUnlockObjects();
 		}
 		if (GameController.instance.buildingController.activeGhostStructure == this) {
 			GameController.instance.buildingController.activeGhostStructure = null;

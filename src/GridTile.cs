@@ -30,9 +30,9 @@ public class GridTile : MonoBehaviour {
 	public Color lockedByNeighborColor = new Color(1f, 1f, 0f, 0.5f);
 	public Color blockedColor = new Color(1f, 0f, 0f, 0.5f);
 
-	// citizens walk on roads
+	// citizens and monsters walk where nothing is built: on the ground, roads and slime
 	public bool isPassable {
-		get { return connectStructure != null && connectStructure is Road; }
+		get { return lockToGrid == null; }
 	}
 
 	public SpriteRenderer spriteRenderer {

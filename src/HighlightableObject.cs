@@ -11,16 +11,13 @@ public class HighlightableObject : MonoBehaviour {
 	protected Color color = Color.white;
 	protected Color flashColor = Color.clear;
 	protected float flashTime = 1f;
+	protected bool lit;
 	protected Color originalColor;
 	protected bool originalEnabled;
 
 	void Awake() {
 		if (highlightRenderer == null) {
 			highlightRenderer = GetComponent<SpriteRenderer>();
-		}
-		if (highlightRenderer != null) {
-			originalColor = highlightRenderer.color;
-			originalEnabled = highlightRenderer.enabled;
 		}
 	}
 
@@ -59,13 +56,20 @@ public class HighlightableObject : MonoBehaviour {
 			Show(Color.Lerp(flashColor, color, t));
 		} else if (constant || Time.frameCount <= onUntilFrame) {
 			Show(color);
-		} else {
+		} else if (lit) {
+			lit = false;
 			highlightRenderer.color = originalColor;
 			highlightRenderer.enabled = originalEnabled;
 		}
 	}
 
+	// the renderer is put back as it was when the lighting ends
 	void Show(Color c) {
+		if (!lit) {
+			lit = true;
+			originalColor = highlightRenderer.color;
+			originalEnabled = highlightRenderer.enabled;
+		}
 		highlightRenderer.enabled = true;
 		highlightRenderer.color = c;
 	}

@@ -17,6 +17,7 @@ public class StateController : Serializer
 		road = 60,
 		slime = 61,
 		letter = 1000,
+		item = 1010,
 		oven = 1020,
 		fartCloud = 2000
 
@@ -318,6 +319,9 @@ public class StateController : Serializer
 			break;
 		case StateControllerType.fartCage:
 			RemoveObjectFromSaveState(id, ref gameState.fartCages);
+			break;
+		case StateControllerType.item:
+			// sky items are not saved
 			break;
 		default:
 			Debug.LogWarning("Case not implemented for " + controllerType + " in RemoveObjectFromSaveState");

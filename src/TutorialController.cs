@@ -503,7 +503,7 @@ public class TutorialController : MonoBehaviour
 			decors.Add(d_objects[i].SpawnObject().GetComponent<Decor>());
 			decors[i].EaseInAccesser();
 			
-			Destroy(decors[i].verbInteraction_decor.toolObject.exitButton);
+			Destroy(decors[i].verbInteraction_decor.toolObject.exitButton.gameObject);
 			decors[i].verbInteraction_decor.didVerbInteractionCallback = CheckDecor;
 			
 			yield return new WaitForSeconds(0.15f);

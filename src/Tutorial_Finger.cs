@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections;
 
 // the hand that shows the player what to do: it taps, or drags from one thing to another
@@ -15,6 +14,7 @@ public class Tutorial_Finger : MonoBehaviour {
 
 	public void EnableFinger() {
 		gameObject.SetActive(true);
+		spriteRenderer.enabled = true;
 	}
 
 	public void DisableFinger() {
@@ -71,21 +71,20 @@ public class Tutorial_Finger : MonoBehaviour {
 	}
 
 	public void MoveLetterToOven(Transform letter) {
-		ShowDrag(letter, NearestOven, true);
+		ShowDrag(letter, NearestOven(), true);
 	}
 
 	public void MoveLetterToNearestOvenOnce(Transform letter) {
-		ShowDrag(letter, NearestOven, false);
+		ShowDrag(letter, NearestOven(), false);
 	}
 
 	public void MoveLetterToSpellword(Transform letter) {
-		ShowDrag(letter, () => GameController.instance.lettersController.spellword.transform.position, true);
+		ShowDrag(letter, GameController.instance.lettersController.spellword, true);
 	}
 
 	public void MoveItemToCitizen(Transform item) {
 		SkyItem skyItem = item.GetComponent<SkyItem>();
-		Citizen citizen = GameController.instance.citizenController.citizenObjectsInScene.Find(c => c.wantsItemType == skyItem.item.itemType);
-		ShowDrag(item, () => citizen.transform.position, true);
+		ShowDrag(item, GameController.instance.citizenController.citizenObjectsInScene.Find(c => c.wantsItemType == skyItem.item.itemType), true);
 	}
 
 	// moves back and forth over the tool, as sawing does
@@ -104,26 +103,26 @@ public class Tutorial_Finger : MonoBehaviour {
 		}
 	}
 
-	Vector3 NearestOven() {
-		Oven oven = GameController.instance.ovenController.OvenFromArea(GameController.instance.progressionSystem.areaLevel);
-		return oven.transform.position;
+	Oven NearestOven() {
+		return GameController.instance.ovenController.OvenFromArea(GameController.instance.progressionSystem.areaLevel);
 	}
 
-	protected void ShowDrag(Transform from, Func<Vector3> to, bool repeat) {
+	protected void ShowDrag(Transform from, Component to, bool repeat) {
 		StopAllCoroutines();
 		StartCoroutine(Drag(from, to, repeat));
 	}
 
-	protected IEnumerator Drag(Transform from, Func<Vector3> to, bool repeat) {
+	// until the thing dragged or the place it goes is gone
+	protected IEnumerator Drag(Transform from, Component to, bool repeat) {
 		do {
-			if (from == null) {
+			if (from == null || to == null) {
 				yield break;
 			}
 			Vector3 start = from.position;
 			SetPosition(start);
 			SetFingerDown();
-			for (float t = 0; t < gestureTime; t += Time.deltaTime) {
-				SetPosition(Vector3.Lerp(start, to(), t / gestureTime));
+			for (float t = 0; t < gestureTime && to != null; t += Time.deltaTime) {
+				SetPosition(Vector3.Lerp(start, to.transform.position, t / gestureTime));
 				yield return null;
 			}
 			SetFingerUp();

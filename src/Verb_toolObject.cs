@@ -54,7 +54,10 @@ public class Verb_toolObject : MonoBehaviour {
 			transform.position = affectedTransform.position + (Vector3)verbumData.offset;
 		}
 		gameObject.SetActive(b);
-		exitButton.gameObject.SetActive(b);
+		// the tutorial takes the way out away
+		if (exitButton != null) {
+			exitButton.gameObject.SetActive(b);
+		}
 	}
 
 	public void SetToolCount(int count) {

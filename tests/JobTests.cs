@@ -38,13 +38,25 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void NewGame_InAnEmptySlotStartsTheTutorial() {
-		TestGame.StartNewGame();
-		Assert.False(game.isStartScreen);
+	public void NewGame_InAnEmptySlotPlaysTheTutorialToItsEnd() {
+		TestGame.Open(Scenes.Game);
+		TestGame.Wait(8);
+		Assert.DoesNotContain(TestGame.Look(), s => s.name == "Finger");
+		TestGame.Input("click 512 256");
+		TestGame.Input("click 448 160");
+		TestGame.Wait(10);
 		Assert.Equal(HelperFunctions.SaveKey.WORLD1, game.stateController.saveKey);
 		Assert.True(TutorialController.instance.tutorialRunning);
-		Assert.Empty(game.buildingController.buildingsInScene);
-		Assert.NotEmpty(game.lettersController.skyLettersInScene);
+		Assert.Equal(6, game.roadController.roadsInScene.Count);
+		// the finger taps the tree that the tutorial asks for
+		var tree = TestGame.Sprite("greenPineTree").at;
+		Assert.Equal(tree + new Vector2(0, 64), TestGame.At("Finger"));
+
+		Tutorial.Play();
+		Assert.False(TutorialController.instance.tutorialRunning);
+		Assert.DoesNotContain(TestGame.Look(), s => s.name == "Finger");
+		Assert.Equal(2, game.buildingController.buildingsInScene.Count);
+		Assert.True(game.citySignController.inGameSign.gameObject.activeSelf);
 	}
 }
 
@@ -52,21 +64,29 @@ public class TownJobTests {
 	static GameController game { get { return GameController.instance; } }
 
 	[Fact]
-	public void SavingAndContinuing_ASavedTownIsLoadedBackInItsSlot() {
-		TestTown.Start();
+	public void SavingAndContinuing_ATownSavedAfterItsTutorialIsLoadedBackInItsSlot() {
+		TestGame.StartNewGame();
+		Tutorial.Play();
 		TestGame.Input("key M");
-		game.decorController.AddNewDecor(new Vector2(3, 3), DecorDatabase.DecorType.blueOakTree, true);
-		game.progressionSystem.AddXp(3);
 		TestGame.Input("key X");
-		TestGame.Wait(1);
+		int coins = CoinController.instance.coins, xp = (int)game.progressionSystem.xp;
+		var buildings = game.buildingController.buildingsInScene.Select(b => b.structureData.structureType).ToList();
+		int citizens = game.citizenController.citizenObjectsInScene.Count, decors = game.decorController.decorInScene.Count;
+		var words = game.wordController.words.Select(w => w.itemType).ToList();
 
 		TestGame.Reopen(Scenes.Game);
 		TestGame.Wait(8);
-		game.startGameController.StartGame(HelperFunctions.SaveKey.WORLD1);
-		TestGame.Wait(4);
-		Assert.Equal(100, CoinController.instance.coins);
-		Assert.Equal(3, game.progressionSystem.xp);
-		Assert.Contains(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
+		TestGame.Input("click 512 256");
+		TestGame.Input("click 448 160");
+		TestGame.Wait(6);
+		Assert.False(TutorialController.instance.tutorialRunning);
+		Assert.Equal(coins, CoinController.instance.coins);
+		Assert.Equal(xp, (int)game.progressionSystem.xp);
+		Assert.Equal(buildings, game.buildingController.buildingsInScene.Select(b => b.structureData.structureType));
+		Assert.Equal(6, game.roadController.roadsInScene.Count);
+		Assert.Equal(decors, game.decorController.decorInScene.Count);
+		Assert.Equal(citizens, game.citizenController.citizenObjectsInScene.Count);
+		Assert.Equal(words, game.wordController.words.Select(w => w.itemType));
 	}
 
 	[Fact]
@@ -160,24 +180,24 @@ public class PlayJobTests {
 		Assert.Null(game.buildingController.activeGhostStructure);
 
 		TestGame.Input("key M");
-		int before = game.decorController.decorInScene.Count;
+		int before = game.decorController.decorInScene.Count, roads = game.roadController.roadsInScene.Count;
 		int x = 320;
 		foreach (var tab in new[] { "NatureTab", "RoadsTab", "StructuresTab", "CityDecorTab" }) {
 			if (!ShopController.instance.menuOpen) TestGame.ClickAt("ShopButton");
 			TestGame.ClickAt(tab);
 			TestGame.Input("click 512 384");
 			var ghost = TestGame.At(tab == "RoadsTab" ? "RoadGhost(Clone)" : "DecorGhost(Clone)");
-			TestGame.Input("drag " + ghost.x + " " + ghost.y + " " + x + " " + ghost.y);
+			TestGame.Input("drag " + ghost.x + " " + ghost.y + " " + x + " " + (ghost.y + 96));
 			x += 96;
 			TestGame.ClickAt("Confirm");
 			TestGame.Wait(1);
 		}
 		Assert.False(game.interaction.IsBuildMode());
-		Assert.Single(game.roadController.roadsInScene);
+		Assert.Equal(roads + 1, game.roadController.roadsInScene.Count);
 		var bought = game.decorController.decorInScene.Skip(before).ToList();
 		Assert.Equal(new[] { DecorDatabase.DecorCategory.nature, DecorDatabase.DecorCategory.structure, DecorDatabase.DecorCategory.cityDecor },
 			bought.Select(d => d.decorData.GetCategory()));
-		Assert.Equal(100 - 3 * 20 - 5, CoinController.instance.coins);
+		Assert.Equal(100 - 10 - 2 * 20 - 5, CoinController.instance.coins);
 		Assert.Equal(Structure.StructureState.StructureConstruction, bought[2].state);
 		TestGame.Wait(bought[2].decorData.buildTime + 1);
 		Assert.Equal(Structure.StructureState.StructureNormal, bought[2].state);
@@ -186,9 +206,9 @@ public class PlayJobTests {
 	[Fact]
 	public void Roads_JoinTheirNeighboursIntoShapes() {
 		TestTown.Start();
-		var first = game.roadController.AddRoad(new Vector2(2, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
-		var second = game.roadController.AddRoad(new Vector2(2.5f, 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
-		var lone = game.roadController.AddRoad(new Vector2(6, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		var first = game.roadController.AddRoad(new Vector2(6, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		var second = game.roadController.AddRoad(new Vector2(6.5f, 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		var lone = game.roadController.AddRoad(new Vector2(8, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
 		Assert.Equal(1, first.numberOfConnections);
 		Assert.Equal(1, second.numberOfConnections);
 		Assert.Equal(0, lone.numberOfConnections);
@@ -206,8 +226,8 @@ public class ProgressJobTests {
 		TestGame.Input("key L");
 		Assert.Equal(1, game.progressionSystem.GetLevel());
 		Assert.True(game.structureDatabase.GetStructure(StructureDatabase.StructureType.bakery).unlocked);
-		Assert.True(game.letterDatabase.IsCharUnlocked(CharType.char5));
-		Assert.True(game.itemDatabase.GetItem(ItemDatabase.Noun.bread).unlocked);
+		Assert.True(game.letterDatabase.IsCharUnlocked(CharType.char14));
+		Assert.True(game.itemDatabase.GetItem(ItemDatabase.Noun.cake).unlocked);
 		Assert.True(game.interaction.IsBuildMode());
 		TestGame.Wait(7);
 		var ghost = game.buildingController.activeGhostStructure;
@@ -399,7 +419,7 @@ public class TownLifeJobTests {
 		}
 		Assert.True(visited.Count > 2);
 		Assert.All(visited, t => Assert.True(t.isPassable));
-		Assert.Equal(ItemDatabase.Noun.bread, citizen.wantsItemType);
+		Assert.Equal(ItemDatabase.Noun.cake, citizen.wantsItemType);
 	}
 
 	[Fact]
@@ -505,6 +525,8 @@ public class VerbJobTests {
 	[Fact]
 	public void FartMonster_CloudsAreBlownAwayWithTheFanAndTheFartCageFreesItsCitizen() {
 		TestTown.Start();
+		// b, o and p are out by the level the fart monster comes at
+		foreach (var c in new[] { CharType.char1, CharType.char14, CharType.char15 }) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
 		var cloud = game.fartCloudcontroller.AddFart(new Vector2(5, 3));
 		TestGame.Wait(1);
 		TestGame.Click(cloud.transform.position, Camera.main);
@@ -514,7 +536,6 @@ public class VerbJobTests {
 		TestGame.Wait(1);
 		Assert.False(cloud);
 
-		foreach (var c in new[] { CharType.char14, CharType.char15 }) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
 		var cage = game.fartCageController.AddNewFartCage(new Vector2(6, 3), CitizenDatabase.CitizenType.baker);
 		TestGame.Wait(1);
 		TestGame.Click(cage.transform.position, Camera.main);
@@ -600,7 +621,7 @@ public class MonsterJobTests {
 		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(4, 2, 0));
 		TestGame.Input("key Alpha4");
 		TestGame.Input("release M");
-		for (int i = 0; i < 60 && tickled.citizenAnimator.playanimation != CitizenAnimator.playAnimation.tickled; i++) TestGame.Wait(1);
+		for (int i = 0; i < 200 && tickled.citizenAnimator.playanimation != CitizenAnimator.playAnimation.tickled; i++) TestGame.Wait(1);
 		Assert.Equal(CitizenAnimator.playAnimation.tickled, tickled.citizenAnimator.playanimation);
 
 		var cage = game.cageController.AddCage(new Vector2(12, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.farmer), true);

@@ -95,18 +95,22 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void Paths_GoAlongRoadsAndThereIsNoneToATileRoadsDoNotReach() {
+	public void Paths_GoAroundWhatIsBuiltAndADroppedCitizenLandsWhereItCanWalk() {
 		TestTown.Start();
-		foreach (var x in new[] { 2f, 2.5f, 3f, 3.5f })
-			game.roadController.AddRoad(new Vector2(x, x % 1 == 0 ? 1 : 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
 		var grid = TheGrid.instance;
 		var start = grid.GetTileAtWorldPosition(new Vector2(2, 1));
 		var end = grid.GetTileAtWorldPosition(new Vector2(3.5f, 1.25f));
-		var path = PathFindingController.instance.GeneratePath(start, end);
-		Assert.Equal(3, path.Count);
+		Assert.Equal(3, PathFindingController.instance.GeneratePath(start, end).Count);
+		var tree = game.decorController.AddNewDecor(new Vector2(6, 2), DecorDatabase.DecorType.greenPineTree, false);
+		var treeTile = grid.GetTileAtWorldPosition(new Vector2(6, 2));
+		Assert.False(treeTile.isPassable);
+		var path = PathFindingController.instance.GeneratePath(grid.GetTileAtWorldPosition(new Vector2(5.5f, 2.25f)), grid.GetTileAtWorldPosition(new Vector2(6.5f, 1.75f)));
+		Assert.DoesNotContain(treeTile, path);
 		Assert.All(path, t => Assert.True(t.isPassable));
-		var away = grid.GetTileAtWorldPosition(new Vector2(8, 3));
-		Assert.Null(PathFindingController.instance.GeneratePath(start, away));
+		// the nearest tile to the tree where a citizen can land is beside it, and a road is no place to land
+		var landing = grid.GetNearestGridTile(new Vector2(6, 2));
+		Assert.True(landing.isPassable && landing.isFree != GridTile.BlockedType.Blocked);
+		Assert.NotEqual(GridTile.BlockedType.Blocked, grid.GetNearestGridTile(new Vector2(3, 1.5f)).isFree);
 	}
 
 	[Fact]

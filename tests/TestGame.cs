@@ -42,13 +42,35 @@ public static class TestGame {
 		Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", a.x, a.y));
 	}
 
-	// where `look` prints the object named so, the nth of that name
-	public static Vector2 At(string name, int nth = 0) {
+	// what `look` prints: each object drawn, its screen position and its sprite
+	public class Seen {
+		public string name, sprite;
+		public Vector2 at;
+		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "{0} {1}", at.x, at.y); }
+	}
+
+	public static System.Collections.Generic.List<Seen> Look() {
 		int start = log.GetStringBuilder().Length;
 		Input("look");
-		var prefix = "look: " + name + " at ";
-		var words = log.ToString().Substring(start).Split('\n').Where(l => l.StartsWith(prefix)).ElementAt(nth).Substring(prefix.Length).Split(' ');
-		return new Vector2(float.Parse(words[0], CultureInfo.InvariantCulture), float.Parse(words[1], CultureInfo.InvariantCulture));
+		return log.ToString().Substring(start).Split('\n').Where(l => l.StartsWith("look: ")).Select(l => {
+			int at = l.LastIndexOf(" at ");
+			var words = l.Substring(at + 4).Split(new[] { ' ' }, 3);
+			return new Seen { name = l.Substring(6, at - 6), at = new Vector2(float.Parse(words[0], CultureInfo.InvariantCulture), float.Parse(words[1], CultureInfo.InvariantCulture)), sprite = words.Length > 2 ? words[2] : "" };
+		}).ToList();
+	}
+
+	// where `look` prints the object named so, the nth of that name
+	public static Vector2 At(string name, int nth = 0) {
+		return Look().Where(s => s.name == name).ElementAt(nth).at;
+	}
+
+	// where `look` prints a sprite of that name, if one is drawn
+	public static Seen Sprite(string sprite) {
+		return Look().FirstOrDefault(s => s.sprite == sprite);
+	}
+
+	public static void Drag(Seen from, Vector2 to) {
+		Input(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.at.x, from.at.y, to.x, to.y));
 	}
 
 	// clicks the object where `look` prints it
@@ -68,6 +90,110 @@ public static class TestGame {
 		Input("click 512 256");
 		Input("click 448 160");
 		Wait(6);
+	}
+}
+
+// plays a new town's tutorial as a player follows the finger, by what `look` shows
+public static class Tutorial {
+	static bool OnScreen(TestGame.Seen s) { return s.at.x > 0 && s.at.x < 1024 && s.at.y > 400 && s.at.y < 768; }
+
+	// drags sky letters onto the word; as the finger shows, letters go back into the oven until the one asked for is out
+	public static void Spell() {
+		bool recycled = false;
+		for (int i = 0; i < 12; i++) {
+			var question = TestGame.Look().FirstOrDefault(s => s.name == "QuestionLetter(Clone)" && s.sprite.EndsWith(" outline"));
+			if (question == null) return;
+			var letters = TestGame.Look().Where(s => s.name.StartsWith("SkyLetter") && OnScreen(s)).ToList();
+			var letter = letters.FirstOrDefault(s => s.sprite + " outline" == question.sprite);
+			var other = letters.FirstOrDefault(s => s.sprite + " outline" != question.sprite);
+			if (letter == null || (recycled && other != null)) {
+				recycled = letter == null;
+				if (other != null) TestGame.Drag(other, TestGame.At("Oven_0"));
+				TestGame.Wait(3);
+				continue;
+			}
+			TestGame.Drag(letter, question.at);
+			TestGame.Wait(1);
+		}
+	}
+
+	// saws from side to side over the tree
+	static void Saw() {
+		var tool = TestGame.At("VerbTool(Clone)");
+		float left = tool.x - 260;
+		TestGame.Input(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", tool.x, tool.y, left));
+		TestGame.Input(string.Format(CultureInfo.InvariantCulture, "drag {2} {1} {0} {1}", tool.x, tool.y, left));
+		TestGame.Input(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", tool.x, tool.y, left));
+		TestGame.Wait(4);
+	}
+
+	static void WaitFor(string name) {
+		for (int i = 0; i < 20 && TestGame.Look().All(s => s.name != name); i++) TestGame.Wait(1);
+	}
+
+	// the builder's blueprint goes where it can stand
+	static void PlaceBuilding() {
+		WaitFor("BluePrint(Clone)");
+		foreach (var to in new[] { new Vector2(760, 230), new Vector2(700, 180), new Vector2(300, 200) }) {
+			var ghost = TestGame.Look().FirstOrDefault(s => s.name == "BluePrint(Clone)");
+			if (ghost == null) break;
+			TestGame.Drag(ghost, to);
+			TestGame.ClickAt("Confirm");
+			TestGame.Wait(1);
+		}
+		TestGame.Wait(12);
+	}
+
+	// the citizen who wants the item is tapped, its word spelled and the item dragged to it
+	static void GiveItem(string item) {
+		for (int i = 0; i < 20 && TestGame.Look().All(s => s.name != "QuestionLetter(Clone)"); i++) {
+			var citizen = TestGame.Look().FirstOrDefault(s => s.name == "item" && (s.sprite == item || item == null && s.sprite != "wanted item"));
+			if (citizen == null) { TestGame.Wait(1); continue; }
+			item = citizen.sprite;
+			TestGame.Input(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", citizen.at.x, citizen.at.y));
+			TestGame.Wait(1);
+		}
+		TestGame.Wait(1);
+		Spell();
+		TestGame.Wait(4);
+		var sky = TestGame.Look().First(s => s.name.StartsWith("SkyItem") && s.sprite == item);
+		TestGame.Drag(sky, TestGame.Look().First(s => s.name == "item" && s.sprite == item).at + new Vector2(0, -40));
+		TestGame.Wait(2);
+	}
+
+	public static void Play() {
+		TestGame.Wait(4);
+		// three trees are sawn: each is tapped, its word spelled and the saw worked over it
+		for (int t = 0; t < 3; t++) {
+			var tree = TestGame.Sprite("greenPineTree");
+			TestGame.Input(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", tree.at.x, tree.at.y));
+			TestGame.Wait(2);
+			Spell();
+			TestGame.Wait(5);
+			Saw();
+		}
+		PlaceBuilding();
+		TestGame.Wait(12);
+		GiveItem("cat");
+		TestGame.Wait(10);
+		PlaceBuilding();
+		// what the citizens want is given, until the tutorial's bird is
+		for (int i = 0; i < 4 && !TestGame.log.ToString().Contains("received item bird"); i++) {
+			TestGame.Wait(6);
+			GiveItem(null);
+		}
+		TestGame.Wait(6);
+		// a tree is bought in the shop and placed
+		WaitFor("ShopButton");
+		TestGame.ClickAt("ShopButton");
+		TestGame.Wait(3);
+		TestGame.Input("click 512 384");
+		TestGame.Wait(1);
+		TestGame.ClickAt("Confirm");
+		TestGame.Wait(12);
+		WaitFor("CitySign");
+		TestGame.ClickAt("CitySign");
+		TestGame.Wait(3);
 	}
 }
 
