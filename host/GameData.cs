@@ -46,7 +46,7 @@ public static partial class Scenes {
 		}).ToList();
 		game.roadDatabase.roads = Values<RoadDatabase.RoadType>().Select(r => new RoadData {
 			roadType = r, sprite = Blank(r.ToString()), xSize = 1, ySize = 1, price = 5, unlocked = r == RoadDatabase.RoadType.Road_Dirt,
-			roadPieces = new List<ConnectionPiece>()
+			roadPieces = RoadPieces(r)
 		}).ToList();
 		game.verbumDatabase.verbums = Values<VerbumDatabase.Verb>().Select(v => new VerbumData {
 			verbType = v, sprite = Blank(v + " tool"), interactionCounts = 3, offset = new Vector2(1, 0), unlocked = true, animator = ToolAnimator()
@@ -94,6 +94,16 @@ public static partial class Scenes {
 		game.progressionSystem.areaData = areas;
 		game.progressionSystem.maxLevelForLiteVersion = 6;
 		game.progressionSystem.levelBlockers = Values<Globals.AreaLevel>().Skip(1).Select(a => Obj("LevelBlocker " + a, null, typeof(LevelBlocker)).GetComponent<LevelBlocker>()).ToList();
+	}
+
+	// a piece for each set of sides a road joins on (north east, north west, south east, south west), named after its shape
+	static List<ConnectionPiece> RoadPieces(RoadDatabase.RoadType road) {
+		var sides = new[] { "NE", "NW", "SE", "SW" };
+		return Enumerable.Range(0, 16).Select(m => {
+			var on = sides.Where((s, i) => (m >> i & 1) == 1).ToArray();
+			var shape = new[] { "single", "end", m == 9 || m == 6 ? "straight" : "corner", "T", "crossing" }[on.Length];
+			return new ConnectionPiece { northEast = (m & 1) != 0, northWest = (m & 2) != 0, southEast = (m & 4) != 0, southWest = (m & 8) != 0, sprite = Blank(road + " " + shape + " " + string.Join(" ", on)) };
+		}).ToList();
 	}
 
 	static RuntimeAnimatorController MonsterAnimator() {

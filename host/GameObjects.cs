@@ -104,6 +104,7 @@ public static partial class Scenes {
 
 		var slime = Pre("Slime", typeof(Slime), typeof(VerbInteraction_Slime));
 		Sprite(slime, "slime");
+		slime.GetComponent<Slime>().shapeSprites = new[] { "single", "end", "joined", "three", "four" }.Select(s => Blank("slime " + s)).ToList();
 		slime.AddComponent<BoxCollider2D>();
 		game.slimeController.structurePrefab = slime;
 
@@ -412,6 +413,7 @@ public static partial class Scenes {
 		var tester = Obj("CitizenAnimationTester", null, typeof(CitizenAnimationTester));
 		CitizenBody(tester);
 		tester.GetComponent<CitizenAnimationTester>().type = CitizenDatabase.CitizenType.baker;
+		tester.transform.position = new Vector3(5, 6, 0);
 	}
 
 	// a citizen's animated body of six parts

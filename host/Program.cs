@@ -91,10 +91,24 @@ public static class Program {
 			case "look":
 				Look();
 				break;
+			case "set":
+				Set(words[1], words[2], words[3]);
+				break;
 			default:
 				Debug.LogWarning("Unknown input: " + line);
 				break;
 		}
+	}
+
+	// sets a public field of a scene object's component, as the inspector does during play
+	static void Set(string objectName, string fieldName, string value) {
+		foreach (var component in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(c => c.name == objectName)) {
+			var field = component.GetType().GetField(fieldName);
+			if (field == null) continue;
+			field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value, true) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+			return;
+		}
+		Debug.LogWarning("No field " + fieldName + " on " + objectName);
 	}
 
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }

@@ -29,7 +29,7 @@ public class DayNightControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-
+		timeOfDay = (timeOfDay + timeSpeed * Time.deltaTime) % 1f;
 	}
 	public void StartDayNightRoutine(){
 		if(theSun != null && theMoon != null){

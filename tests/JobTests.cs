@@ -206,13 +206,19 @@ public class PlayJobTests {
 	[Fact]
 	public void Roads_JoinTheirNeighboursIntoShapes() {
 		TestTown.Start();
-		var first = game.roadController.AddRoad(new Vector2(6, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
-		var second = game.roadController.AddRoad(new Vector2(6.5f, 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
-		var lone = game.roadController.AddRoad(new Vector2(8, 1), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
-		Assert.Equal(1, first.numberOfConnections);
-		Assert.Equal(1, second.numberOfConnections);
-		Assert.Equal(0, lone.numberOfConnections);
-		Assert.True(first.connectedTile.isPassable);
+		System.Func<float, float, Road> add = (x, y) => game.roadController.AddRoad(new Vector2(x, y), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
+		var center = add(6, 2);
+		var northEast = add(6.5f, 2.25f);
+		Assert.Equal("Road_Dirt end NE", center.spriteRenderer.sprite.name);
+		add(5.5f, 1.75f);
+		Assert.Equal("Road_Dirt straight NE SW", center.spriteRenderer.sprite.name);
+		add(5.5f, 2.25f);
+		Assert.Equal("Road_Dirt T NE NW SW", center.spriteRenderer.sprite.name);
+		add(6.5f, 1.75f);
+		Assert.Equal("Road_Dirt crossing NE NW SE SW", center.spriteRenderer.sprite.name);
+		Assert.Equal("Road_Dirt end SW", northEast.spriteRenderer.sprite.name);
+		var lone = add(8, 1);
+		Assert.Equal("Road_Dirt single ", lone.spriteRenderer.sprite.name);
 	}
 }
 
@@ -389,7 +395,7 @@ public class ServiceJobTests {
 		TestGame.Open(Scenes.AnimationTester);
 		TestGame.Wait(1);
 		var tester = Object.FindObjectOfType<CitizenAnimationTester>();
-		tester.playanimation = CitizenAnimator.playAnimation.happy;
+		TestGame.Input("set CitizenAnimationTester playanimation happy");
 		TestGame.Wait(0.1f);
 		var animator = tester.GetComponent<CitizenAnimator>();
 		Assert.True(animator.animator.GetCurrentAnimatorStateInfo(0).IsName("happy"));
@@ -561,6 +567,7 @@ public class MonsterJobTests {
 		var second = game.slimeController.AddNewSlime(new Vector2(5.5f, 2.25f));
 		game.slimeController.NewConnectorCreated();
 		Assert.Equal(1, first.numberOfConnections);
+		Assert.Equal("slime end", first.spriteRenderer.sprite.name);
 		Assert.Null(game.slimeController.AddNewSlime(new Vector2(5, 2)));
 		Unlock(CharType.char2, CharType.char11, CharType.char13);
 		TestGame.Click(first.transform.position, Camera.main);
