@@ -10,6 +10,8 @@ public static class Program {
 	public static GameServer.Server server;
 
 	public static int Main(string[] args) {
+		// the server's users and towns are kept in the working folder, as PlayerPrefs are
+		server = new GameServer.Server("GameServer.json");
 		Start();
 		PlayerLoop.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
 		string line;

@@ -60,7 +60,7 @@ public class ItemController : ObjectController
     #region HasSelected Resources
     public override void ResetController()
     {
-        foreach (SkyItem skyItem in skyItemsInScene)
+        foreach (SkyItem skyItem in new List<SkyItem>(skyItemsInScene))
         {
             RemoveSkyItem(skyItem);
         }

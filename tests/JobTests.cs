@@ -331,35 +331,58 @@ public class ServiceJobTests {
 	}
 
 	[Fact]
-	public void Online_ATownSavedToTheServerIsVisitedAsASpectator() {
-		// a server of its own, on which this town is the only one to visit
+	public void Online_ATownSavedToTheServerIsVisitedByAnotherPlayerAndTheVisitorGoesHome() {
+		// the server keeps its towns in a file from run to run
 		var shared = Program.server;
-		Program.server = new GameServer.Server();
+		var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "minimo-server-" + System.Guid.NewGuid() + ".json");
+		Program.server = new GameServer.Server(file);
 		try {
 			TestTown.Start();
-			VisitATown();
+			TestGame.Wait(2);
+			game.decorController.AddNewDecor(new Vector2(3, 3), DecorDatabase.DecorType.blueOakTree, true);
+			TestGame.Input("key X");
+			TestGame.Wait(2);
+			// the next run, the same player saves to the server again; its own town is none to visit
+			Program.server.Dispose();
+			Program.server = new GameServer.Server(file);
+			Program.Start();
+			TestGame.Reopen(Scenes.Game);
+			TestGame.Wait(8);
+			TestGame.Input("click 512 256");
+			TestGame.Input("click 448 160");
+			TestGame.Wait(4);
+			TestGame.Input("key W");
+			TestGame.Wait(4);
+			Assert.False(game.isOnlineSpectator);
+			int saved = TestGame.log.GetStringBuilder().Length;
+			TestGame.Input("key X");
+			TestGame.Wait(2);
+			Assert.DoesNotContain("Error", TestGame.log.ToString().Substring(saved));
+
+			// a second player, with PlayerPrefs of its own, visits the first one's town with a sky item in the air
+			PlayerPrefs.path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "minimo-test-" + System.Guid.NewGuid() + ".json");
+			TestTown.Start();
+			TestGame.Wait(2);
+			game.buildingController.AddNewBuilding(new Vector2(6, 2), StructureDatabase.StructureType.bakery, Structure.StructureState.StructureNormal);
+			TestGame.Input("hold C");
+			TestGame.Input("key Keypad5");
+			TestGame.Input("release C");
+			Assert.NotEmpty(game.itemController.skyItemsInScene);
+			TestGame.Input("key W");
+			TestGame.Wait(6);
+			Assert.True(game.isOnlineSpectator);
+			Assert.Contains(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
+			TestGame.ClickAt("Home");
+			TestGame.Wait(6);
+			Assert.False(game.isOnlineSpectator);
+			Assert.False(SpectatorGUI.instance.gameObject.activeSelf);
+			Assert.Contains(game.buildingController.buildingsInScene, b => b.structureData.structureType == StructureDatabase.StructureType.bakery);
 		}
 		finally {
 			Program.server.Dispose();
 			Program.server = shared;
+			Program.Start();
 		}
-	}
-
-	static void VisitATown() {
-		TestGame.Wait(2);
-		Assert.True(ServerCommunication.instance.userID > 0);
-		game.decorController.AddNewDecor(new Vector2(3, 3), DecorDatabase.DecorType.blueOakTree, true);
-		game.stateController.SaveGameState(true);
-		TestGame.Wait(2);
-		TestGame.Input("key W");
-		TestGame.Wait(6);
-		Assert.True(game.isOnlineSpectator);
-		Assert.Contains(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
-		Assert.True(SpectatorGUI.instance.gameObject.activeSelf);
-		TestGame.ClickAt("Home");
-		TestGame.Wait(6);
-		Assert.False(game.isOnlineSpectator);
-		Assert.False(SpectatorGUI.instance.gameObject.activeSelf);
 	}
 
 	[Fact]

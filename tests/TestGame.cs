@@ -17,6 +17,7 @@ public static class TestGame {
 		log = new StringWriter();
 		Console.SetOut(log);
 		UnityEngine.Random.InitState(0);
+		if (Program.server == null) Program.server = new GameServer.Server();
 		Program.Start();
 		PlayerLoop.LoadScene(scene);
 	}

@@ -1,5 +1,6 @@
 // Stand-in for the game's server (the backend that ServerCommunication calls): an HTTP server on 127.0.0.1
-// that keeps users and save games in memory and answers the routes the game uses.
+// that keeps users and save games in memory, and in a file when it is given one, and answers the routes the
+// game uses. The player on this machine is the user last registered or last saving.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,12 +16,17 @@ namespace GameServer {
 
 		readonly HttpListener listener = new HttpListener();
 		readonly List<User> users = new List<User>();
-		readonly Random random = new Random(0);
+		readonly Random random;
+		readonly string path;
+		User current;
 
 		// the address the game's ServerCommunication.serverAddress is pointed at
 		public string address { get; private set; }
 
-		public Server() {
+		public Server(string path = null) {
+			this.path = path;
+			if (path != null && File.Exists(path)) users = JsonConvert.DeserializeObject<List<User>>(File.ReadAllText(path));
+			random = new Random(users.Count);
 			var socket = new TcpListener(IPAddress.Loopback, 0);
 			socket.Start();
 			int port = ((IPEndPoint)socket.LocalEndpoint).Port;
@@ -51,10 +57,12 @@ namespace GameServer {
 			if (path[0] == "users" && path.Length == 1 && write) {
 				var user = new User { id = users.Count + 1, shortCode = Code(6), longCode = Code(24) };
 				users.Add(user);
+				current = user;
+				Keep();
 				return new { user.id, user.shortCode, user.longCode };
 			}
-			// a random user who has a town to visit
-			var visitable = users.Where(u => u.saves.Count > 0).ToList();
+			// a random other user who has a town to visit
+			var visitable = users.Where(u => u.saves.Count > 0 && u != current).ToList();
 			if (path[0] == "users" && path.Length == 2 && path[1] == "random" && visitable.Count > 0) {
 				var user = visitable[random.Next(visitable.Count)];
 				return new { user.id, user.shortCode };
@@ -67,6 +75,8 @@ namespace GameServer {
 				if (user != null && path.Length == 2 && int.TryParse(path[1], out id)) {
 					if (write) {
 						using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) user.saves[id] = reader.ReadToEnd();
+						current = user;
+						Keep();
 						return new { id, saved = true };
 					}
 					string data;
@@ -75,6 +85,10 @@ namespace GameServer {
 			}
 			status = 404;
 			return new { error = "Not found" };
+		}
+
+		void Keep() {
+			if (path != null) File.WriteAllText(path, JsonConvert.SerializeObject(users));
 		}
 
 		string Code(int length) {
