@@ -115,18 +115,20 @@ public static partial class Scenes {
 		return controller;
 	}
 
-	// a tool rests until it is used; the hammer's blow lands at the end of its swing
+	// a tool rests until it is used; the vacuum works for a while from its start, and rests full when it ends;
+	// the hammer's blow lands at the end of its swing
 	static RuntimeAnimatorController ToolAnimator() {
 		var controller = new RuntimeAnimatorController();
 		controller.AddState("empty", "Empty", 0f);
-		controller.AddState("working", "Idle", 0.5f);
+		controller.AddState("working", "Working", 3f);
+		controller.AddState("full", "Idle", 0f);
 		controller.AddState("hammer", "", 0.3f);
 		controller.AddEvent("hammer", "HammerHitRock");
 		controller.AddTransition(null, "working", "Start");
 		controller.AddTransition(null, "working", "Advance");
 		controller.AddTransition(null, "hammer", "hammer_active");
 		controller.AddTransition("hammer", "empty", "hammer_passive");
-		controller.AddTransition("working", "empty", null);
+		controller.AddTransition("working", "full", null);
 		return controller;
 	}
 

@@ -49,12 +49,12 @@ public static partial class Scenes {
 		}
 		editorObjects.SetActive(false);
 
-		// the monsters' houses
+		// the monsters' houses, in the first area where their arrival is seen
 		var monsters = game.monsterController;
 		monsters.slimeHouse = House<SlimeHouse>("SlimeHouse", new Vector3(3, 4, 4));
+		monsters.tickleHouse = House<TickleHouse>("TickleHouse", new Vector3(5, 4, 4));
 		monsters.thiefHouse = House<ThiefHouse>("ThiefHouse", new Vector3(7, 4, 4));
-		monsters.tickleHouse = House<TickleHouse>("TickleHouse", new Vector3(12, 4, 4));
-		monsters.fartHouse = House<FartHouse>("FartHouse", new Vector3(16, 4, 4));
+		monsters.fartHouse = House<FartHouse>("FartHouse", new Vector3(9, 4, 4));
 		monsters.slimeMonsterStartPoint = new Vector2(-3, 1);
 		monsters.slimeMonsterAttackPoint = new Vector2(4, 1);
 		monsters.levelToIntroduceSlime = 2;

@@ -27,9 +27,8 @@ public class Cage : SceneObject {
 		used = true;
 	}
 
-	// the citizen is free and walks the town again
+	// lets go of its click before the controller frees the citizen
 	public void Cleanup() {
 		GetComponent<Clickable>().interAct -= Clicked;
-		GameController.instance.citizenController.AddNewCitizen(transform.position, citizenInCageData);
 	}
 }

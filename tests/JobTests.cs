@@ -572,7 +572,7 @@ public class VerbJobTests {
 		UseTool(cage.transform, 3);
 		TestGame.Wait(2);
 		Assert.False(cage);
-		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.baker);
+		Assert.Single(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.baker);
 	}
 }
 
@@ -597,14 +597,9 @@ public class MonsterJobTests {
 		Assert.Equal("clean", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
 		VerbJobTests.SpellTheWord();
 		TestGame.Wait(3);
+		// the vacuum is dragged from where it appears onto the slime
 		var vacuum = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
-		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(vacuum.transform.position);
-		UnityEngine.Input.SetMouseButton(0, true);
-		for (int i = 0; i < 30; i++) {
-			UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(first.transform.position + new Vector3(0.5f, 0.5f, 0));
-			Program.Frames(1);
-		}
-		UnityEngine.Input.SetMouseButton(0, false);
+		TestGame.Drag(vacuum.transform.position, first.transform.position + new Vector3(0.5f, 0.5f, 0));
 		TestGame.Wait(1);
 		Assert.False(first);
 		Assert.Equal(0, second.numberOfConnections);
@@ -668,6 +663,6 @@ public class MonsterJobTests {
 		}
 		TestGame.Wait(2);
 		Assert.False(cage);
-		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.farmer);
+		Assert.Single(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.farmer);
 	}
 }
