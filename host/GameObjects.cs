@@ -302,6 +302,11 @@ public static partial class Scenes {
 		shopGUI.roadsTab = Button("RoadsTab", shopGUI.transform, new Vector3(-1, 2, 0), Interactable.Position.UpperGUI);
 		shopGUI.structuresTab = Button("StructuresTab", shopGUI.transform, new Vector3(1, 2, 0), Interactable.Position.UpperGUI);
 		shopGUI.cityDecorTab = Button("CityDecorTab", shopGUI.transform, new Vector3(3, 2, 0), Interactable.Position.UpperGUI);
+		// each tab's name, in the language of the game
+		foreach (var tab in new[] { shopGUI.natureTab, shopGUI.roadsTab, shopGUI.structuresTab, shopGUI.cityDecorTab }) {
+			var text = Obj(tab.name + "Text", tab.transform, typeof(TextMesh), typeof(LocalizedLabel));
+			text.GetComponent<LocalizedLabel>().stringKey = "shop" + tab.name.Replace("Tab", "");
+		}
 		gui.shopGUI = shopGUI;
 
 		var edit = Obj("EditModeGUI", root.transform, typeof(EditModeGUI)).GetComponent<EditModeGUI>();

@@ -273,16 +273,16 @@ public class ProgressJobTests {
 	}
 
 	[Fact]
-	public void DayAndNight_TheSunAndMoonMoveWithTheTimeOfDay() {
+	public void DayAndNight_TheSunAndMoonMoveWithGameTimeAndTheDayComesRound() {
 		TestTown.Start();
 		var day = game.dayNightControl;
-		day.timeOfDay = 0f;
-		TestGame.Wait(0.1f);
-		float sunAtDawn = day.theSun.transform.localPosition.y;
-		day.timeOfDay = 0.5f;
-		TestGame.Wait(0.1f);
-		Assert.True(day.theSun.transform.localPosition.y < sunAtDawn);
+		float sun = TestGame.At("Sun").y, moon = TestGame.At("Moon").y;
+		TestGame.Wait(50);
+		Assert.True(TestGame.At("Sun").y < sun - 100);
+		Assert.True(TestGame.At("Moon").y > moon + 100);
 		Assert.True(day.nightSky.color.a > day.sunRays.color.a);
+		TestGame.Wait(50);
+		Assert.Equal(sun, TestGame.At("Sun").y, 0);
 	}
 
 	[Fact]
@@ -302,20 +302,26 @@ public class ServiceJobTests {
 	static GameController game { get { return GameController.instance; } }
 
 	[Fact]
-	public void Language_SwitchingToDanishReloadsTheStringsAndLabels() {
+	public void Language_SwitchingReloadsTheStringsAndTheLabelsOnTheScreenAndIsKept() {
 		TestTown.Start();
-		var label = new GameObject("Label").AddComponent<LocalizedLabel>();
-		label.gameObject.AddComponent<TextMesh>();
-		label.stringKey = "bread";
-		TestGame.Wait(0.1f);
-		Assert.Equal("bread", label.GetComponent<TextMesh>().text);
+		Assert.Equal("\"Nature\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
 		TestGame.Input("hold Q");
 		TestGame.Input("key Alpha1");
 		TestGame.Input("release Q");
+		Assert.Equal("brød", Local.STR["bread"]);
+		Assert.Equal("\"Natur\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
+		TestGame.Input("hold Q");
+		TestGame.Input("key Alpha2");
+		TestGame.Input("release Q");
+		Assert.Equal("\"Nature\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
+		TestGame.Input("hold Q");
+		TestGame.Input("key Alpha1");
+		TestGame.Input("release Q");
+		// the next run starts in the language chosen
+		TestGame.Reopen(Scenes.Game);
+		TestGame.Wait(1);
 		Assert.Equal("Danish", LocalizationController.currentLanguage);
 		Assert.Equal("brød", Local.STR["bread"]);
-		Assert.Equal("brød", label.GetComponent<TextMesh>().text);
-		Assert.Equal("Danish", PlayerPrefs.GetString("CurrentTextLanguage"));
 		LocalizationController.get.ChangeLanguage("English");
 	}
 
