@@ -226,23 +226,34 @@ public class ProgressJobTests {
 	static GameController game { get { return GameController.instance; } }
 
 	[Fact]
-	public void XpAndLevels_ALevelUnlocksWhatItsDataListsAndShowsItsBuilding() {
+	public void XpAndLevels_EachLevelShowsAllItUnlocksAndItsCitizensComeToTown() {
 		TestTown.Start();
-		TestGame.Input("key L");
-		TestGame.Input("key L");
-		Assert.Equal(1, game.progressionSystem.GetLevel());
-		Assert.True(game.structureDatabase.GetStructure(StructureDatabase.StructureType.bakery).unlocked);
-		Assert.True(game.letterDatabase.IsCharUnlocked(CharType.char14));
-		Assert.True(game.itemDatabase.GetItem(ItemDatabase.Noun.cake).unlocked);
-		Assert.True(game.interaction.IsBuildMode());
-		TestGame.Wait(7);
-		var ghost = game.buildingController.activeGhostStructure;
-		Assert.NotNull(ghost);
-		TestGame.Drag(ghost.transform.position, new Vector3(5, 2.5f, 0));
-		Assert.True(ghost.CanPlace());
-		ConfirmMenu.instance.ButtonClicked(ConfirmMenu.Status.STATUS_CONFIRM);
-		TestGame.Wait(1);
-		Assert.Equal(StructureDatabase.StructureType.bakery, game.buildingController.buildingsInScene.Single().structureData.structureType);
+		// L gives xp up to the lite version's cap; each building's blueprint is placed where it can stand
+		for (int i = 0; i < 30 && game.progressionSystem.GetLevel() < 6; i++) {
+			int level = game.progressionSystem.GetLevel();
+			TestGame.Input("key L");
+			TestGame.Wait(1);
+			if (game.progressionSystem.GetLevel() == level) continue;
+			for (int w = 0; w < 30; w++) {
+				TestGame.Wait(1);
+				foreach (var to in new[] { new Vector2(760, 230), new Vector2(700, 180), new Vector2(300, 200), new Vector2(640, 150), new Vector2(850, 300) }) {
+					var ghost = TestGame.Look().FirstOrDefault(s => s.name == "BluePrint(Clone)");
+					if (ghost == null) break;
+					TestGame.Drag(ghost, to);
+					TestGame.ClickAt("Confirm");
+					TestGame.Wait(1);
+				}
+			}
+			Assert.False(game.interaction.IsBuildMode());
+		}
+		Assert.Equal(6, game.progressionSystem.GetLevel());
+		Assert.Equal(new[] { StructureDatabase.StructureType.bakery, StructureDatabase.StructureType.chineseRestaurant, StructureDatabase.StructureType.farm },
+			game.buildingController.buildingsInScene.Select(b => b.structureData.structureType));
+		Assert.Equal(new[] { (CitizenDatabase.CitizenType)0, (CitizenDatabase.CitizenType)1, (CitizenDatabase.CitizenType)2 },
+			game.citizenController.citizenObjectsInScene.Select(c => c.citizenType));
+		Assert.Equal(3, TestGame.log.ToString().Split('\n').Count(l => l == "finished moving letters"));
+		Assert.True(game.letterDatabase.IsCharUnlocked(CharType.char15));
+		Assert.True(game.itemDatabase.GetItem(ItemDatabase.Noun.bird).unlocked);
 		Assert.False(game.pauseGame);
 	}
 
