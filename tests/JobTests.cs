@@ -466,6 +466,16 @@ public class TownLifeJobTests {
 		Assert.True(visited.Count > 2);
 		Assert.All(visited, t => Assert.True(t.isPassable));
 		Assert.Equal(ItemDatabase.Noun.cake, citizen.wantsItemType);
+
+		// picked up and dropped off the roads, and again on a road, it walks on
+		foreach (var to in new[] { new Vector3(8, 3, 0), new Vector3(3, 1.5f, 0) }) {
+			TestGame.Drag(citizen.transform.position + new Vector3(0, 0.1f, 0), to);
+			TestGame.Wait(4);
+			var landed = citizen.transform.position;
+			Assert.True(Vector2.Distance(landed, to) < 3f);
+			TestGame.Wait(3);
+			Assert.NotEqual(landed, citizen.transform.position);
+		}
 	}
 
 	[Fact]
@@ -564,6 +574,7 @@ public class VerbJobTests {
 		var slime = game.monsterController.monstersObjectsInScene.Single(m => m.monsterType == MonsterDatabase.MonsterType.slime);
 		Assert.True(MainCameraControls.instance.lockCamera);
 		TestGame.Wait(30);
+		Assert.NotEmpty(Object.FindObjectsOfType<Slime>());
 		Assert.False(slime);
 		Assert.False(MainCameraControls.instance.lockCamera);
 	}
