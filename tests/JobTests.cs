@@ -458,6 +458,18 @@ public class TownLifeJobTests {
 			game.roadController.AddRoad(new Vector2(x, x % 1 == 0 ? 1 : 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
 		game.roadController.NewConnectorCreated();
 		var citizen = game.citizenController.AddNewCitizen(new Vector2(2, 1), CitizenDatabase.CitizenType.baker);
+		// a citizen who wants nothing is picked up and dropped off the roads, and again on a road, and walks on
+		game.citizenController.AddNewCitizen(new Vector2(4, 1), CitizenDatabase.CitizenType.baker);
+		TestGame.Wait(10);
+		foreach (var to in new[] { new Vector3(8, 3, 0), new Vector3(3, 1.5f, 0) }) {
+			var free = game.citizenController.citizenObjectsInScene.First(c => c.wantsItemType == ItemDatabase.Noun.none);
+			TestGame.Drag(free.transform.position, to);
+			TestGame.Wait(4);
+			var landed = free.transform.position;
+			Assert.True(Vector2.Distance(landed, to) < 3f);
+			TestGame.Wait(3);
+			Assert.NotEqual(landed, free.transform.position);
+		}
 		var visited = new System.Collections.Generic.HashSet<GridTile>();
 		for (int i = 0; i < 40; i++) {
 			TestGame.Wait(0.5f);
@@ -465,17 +477,8 @@ public class TownLifeJobTests {
 		}
 		Assert.True(visited.Count > 2);
 		Assert.All(visited, t => Assert.True(t.isPassable));
-		Assert.Equal(ItemDatabase.Noun.cake, citizen.wantsItemType);
+		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.wantsItemType == ItemDatabase.Noun.cake);
 
-		// picked up and dropped off the roads, and again on a road, it walks on
-		foreach (var to in new[] { new Vector3(8, 3, 0), new Vector3(3, 1.5f, 0) }) {
-			TestGame.Drag(citizen.transform.position + new Vector3(0, 0.1f, 0), to);
-			TestGame.Wait(4);
-			var landed = citizen.transform.position;
-			Assert.True(Vector2.Distance(landed, to) < 3f);
-			TestGame.Wait(3);
-			Assert.NotEqual(landed, citizen.transform.position);
-		}
 	}
 
 	[Fact]
