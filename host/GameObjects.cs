@@ -229,14 +229,7 @@ public static partial class Scenes {
 		Sprite(cage, name);
 		cage.AddComponent<BoxCollider2D>();
 		cage.GetComponent<TCage>().verb = verb;
-		var citizen = Obj("CageCitizen", cage.transform, typeof(CageCitizen)).GetComponent<CageCitizen>();
-		var parts = BodyParts(citizen.transform);
-		citizen.head = parts[0];
-		citizen.body = parts[1];
-		citizen.armLeft = parts[2];
-		citizen.armRight = parts[3];
-		citizen.legLeft = parts[4];
-		citizen.legRight = parts[5];
+		BodyParts(Obj("CageCitizen", cage.transform, typeof(CageCitizen)).GetComponent<CageCitizen>(), "");
 		return cage;
 	}
 
@@ -345,14 +338,7 @@ public static partial class Scenes {
 			var go = Obj("CitizenUnlock" + i, unlock.transform, typeof(Unlock_Sprite_Citizen));
 			var u = go.GetComponent<Unlock_Sprite_Citizen>();
 			// the parts get the art of the citizen it shows
-			var parts = BodyParts(go.transform);
-			foreach (var part in parts) part.sprite = null;
-			u.head = parts[0];
-			u.body = parts[1];
-			u.armLeft = parts[2];
-			u.armRight = parts[3];
-			u.legLeft = parts[4];
-			u.legRight = parts[5];
+			foreach (var part in BodyParts(u, "")) part.sprite = null;
 			return (Unlock_Sprite)u;
 		}).ToList();
 		gui.unlockGUI = unlock;
@@ -426,19 +412,16 @@ public static partial class Scenes {
 		var animator = body.AddComponent<CitizenAnimator>();
 		animator.animator = body.AddComponent<Animator>();
 		animator.animator.runtimeAnimatorController = CitizenAnimatorController();
-		var parts = BodyParts(body.transform);
-		animator.headRenderer = parts[0];
-		animator.bodyRenderer = parts[1];
-		animator.armLeftRenderer = parts[2];
-		animator.armRightRenderer = parts[3];
-		animator.legLeftRenderer = parts[4];
-		animator.legRightRenderer = parts[5];
+		BodyParts(animator, "Renderer");
 		return animator;
 	}
 
-	// head, body, left and right arm, left and right leg
-	static SpriteRenderer[] BodyParts(Transform parent) {
-		return new[] { "head", "body", "armLeft", "armRight", "legLeft", "legRight" }
-			.Select(part => Sprite(Obj(part, parent), part.Replace("Left", "").Replace("Right", ""))).ToArray();
+	// head, body, left and right arm, left and right leg, each set on the owner's field of the part's name and suffix
+	static SpriteRenderer[] BodyParts(Component owner, string suffix) {
+		return new[] { "head", "body", "armLeft", "armRight", "legLeft", "legRight" }.Select(part => {
+			var renderer = Sprite(Obj(part, owner.transform), part.Replace("Left", "").Replace("Right", ""));
+			owner.GetType().GetField(part + suffix).SetValue(owner, renderer);
+			return renderer;
+		}).ToArray();
 	}
 }

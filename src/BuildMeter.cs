@@ -11,7 +11,7 @@ public class BuildMeter : AnimatedClickableGUIObject {
 	void Update() {
 		ProgressionSystem progressionSystem = GameController.instance.progressionSystem;
 		LevelupBuildingData next = progressionSystem.GetNextLevelupBuildingData();
-		if (fillBar != null && next != null) {
+		if (next != null) {
 			fillBar.totalFill = next.levelToUnlock * progressionSystem.xpPerLevel;
 			fillBar.SetFill(progressionSystem.xp);
 		}

@@ -12,15 +12,11 @@ public class BuildingBluePrint : MonoBehaviour {
 
 	protected IEnumerator Unfold(StructureData structureData, Vector3 startPosition) {
 		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-		if (spriteRenderer != null) {
-			spriteRenderer.sprite = structureData.bluePrintSprite;
-			spriteRenderer.enabled = true;
-		}
+		spriteRenderer.sprite = structureData.bluePrintSprite;
+		spriteRenderer.enabled = true;
 		transform.position = startPosition;
 		yield return new WaitForSeconds(unfoldTime);
-		if (spriteRenderer != null) {
-			spriteRenderer.enabled = false;
-		}
+		spriteRenderer.enabled = false;
 		Vector3 center = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0.5f, 0.5f));
 		GameController.instance.buildingController.NewGhostStructure(structureData, GhostStructureSpawner.BuildingType.structure, center);
 	}

@@ -13,10 +13,7 @@ public class Cage : SceneObject {
 
 	public void SetupCage(CitizenData citizenData) {
 		citizenInCageData = citizenData;
-		CageCitizen cageCitizen = GetComponentInChildren<CageCitizen>();
-		if (cageCitizen != null) {
-			cageCitizen.SetupCageCitizen(citizenData);
-		}
+		GetComponentInChildren<CageCitizen>().SetupCageCitizen(citizenData);
 		verbInteraction.verbType = verb;
 		verbInteraction.SetupVerbInteraction();
 		GetComponent<Clickable>().interAct += Clicked;

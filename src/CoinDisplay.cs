@@ -10,8 +10,6 @@ public class CoinDisplay : AnimatedClickableGUIObject {
 	}
 
 	void Update() {
-		if (coinText != null) {
-			coinText.text = string.Empty + CoinController.instance.coins;
-		}
+		coinText.text = string.Empty + CoinController.instance.coins;
 	}
 }

@@ -27,10 +27,8 @@ public class Decor : Structure {
 		spriteRenderer.sprite = decorData.sprite;
 		lockToGrid.xSize = decorData.xSize;
 		lockToGrid.ySize = decorData.ySize;
-		if (verbInteraction_decor != null) {
-			verbInteraction_decor.verbType = decorData.verb;
-			verbInteraction_decor.SetupVerbInteraction();
-		}
+		verbInteraction_decor.verbType = decorData.verb;
+		verbInteraction_decor.SetupVerbInteraction();
 		GetComponent<Clickable>().interAct += Clicked;
 	}
 

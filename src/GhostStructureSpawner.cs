@@ -15,7 +15,7 @@ public class GhostStructureSpawner : MonoBehaviour {
 	public void SetupGhostStructure<T>(T buildingData, BuildingType buildingType) where T : BuildingData {
 		this.buildingData = buildingData;
 		this.buildingType = buildingType;
-		GhostStructure ghost = GetComponent<GhostStructure>() ?? transform.parent.GetComponent<GhostStructure>();
+		GhostStructure ghost = GetComponent<GhostStructure>();
 		ghost.Setup(buildingData, this);
 	}
 

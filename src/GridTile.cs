@@ -62,15 +62,11 @@ public class GridTile : MonoBehaviour {
 	}
 
 	public void SetTileVisibility(bool show) {
-		if (spriteRenderer != null) {
-			spriteRenderer.enabled = show;
-		}
+		spriteRenderer.enabled = show;
 	}
 
 	// colours the tile by whether something can be placed on it
 	public void UpdateTiles() {
-		if (spriteRenderer != null) {
-			spriteRenderer.color = isFree == BlockedType.IsFree ? freeColor : isFree == BlockedType.LockedByNeighbor ? lockedByNeighborColor : blockedColor;
-		}
+		spriteRenderer.color = isFree == BlockedType.IsFree ? freeColor : isFree == BlockedType.LockedByNeighbor ? lockedByNeighborColor : blockedColor;
 	}
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 // lights the object up by tinting its highlight sprite: for a frame, constantly, or flashing between two colours
 public class HighlightableObject : MonoBehaviour {
 
-	public SpriteRenderer highlightRenderer;		// set in the inspector; the object's own sprite if not set
 
 	protected bool constant;
 	protected bool flashing;
@@ -15,10 +14,8 @@ public class HighlightableObject : MonoBehaviour {
 	protected Color originalColor;
 	protected bool originalEnabled;
 
-	void Awake() {
-		if (highlightRenderer == null) {
-			highlightRenderer = GetComponent<SpriteRenderer>();
-		}
+	protected SpriteRenderer highlightRenderer {
+		get { return GetComponent<SpriteRenderer>(); }
 	}
 
 	// lit this frame only; call it every frame to keep it lit
@@ -48,9 +45,6 @@ public class HighlightableObject : MonoBehaviour {
 	}
 
 	void Update() {
-		if (highlightRenderer == null) {
-			return;
-		}
 		if (flashing) {
 			float t = Mathf.Abs(((Time.time / flashTime) % 2f) - 1f);
 			Show(Color.Lerp(flashColor, color, t));

@@ -10,8 +10,6 @@ public class Letter : MoveScaleAbleObject {
 		full
 	}
 
-	public SpriteRenderer letterRenderer;		// set in the inspector; the object's own sprite if not set
-
 	protected int _letterNumericValue;
 	public string letter { get; protected set; }
 
@@ -32,6 +30,6 @@ public class Letter : MoveScaleAbleObject {
 	}
 
 	protected SpriteRenderer spriteRenderer {
-		get { return letterRenderer != null ? letterRenderer : GetComponent<SpriteRenderer>(); }
+		get { return GetComponent<SpriteRenderer>(); }
 	}
 }

@@ -6,7 +6,6 @@ public class LockToGrid : MonoBehaviour {
 
 	public int xSize = 1;
 	public int ySize = 1;
-	public bool blockNeighbours = true;
 
 	public Structure structure {
 		get { return GetComponent<Structure>(); }
@@ -42,13 +41,11 @@ public class LockToGrid : MonoBehaviour {
 			tile.lockToGrid = this;
 			tile.isFree = GridTile.BlockedType.Blocked;
 		}
-		if (blockNeighbours) {
-			foreach (GridTile tile in lockedTiles) {
-				foreach (GridTile neighbour in tile.surrounding) {
-					if (neighbour.isFree == GridTile.BlockedType.IsFree) {
-						neighbour.isFree = GridTile.BlockedType.LockedByNeighbor;
-						neighbourTiles.Add(neighbour);
-					}
+		foreach (GridTile tile in lockedTiles) {
+			foreach (GridTile neighbour in tile.surrounding) {
+				if (neighbour.isFree == GridTile.BlockedType.IsFree) {
+					neighbour.isFree = GridTile.BlockedType.LockedByNeighbor;
+					neighbourTiles.Add(neighbour);
 				}
 			}
 		}

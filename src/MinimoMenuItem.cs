@@ -12,8 +12,6 @@ public class MinimoMenuItem : MonoBehaviour {
 	public int id;
 	public Type type;
 
-	public TextMesh priceText;
-
 	protected BuildingData data {
 		get {
 			if (type == Type.Road) {
@@ -25,9 +23,6 @@ public class MinimoMenuItem : MonoBehaviour {
 
 	void Start() {
 		GetComponent<SpriteRenderer>().sprite = data.sprite;
-		if (priceText != null) {
-			priceText.text = string.Empty + GetPrice();
-		}
 		GetComponent<Clickable>().interAct += Clicked;
 	}
 

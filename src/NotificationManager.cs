@@ -9,7 +9,6 @@ public static class NotificationManager {
 	// moves the reminder to a day from now
 	public static void UpdateReminderNotifications() {
 		DateTime reminder = DateTime.Now.AddHours(reminderHours);
-		PlayerPrefs.SetString("ReminderNotification", reminder.ToString("o"));
 		Debug.Log("Reminder notification set for " + reminder);
 	}
 }

@@ -20,7 +20,7 @@ public class Oven : MonoBehaviour {
 	}
 
 	public bool CollidesWithOven(Vector3 position) {
-		return collider2D != null ? collider2D.OverlapPoint(position) : renderer.bounds.Contains(new Vector3(position.x, position.y, renderer.bounds.center.z));
+		return collider2D.OverlapPoint(position);
 	}
 
 	public void ProduceLettersAccesser() {

@@ -15,10 +15,7 @@ public class Slime : ConnectStructure {
 
 	void Awake() {
 		GetComponent<Clickable>().interAct += Clicked;
-		VerbInteraction_Slime verbInteraction = GetComponent<VerbInteraction_Slime>();
-		if (verbInteraction != null) {
-			verbInteraction.verbType = VerbumDatabase.Verb.Clean;
-		}
+		GetComponent<VerbInteraction_Slime>().verbType = VerbumDatabase.Verb.Clean;
 	}
 
 	// before the player can spell "clean", a click wipes the slime away

@@ -30,9 +30,7 @@ public class Verb_toolObject : MonoBehaviour {
 		affectedTransform = verbInteraction.transform;
 
 		GetComponent<SpriteRenderer>().sprite = verbumData.sprite;
-		if (animator != null) {
-			animator.runtimeAnimatorController = verbumData.animator;
-		}
+		animator.runtimeAnimatorController = verbumData.animator;
 
 		Dragable dragable = GetComponent<Dragable>();
 		dragable.StartDragEvent += StartedDragging;

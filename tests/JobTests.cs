@@ -279,8 +279,11 @@ public class ProgressJobTests {
 		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(6, 2, 0));
 		TestGame.Input("key S");
 		Assert.NotNull(TheGrid.instance.GetTileAtWorldPosition(new Vector2(6, 2)).connectStructure as Slime);
+		// what K writes in this run
+		var config = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "configFilesJson", "ItemDatabase.json");
+		System.IO.File.Delete(config);
 		TestGame.Input("key K");
-		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "configFilesJson", "ItemDatabase.json")));
+		Assert.Contains("\"bread\"", System.IO.File.ReadAllText(config));
 	}
 
 	[Fact]

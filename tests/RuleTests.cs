@@ -128,4 +128,17 @@ public class RuleTests {
 	}
 
 	static TheGrid grid { get { return TheGrid.instance; } }
+
+	[Fact]
+	public void Intro_WithTheExpirySwitchOnTheGameStaysInTheIntroThirtyDaysAfterTheBuildDate() {
+		foreach (var built in new[] { System.DateTime.Now.AddDays(-31), System.DateTime.Now }) {
+			TestGame.Open(Scenes.Intro);
+			TestGame.Input("set IntroScreen activateTimeBasedKillswitch true");
+			TestGame.Input("set IntroScreen thisYear " + built.Year);
+			TestGame.Input("set IntroScreen thisMonth " + built.Month);
+			TestGame.Input("set IntroScreen thisDay " + built.Day);
+			TestGame.Wait(6);
+			Assert.Equal(built < System.DateTime.Now.AddDays(-30) ? Scenes.Intro : Scenes.Game, PlayerLoop.loadedScene);
+		}
+	}
 }
