@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a part of the GUI that pops up when it is shown and can be clicked
 [RequireComponent(typeof(Clickable))]
 public class AnimatedClickableGUIObject : MoveScaleAbleObject {
 

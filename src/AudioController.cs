@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-// plays the sound effects by name, and the letter and word sounds of the current language
 public class AudioController : MonoBehaviour {
 
 	static AudioController _instance;

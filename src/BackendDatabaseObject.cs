@@ -1,4 +1,3 @@
-// the values of a database entry that are kept in its config file
 [System.Serializable]
 public class BackendDatabaseObject {
 	public bool unlocked;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-// shows how far the xp has come towards the next building; xp particles fly to it
 public class BuildMeter : AnimatedClickableGUIObject {
 
 	public FillBar fillBar;

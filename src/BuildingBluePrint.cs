@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-// the builder's blueprint: unfolds from the builder and becomes the ghost of the newly unlocked building
 public class BuildingBluePrint : MonoBehaviour {
 
 	public float unfoldTime = 1f;

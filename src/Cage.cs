@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a citizen caught by a monster; spelling the cage's verb brings the tool that breaks it open
 [RequireComponent(typeof(Clickable))]
 public class Cage : SceneObject {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// puts a citizen together from its body parts and plays its animations
 public class CitizenAnimator : MonoBehaviour {
 
 	public enum playAnimation {

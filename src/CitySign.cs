@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the sign at the entrance of the town with its name and avatar; a click shows the next avatar
 [RequireComponent(typeof(Clickable))]
 public class CitySign : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// the sign on the start screen: a click opens it to a choice for each save slot, and a choice starts that town
 [RequireComponent(typeof(Clickable))]
 public class CityStartSign : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// the player's coins: the counter, and the coins that bounce out into the town to be picked up
 public class CoinController : MonoBehaviour {
 
 	static CoinController _instance;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the coin counter of the GUI; coins fly to it
 public class CoinDisplay : AnimatedClickableGUIObject {
 
 	public TextMesh coinText;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// the buttons that confirm or cancel what is being placed
 public class ConfirmMenu : MonoBehaviour {
 
 	public enum Status {

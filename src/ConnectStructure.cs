@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// a structure of one tile that joins the ones of its kind on the tiles next to it (roads, slime)
 public class ConnectStructure : Structure {
 
 	public GridTile connectedTile;

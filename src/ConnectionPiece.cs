@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the sprite of a road piece for the sides on which it joins its neighbours
 [System.Serializable]
 public class ConnectionPiece {
 	public bool northEast;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-// a citizen or a monster: walks its path over the grid and can want an item
 public class Creature : MovingActor {
 
 	public float pointReachedDistance = 0.1f;
@@ -28,7 +27,7 @@ public class Creature : MovingActor {
 	}
 
 	public Animator animator {
-		get { return GetComponent<Animator>() ?? GetComponentInChildren<Animator>(); }
+		get { return GetComponentInChildren<Animator>(); }
 	}
 
 	public RuntimeAnimatorController animatorController {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// an entry of a database, as set up in the inspector
 [System.Serializable]
 public class DatabaseObject {
 	public bool unlocked;

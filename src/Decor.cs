@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a tree, flower or city decoration; if its data has a verb, a click spells it and its tool does it
 [RequireComponent(typeof(Clickable))]
 public class Decor : Structure {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// an Interactable that follows the touch while it is dragged
 public class Dragable : Interactable {
 
 	public event Action StartDragEvent;

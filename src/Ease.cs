@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// easing between start and end, t from 0 to 1
 public static class Ease {
 
 	public static float QuadInOut(float start, float end, float t) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the GUI of edit mode: the crane's claws over the screen's centre, the picked up structure and the buttons
 public class EditModeGUI : MonoBehaviour {
 
 	public Animator claws;

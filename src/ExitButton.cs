@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the button that puts a verb tool away without finishing
 [RequireComponent(typeof(Clickable))]
 public class ExitButton : MonoBehaviour {
 

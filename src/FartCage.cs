@@ -1,4 +1,3 @@
-// a citizen caught in the fart monster's bubble
 public class FartCage : Cage {
 
 	public void SetupFartCage(CitizenData citizenData) {

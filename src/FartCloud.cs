@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a smelly cloud the fart monster leaves; spelling "blow" brings the fan that blows it away
 [RequireComponent(typeof(Clickable))]
 public class FartCloud : SceneObject {
 

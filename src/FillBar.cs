@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a bar that fills from the left: fill out of totalFill
 public class FillBar : MonoBehaviour {
 
 	public Transform fill;		// set in the inspector; scaled along x

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a rocket that flies up from the bottom of the screen, pushed sideways by its force, and bursts
 public class Firework : MonoBehaviour {
 
 	public float upSpeed = 4f;

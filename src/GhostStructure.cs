@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// the see-through structure the player drags over the grid to choose where to build; the confirm menu places it
 [RequireComponent(typeof(Dragable))]
 public class GhostStructure : MonoBehaviour {
 

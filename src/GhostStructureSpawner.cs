@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// what the ghost structure builds when it is placed
 public class GhostStructureSpawner : MonoBehaviour {
 
 	public enum BuildingType {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// a tile of the isometric grid; odd rows are shifted half a tile to the right
 public class GridTile : MonoBehaviour {
 
 	public enum BlockedType {

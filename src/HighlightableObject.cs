@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// lights the object up by tinting its highlight sprite: for a frame, constantly, or flashing between two colours
 public class HighlightableObject : MonoBehaviour {
 
 

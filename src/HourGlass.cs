@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// counts down the time a structure takes to build, shown over it while it runs
 public class HourGlass : MonoBehaviour {
 
 	// called with true when the time has run out

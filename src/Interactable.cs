@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// something the player can touch; where it is decides whether touches are allowed right now
 public class Interactable : MonoBehaviour {
 
 	public enum Position {

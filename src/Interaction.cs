@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-// reads the touch each frame: clicks Clickables, drags Dragables and pans the camera over the town
 public class Interaction : MonoBehaviour {
 
 	public float scrollBorder = 0.1f;		// part of the screen at each edge where dragging scrolls the camera

@@ -1,4 +1,3 @@
-// the languages the localization files are built for
 public enum Languages {
 	English,
 	Danish,

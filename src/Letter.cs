@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a letter shown in the game: its value is its position in the alphabet (CharType)
 public class Letter : MoveScaleAbleObject {
 
 	// how much of a letter a spellword shows before it is answered

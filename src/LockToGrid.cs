@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// holds the grid tiles under a structure, xSize by ySize tiles from its front tile, and blocks them
 public class LockToGrid : MonoBehaviour {
 
 	public int xSize = 1;

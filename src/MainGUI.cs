@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-// the game's GUI: its parts, the background that fades over the town, and what the level ups unlock
 public class MainGUI : MonoBehaviour {
 
 	static MainGUI _instance;

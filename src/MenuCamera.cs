@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the camera that looks at the shop's menu items
 public class MenuCamera : MonoBehaviour {
 
 	static MenuCamera _instance;

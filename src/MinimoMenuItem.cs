@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a thing for sale in the shop's menu; a click buys it if the coins are there and it is unlocked
 [RequireComponent(typeof(Clickable))]
 public class MinimoMenuItem : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// where a monster lives; its door opens when the monster goes in or out
 public class MonsterHouse : MonoBehaviour {
 
 	public void OpenDoor() {

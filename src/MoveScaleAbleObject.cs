@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-// a MoveableObject that also pops up, shrinks and turns
 public class MoveScaleAbleObject : MoveableObject {
 
 	public float scaleTime = 0.3f;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-// moves its transform along lines and curves over time
 public class MoveableObject : MonoBehaviour {
 
 	public float moveTime = 1f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the puff of smoke where decor disappears; it goes when it has played
 public class NinjaSmokeParticle : MonoBehaviour {
 
 	public static GameObject prefab {

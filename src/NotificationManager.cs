@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// the device's local notifications that remind the player to come back
 public static class NotificationManager {
 
 	public static float reminderHours = 24;

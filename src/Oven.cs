@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-// bakes the letters of its area and sends them up into the sky; a letter dropped in it is recycled
 public class Oven : MonoBehaviour {
 
 	public Globals.AreaLevel areaLevelOven;

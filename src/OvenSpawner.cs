@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// places the oven of an area (OvenController.AddOvenToScene)
 public class OvenSpawner : SpawnerObject {
 
 	public Globals.AreaLevel areaLevel;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// stops what the object does while the game is paused (GameController.pauseEvent)
 public class PauseFunctionality : MonoBehaviour {
 
 	protected bool pauseGame;

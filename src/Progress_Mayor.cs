@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the mayor, who comes out to the town hall once the player's town has grown to his level
 public class Progress_Mayor : MonoBehaviour {
 
 	public int levelToOpen = 5;

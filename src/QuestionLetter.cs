@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// a letter of a spellword: a question mark until the right sky letter answers it
 public class QuestionLetter : Letter {
 
 	public event Action setQuestionLetterAnswer;

@@ -1,4 +1,3 @@
-// a part of the grid, opened when the player reaches its area
 [System.Serializable]
 public class Region {
 	public Globals.AreaLevel areaLevel;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the rope a stolen letter hangs on; spelling "cut" brings the scissors to it (VerbInteraction_Rope)
 [RequireComponent(typeof(Clickable))]
 [RequireComponent(typeof(VerbInteraction_Rope), typeof(BoxCollider2D))]
 public class Rope : MonoBehaviour {

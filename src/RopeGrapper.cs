@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// holds a sky letter on a rope below itself
 public class RopeGrapper : MonoBehaviour {
 
 	public Vector3 startPointOffset;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// an object placed in the town by a controller
 public class SceneObject : MonoBehaviour {
 
 	// unique identifier given by the controller that made it

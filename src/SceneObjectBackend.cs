@@ -1,4 +1,3 @@
-// the saved state of a SceneObject: where it is and which one it is
 [System.Serializable]
 public class SceneObjectBackend : ControllerBackendObject {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the shadow under a moving actor; it follows the actor on the ground and goes with it
 public class Shadow : MonoBehaviour {
 
 	protected MovingActor actor;

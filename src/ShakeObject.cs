@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-// shakes the object from side to side for a moment
 public class ShakeObject : MonoBehaviour {
 
 	public float shakeTime = 0.3f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the shop: its bag, and a tab for each category of the menu
 public class ShopGUI : AnimatedClickableGUIObject {
 
 	public ShoppingBag shoppingBag;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the shop's bag: a click opens the menu of things to buy, another closes it
 public class ShoppingBag : MonoBehaviour {
 
 	public GameObject menu;		// the menu items and the menu camera's view

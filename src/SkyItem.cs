@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// an item made by a spelled word; it floats towards the citizen who wants it and is dragged to them
 [RequireComponent(typeof(Dragable))]
 [RequireComponent(typeof(FloatTowards))]
 [RequireComponent(typeof(FloatingInSky))]

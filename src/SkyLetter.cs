@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// a letter floating in the sky; dragged onto the spellword it answers the question letter it matches,
-// dropped on an oven it is recycled
 [RequireComponent(typeof(Dragable))]
 [RequireComponent(typeof(FloatingInSky))]
 public class SkyLetter : Letter {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// slime the slime monster leaves on the ground; a click asks for the word "clean" and the vacuum takes it
 [RequireComponent(typeof(Clickable))]
 public class Slime : ConnectStructure {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// a marker placed in the scene by the level designer; spawns its object when the game sets up the town
 public class SpawnerObject : MonoBehaviour {
 
 	public virtual GameObject SpawnObject() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// shown while the player visits another player's town; its button takes the player home
 public class SpectatorGUI : MonoBehaviour {
 
 	static SpectatorGUI _instance;

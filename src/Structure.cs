@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-// something built in the town and held on the grid by its LockToGrid
 public class Structure : SceneObject {
 
 	public enum StructureState {

@@ -1,7 +1,15 @@
-// holds the letters the thief brings home on a rope
 public class ThiefHouse : MonsterHouse {
 
+	RopeGrapper _ropeGrapper;
 	public RopeGrapper ropeGrapper {
-		get { return GetComponent<RopeGrapper>() ?? gameObject.AddComponent<RopeGrapper>(); }
+		get {
+			if (_ropeGrapper == null) {
+				_ropeGrapper = GetComponent<RopeGrapper>();
+				if (_ropeGrapper == null) {
+					_ropeGrapper = gameObject.AddComponent<RopeGrapper>();
+				}
+			}
+			return _ropeGrapper;
+		}
 	}
 }

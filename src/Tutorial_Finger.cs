@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-// the hand that shows the player what to do: it taps, or drags from one thing to another
 public class Tutorial_Finger : MonoBehaviour {
 
 	public Sprite fingerUpSprite;

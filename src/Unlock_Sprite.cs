@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-// something newly unlocked shown on the level up screen: it spins in, then flies to where it can be found
 public class Unlock_Sprite : MoveScaleAbleObject {
 
 	public event Action endMoveRoutineEvent;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 
-// the tool that does a verb (hammer, saw, fan...): dragged over the object it works on, each stroke
-// counts, and when the verb's count is reached the interaction is done
 [RequireComponent(typeof(Dragable))]
 public class Verb_toolObject : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// the wood chips that fly from the saw; they go when they have played
 public class WoodChipParticle : MonoBehaviour {
 
 	public static GameObject prefab {
