@@ -38,13 +38,7 @@ public class MoveScaleAbleObject : MoveableObject {
 	}
 
 	protected IEnumerator ScaleRoutine(Vector3 from, Vector3 to, float time) {
-		float elapsed = 0f;
-		while (elapsed < time) {
-			transform.localScale = Vector3.Lerp(from, to, elapsed / time);
-			elapsed += Time.deltaTime;
-			yield return null;
-		}
-		transform.localScale = to;
+		return OverTime(time, t => transform.localScale = Vector3.Lerp(from, to, t));
 	}
 
 	// turns to the given euler angles over time
@@ -54,12 +48,6 @@ public class MoveScaleAbleObject : MoveableObject {
 
 	IEnumerator RotateRoutine(Quaternion from, Quaternion to, float time) {
 		Vector3 start = from.eulerAngles, end = to.eulerAngles;
-		float elapsed = 0f;
-		while (elapsed < time) {
-			transform.rotation = Quaternion.Euler(Vector3.Lerp(start, end, elapsed / time));
-			elapsed += Time.deltaTime;
-			yield return null;
-		}
-		transform.rotation = to;
+		return OverTime(time, t => transform.rotation = Quaternion.Euler(Vector3.Lerp(start, end, t)));
 	}
 }

@@ -15,25 +15,21 @@ public class MoveableObject : MonoBehaviour {
 	}
 
 	protected IEnumerator MoveLinearToPositionRoutine(Vector3 start, Vector3 end, float time) {
-		float elapsed = 0f;
-		while (elapsed < time) {
-			transform.position = Vector3.Lerp(start, end, elapsed / time);
-			elapsed += Time.deltaTime;
-			yield return null;
-		}
-		transform.position = end;
+		return OverTime(time, t => transform.position = Vector3.Lerp(start, end, t));
 	}
 
 	// a quadratic bezier curve from start through the pull of the control point to end
 	protected IEnumerator MoveCurvedToPositionRoutine(Vector3 start, Vector3 end, Vector3 controlPoint, float time) {
-		float elapsed = 0f;
-		while (elapsed < time) {
-			float t = elapsed / time;
-			transform.position = (1 - t) * (1 - t) * start + 2 * (1 - t) * t * controlPoint + t * t * end;
-			elapsed += Time.deltaTime;
+		return OverTime(time, t => transform.position = (1 - t) * (1 - t) * start + 2 * (1 - t) * t * controlPoint + t * t * end);
+	}
+
+	// each frame for the time, the part of it gone from 0 up to 1; 1 at the end
+	protected IEnumerator OverTime(float time, System.Action<float> step) {
+		for (float elapsed = 0f; elapsed < time; elapsed += Time.deltaTime) {
+			step(elapsed / time);
 			yield return null;
 		}
-		transform.position = end;
+		step(1f);
 	}
 
 	// the vector at a right angle to the given one, of the given length

@@ -51,13 +51,7 @@ public class Unlock_Sprite : MoveScaleAbleObject {
 	}
 
 	protected IEnumerator Spin(float degrees) {
-		float elapsed = 0;
-		while (elapsed < moveTime) {
-			transform.localRotation = Quaternion.Euler(0, 0, degrees * elapsed / moveTime);
-			elapsed += Time.deltaTime;
-			yield return null;
-		}
-		transform.localRotation = Quaternion.identity;
+		return OverTime(moveTime, t => transform.localRotation = t < 1 ? Quaternion.Euler(0, 0, degrees * t) : Quaternion.identity);
 	}
 
 	public void SetObjectState(bool state) {
