@@ -1,11 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class ConnectStructure : Structure {
+public class ConnectStructure : Structure
+{
 
 	public GridTile connectedTile;
 
-	public Vector2 worldCord {
+	public Vector2 worldCord
+	{
 		get { return transform.position; }
 	}
 
@@ -14,60 +16,76 @@ public class ConnectStructure : Structure {
 	public int numberOfConnections { get; protected set; }
 
 	// takes the tile under it
-	public void SetTiles() {
+	public void SetTiles()
+	{
 		connectedTile = TheGrid.instance.GetTileAtWorldPosition(worldCord);
-		if (connectedTile != null) {
+		if (connectedTile != null)
+		{
 			connectedTile.isFree = GridTile.BlockedType.Blocked;
 		}
 	}
 
 	// joins its neighbours; the tiles citizens can walk to change with it
-	public void SetupStructure(GridTile gridTile) {
+	public void SetupStructure(GridTile gridTile)
+	{
 		connectedTile = gridTile;
 		CalculateShape();
-		foreach (ConnectStructure neighbour in GetNeighbours()) {
+		foreach (ConnectStructure neighbour in GetNeighbours())
+		{
 			neighbour.CalculateShape();
 		}
 		TheGrid.instance.UpdateAvailableTiles();
 	}
 
 	// the structures of the same kind on the tiles that share an edge with this one
-	protected List<ConnectStructure> GetNeighbours() {
+	protected List<ConnectStructure> GetNeighbours()
+	{
 		List<ConnectStructure> neighbours = new List<ConnectStructure>();
-		if (connectedTile == null) {
+		if (connectedTile == null)
+		{
 			return neighbours;
 		}
-		foreach (GridTile tile in connectedTile.neighbours) {
-			if (tile.connectStructure != null && tile.connectStructure.GetType() == GetType()) {
+		foreach (GridTile tile in connectedTile.neighbours)
+		{
+			if (tile.connectStructure != null && tile.connectStructure.GetType() == GetType())
+			{
 				neighbours.Add(tile.connectStructure);
 			}
 		}
 		return neighbours;
 	}
 
-	public void CalculateShape() {
-		if (connectedTile == null) {
+	public void CalculateShape()
+	{
+		if (connectedTile == null)
+		{
 			return;
 		}
 		GridTile[] sides = { connectedTile.GetNorthEast(), connectedTile.GetNorthWest(), connectedTile.GetSouthEast(), connectedTile.GetSouthWest() };
 		numberOfConnections = 0;
-		for (int i = 0; i < sides.Length; i++) {
+		for (int i = 0; i < sides.Length; i++)
+		{
 			connections[i] = sides[i] != null && sides[i].connectStructure != null && sides[i].connectStructure.GetType() == GetType();
-			if (connections[i]) {
+			if (connections[i])
+			{
 				numberOfConnections++;
 			}
 		}
 		UpdateShapeSprite();
 	}
 
-	protected virtual void UpdateShapeSprite() {
+	protected virtual void UpdateShapeSprite()
+	{
 	}
 
 	// lets go of its tile
-	public override void CleanUpStructure() {
+	public override void CleanUpStructure()
+	{
 		base.CleanUpStructure();
-		if (connectedTile != null) {
-			if (connectedTile.connectStructure == this) {
+		if (connectedTile != null)
+		{
+			if (connectedTile.connectStructure == this)
+			{
 				connectedTile.connectStructure = null;
 			}
 			connectedTile.isFree = GridTile.BlockedType.IsFree;

@@ -1,9 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class GridTile : MonoBehaviour {
+public class GridTile : MonoBehaviour
+{
 
-	public enum BlockedType {
+	public enum BlockedType
+	{
 		IsFree,
 		LockedByNeighbor,		// next to a structure: only some structures may be placed here
 		Blocked
@@ -30,15 +32,18 @@ public class GridTile : MonoBehaviour {
 	public Color blockedColor = new Color(1f, 0f, 0f, 0.5f);
 
 	// citizens and monsters walk where nothing is built: on the ground, roads and slime
-	public bool isPassable {
+	public bool isPassable
+	{
 		get { return lockToGrid == null; }
 	}
 
-	public SpriteRenderer spriteRenderer {
+	public SpriteRenderer spriteRenderer
+	{
 		get { return GetComponent<SpriteRenderer>(); }
 	}
 
-	GridTile Get(int dx, int dy) {
+	GridTile Get(int dx, int dy)
+	{
 		return TheGrid.instance.GetTileAt(new Vector2(gridArrayPositionX + dx, gridArrayPositionY + dy));
 	}
 	int oddRow { get { return gridArrayPositionY % 2; } }
@@ -52,20 +57,24 @@ public class GridTile : MonoBehaviour {
 	public GridTile GetSouthEast() { return Get(oddRow, -1); }
 	public GridTile GetSouthWest() { return Get(oddRow - 1, -1); }
 
-	public void ConstructNeighboursList() {
+	public void ConstructNeighboursList()
+	{
 		neighbours = new List<GridTile>() { GetNorthEast(), GetNorthWest(), GetSouthEast(), GetSouthWest() }.FindAll(t => t != null);
 	}
 
-	public void ConstructSurroundingList() {
+	public void ConstructSurroundingList()
+	{
 		surrounding = new List<GridTile>() { GetNorth(), GetNorthEast(), GetEast(), GetSouthEast(), GetSouth(), GetSouthWest(), GetWest(), GetNorthWest() }.FindAll(t => t != null);
 	}
 
-	public void SetTileVisibility(bool show) {
+	public void SetTileVisibility(bool show)
+	{
 		spriteRenderer.enabled = show;
 	}
 
 	// colours the tile by whether something can be placed on it
-	public void UpdateTiles() {
+	public void UpdateTiles()
+	{
 		spriteRenderer.color = isFree == BlockedType.IsFree ? freeColor : isFree == BlockedType.LockedByNeighbor ? lockedByNeighborColor : blockedColor;
 	}
 }
