@@ -120,6 +120,7 @@ public static class Tutorial {
 
 	// saws from side to side over the tree
 	static void Saw() {
+		WaitFor("VerbTool(Clone)");
 		var tool = TestGame.At("VerbTool(Clone)");
 		float left = tool.x - 260;
 		TestGame.Input(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", tool.x, tool.y, left));
@@ -157,6 +158,7 @@ public static class Tutorial {
 		TestGame.Wait(1);
 		Spell();
 		TestGame.Wait(4);
+		for (int i = 0; i < 10 && TestGame.Look().All(s => !s.name.StartsWith("SkyItem") || s.sprite != item); i++) TestGame.Wait(1);
 		var sky = TestGame.Look().First(s => s.name.StartsWith("SkyItem") && s.sprite == item);
 		TestGame.Drag(sky, TestGame.Look().First(s => s.name == "item" && s.sprite == item).at + new Vector2(0, -40));
 		TestGame.Wait(2);
@@ -166,6 +168,7 @@ public static class Tutorial {
 		TestGame.Wait(4);
 		// three trees are sawn: each is tapped, its word spelled and the saw worked over it
 		for (int t = 0; t < 3; t++) {
+			for (int i = 0; i < 10 && TestGame.Sprite("greenPineTree") == null; i++) TestGame.Wait(1);
 			var tree = TestGame.Sprite("greenPineTree");
 			TestGame.Input(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", tree.at.x, tree.at.y));
 			TestGame.Wait(2);
@@ -189,7 +192,7 @@ public static class Tutorial {
 		TestGame.ClickAt("ShopButton");
 		TestGame.Wait(3);
 		TestGame.Input("click 512 384");
-		TestGame.Wait(1);
+		WaitFor("Confirm");
 		TestGame.ClickAt("Confirm");
 		TestGame.Wait(12);
 		WaitFor("CitySign");
