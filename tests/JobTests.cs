@@ -281,7 +281,7 @@ public class ProgressJobTests {
 		Assert.NotNull(TheGrid.instance.GetTileAtWorldPosition(new Vector2(6, 2)).connectStructure as Slime);
 		// what K writes in this run
 		var config = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "configFilesJson", "ItemDatabase.json");
-		System.IO.File.Delete(config);
+		if (System.IO.File.Exists(config)) System.IO.File.Delete(config);
 		TestGame.Input("key K");
 		Assert.Contains("\"bread\"", System.IO.File.ReadAllText(config));
 	}
