@@ -546,7 +546,7 @@ public class VerbJobTests {
 	}
 
 	// works the tool over the object, from side to side
-	static void UseTool(Transform target, int strokes) {
+	public static void UseTool(Transform target, int strokes) {
 		var tool = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
 		for (int i = 0; i < strokes; i++) {
 			var side = new Vector3(i % 2 == 0 ? 1 : -1, 0, 0);
@@ -673,7 +673,7 @@ public class MonsterJobTests {
 	}
 
 	[Fact]
-	public void TickleMonsterAndCages_ACitizenIsTickledAndACagedCitizenIsFreedWithTheHammer() {
+	public void TickleMonsterAndCages_ACitizenIsTickledAndACitizenCagedInASavedTownIsFreedWithItsTool() {
 		TestTown.Start();
 		var tickled = game.citizenController.AddNewCitizen(new Vector2(5, 2), CitizenDatabase.CitizenType.baker);
 		TestGame.Input("hold M");
@@ -683,18 +683,24 @@ public class MonsterJobTests {
 		for (int i = 0; i < 200 && tickled.citizenAnimator.playanimation != CitizenAnimator.playAnimation.tickled; i++) TestGame.Wait(1);
 		Assert.Equal(CitizenAnimator.playAnimation.tickled, tickled.citizenAnimator.playanimation);
 
-		var cage = game.cageController.AddCage(new Vector2(12, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.farmer), true);
+		// cages come only from a saved town: this one is saved with a caged farmer, and continued
+		game.cageController.AddCage(new Vector2(6, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.farmer), true);
+		TestGame.Input("key X");
+		TestGame.Reopen(Scenes.Game);
+		TestGame.Wait(8);
+		TestGame.Input("click 512 256");
+		TestGame.Input("click 448 160");
+		TestGame.Wait(6);
+		var cage = game.cageController.cagesInScene.Single();
+		Assert.DoesNotContain(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.farmer);
 		Unlock(CharType.char1, CharType.char17, CharType.char10);
 		TestGame.Wait(1);
-		MainCameraControls.instance.transform.position = new Vector3(12, 3, -10);
+		MainCameraControls.instance.transform.position = new Vector3(6, 3, -10);
 		TestGame.Click(cage.transform.position, Camera.main);
-		Assert.Equal("break", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		// a saved cage comes back as the saw cage
+		Assert.Equal("saw", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
 		VerbJobTests.SpellTheWord();
-		for (int i = 0; i < 3; i++) {
-			var hammer = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
-			TestGame.Drag(hammer.transform.position, cage.transform.position);
-			TestGame.Wait(1);
-		}
+		VerbJobTests.UseTool(cage.transform, 3);
 		TestGame.Wait(2);
 		Assert.False(cage);
 		Assert.Single(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.farmer);
