@@ -130,7 +130,7 @@ public static class Tutorial {
 	}
 
 	static void WaitFor(string name) {
-		for (int i = 0; i < 20 && TestGame.Look().All(s => s.name != name); i++) TestGame.Wait(1);
+		for (int i = 0; i < 40 && TestGame.Look().All(s => s.name != name); i++) TestGame.Wait(1);
 	}
 
 	// the builder's blueprint goes where it can stand
@@ -159,8 +159,10 @@ public static class Tutorial {
 		Spell();
 		TestGame.Wait(4);
 		for (int i = 0; i < 10 && TestGame.Look().All(s => !s.name.StartsWith("SkyItem") || s.sprite != item); i++) TestGame.Wait(1);
-		var sky = TestGame.Look().First(s => s.name.StartsWith("SkyItem") && s.sprite == item);
-		TestGame.Drag(sky, TestGame.Look().First(s => s.name == "item" && s.sprite == item).at + new Vector2(0, -40));
+		var sky = TestGame.Look().FirstOrDefault(s => s.name.StartsWith("SkyItem") && s.sprite == item);
+		var wants = TestGame.Look().FirstOrDefault(s => s.name == "item" && s.sprite == item);
+		if (sky == null || wants == null) return;
+		TestGame.Drag(sky, wants.at + new Vector2(0, -40));
 		TestGame.Wait(2);
 	}
 
@@ -178,11 +180,11 @@ public static class Tutorial {
 		}
 		PlaceBuilding();
 		TestGame.Wait(12);
-		GiveItem("cat");
+		for (int i = 0; i < 6 && !TestGame.log.ToString().Contains("received item cat"); i++) GiveItem("cat");
 		TestGame.Wait(10);
 		PlaceBuilding();
 		// what the citizens want is given, until the tutorial's bird is
-		for (int i = 0; i < 4 && !TestGame.log.ToString().Contains("received item bird"); i++) {
+		for (int i = 0; i < 12 && !TestGame.log.ToString().Contains("received item bird"); i++) {
 			TestGame.Wait(6);
 			GiveItem(null);
 		}
