@@ -124,7 +124,7 @@ public static class Program {
 			var text = renderer.GetComponent<TextMesh>();
 			var sprite = renderer as SpriteRenderer;
 			Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "look: {0} at {1:F0} {2:F0}{3}{4}", renderer.name, screen.x, screen.y,
-				sprite != null && sprite.sprite != null ? " " + sprite.sprite.name : "", text != null ? " \"" + text.text + "\"" : ""));
+				sprite != null ? " " + sprite.sprite.name : "", text != null ? " \"" + text.text + "\"" : ""));
 		}
 	}
 }
