@@ -119,6 +119,22 @@ public static partial class Scenes {
 
 		var localization = Pre("LocalizationController", typeof(LocalizationController)).GetComponent<LocalizationController>();
 		localization.stringFiles = new[] { (TextAsset)Resources.Load("Localization/English/Strings", typeof(TextAsset)) };
+		// the path lists that the editor's "Build Path Lists" keeps in the prefab, with a blank clip for each sound that
+		// the game asks for by name in each language: an item's key and its word, a letter's sounds
+		localization.BuildPathLists();
+		var audioPaths = new List<string>();
+		foreach (var language in localization.languages) {
+			var strings = ((TextAsset)Resources.Load("Localization/" + language + "/Strings", typeof(TextAsset))).text.Split('\n')
+				.Where(l => !l.StartsWith("//") && l.Contains(":")).Select(l => l.Split(new[] { ':' }, 2))
+				.GroupBy(p => p[0].Trim()).ToDictionary(g => g.Key, g => g.First()[1].Trim());
+			var names = Values<ItemDatabase.Noun>().SelectMany(n => new[] { n.ToString(), strings[n.ToString()].ToLower() })
+				.Concat(Values<CharType>().SelectMany(c => new[] { strings[c.ToString()] + "_phonetic1", strings[c.ToString()] + "_alphabet" }));
+			foreach (var name in names.Distinct()) {
+				Resources.Register("Localization/" + language + "/Audio/" + name, new AudioClip { name = name, length = 0.5f });
+				if (!audioPaths.Contains("Audio/" + name)) audioPaths.Add("Audio/" + name);
+			}
+		}
+		localization.audioPaths = audioPaths.ToArray();
 		Resources.Register("Standard/EditMode/LocalizationController", localization.gameObject);
 
 		var shadow = Pre("shadow", typeof(Shadow));

@@ -122,7 +122,7 @@ public class PlayJobTests {
 	}
 
 	// a town with a bakery and a citizen who wants bread
-	static Citizen TownWithHungryCitizen() {
+	public static Citizen TownWithHungryCitizen() {
 		TestTown.Start();
 		game.buildingController.AddNewBuilding(new Vector2(4, 3), StructureDatabase.StructureType.bakery);
 		var citizen = game.citizenController.AddNewCitizen(new Vector2(5, 2), CitizenDatabase.CitizenType.baker);
@@ -316,14 +316,19 @@ public class ServiceJobTests {
 	static GameController game { get { return GameController.instance; } }
 
 	[Fact]
-	public void Language_SwitchingReloadsTheStringsAndTheLabelsOnTheScreenAndIsKept() {
-		TestTown.Start();
+	public void Language_SwitchingReloadsTheStringsLabelsAndWordAudioAndIsKept() {
+		var citizen = PlayJobTests.TownWithHungryCitizen();
 		Assert.Equal("\"Nature\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
 		TestGame.Input("hold Q");
 		TestGame.Input("key Alpha1");
 		TestGame.Input("release Q");
 		Assert.Equal("brød", Local.STR["bread"]);
 		Assert.Equal("\"Natur\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
+		// the word spelled is said in Danish
+		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
+		VerbJobTests.SpellTheWord();
+		Assert.Contains(AudioController.instance.GetComponents<AudioSource>(), a => a.clip.name == "brød");
+		Assert.DoesNotContain("No sound named", TestGame.log.ToString());
 		TestGame.Input("hold Q");
 		TestGame.Input("key Alpha2");
 		TestGame.Input("release Q");

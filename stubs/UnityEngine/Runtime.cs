@@ -13,9 +13,10 @@ namespace UnityEngine {
 	public enum SystemLanguage { Danish = 6, English = 10, German = 15, Norwegian = 27, Swedish = 35, Turkish = 37, Unknown = 42 }
 
 	public static class Application {
-		// The game runs as in the editor's play mode.
+		// The game runs as in the editor's play mode, but takes its assets as a build holds them:
+		// LocalizationController uses the path lists that its prefab holds instead of scanning the folders.
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxEditor; } }
-		public static bool isEditor { get { return true; } }
+		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static string dataPath = Directory.GetCurrentDirectory();
 		public static bool isLoadingLevel { get { return PlayerLoop.isLoading; } }
