@@ -43,6 +43,10 @@ public class CitizenController :CreatureController {
 	}
 
 	public Citizen GetRandomCitizen () {
+		// none in town: TickleMonster checks for null
+		if (citizenObjectsInScene.Count == 0) {
+			return null;
+		}
 		return citizenObjectsInScene[Random.Range (0, this.citizenObjectsInScene.Count)];	
 	}
 

@@ -588,13 +588,22 @@ public class VerbJobTests {
 		Assert.NotEmpty(Object.FindObjectsOfType<Slime>());
 		Assert.False(slime);
 		Assert.False(MainCameraControls.instance.lockCamera);
+		// the thief, tickle and fart monsters come out of their houses at the next levels
+		foreach (var monster in new[] { "Thief", "Tickle", "Fart" }) {
+			for (int level = game.progressionSystem.GetLevel(); game.progressionSystem.GetLevel() == level; ) game.progressionSystem.AddXp(1);
+			TestGame.Wait(3);
+			var seen = TestGame.Look();
+			var house = seen.Single(s => s.name == monster + "House");
+			Assert.Contains(seen, s => s.sprite == monster.ToLower() + " monster" && Vector2.Distance(s.at, house.at) < 150);
+			TestGame.Wait(10);
+		}
 	}
 
 	[Fact]
-	public void FartMonster_CloudsAreBlownAwayWithTheFanAndTheFartCageFreesItsCitizen() {
+	public void FartMonster_CloudsAreBlownAwayWithTheFan() {
 		TestTown.Start();
-		// b, o and p are out by the level the fart monster comes at
-		foreach (var c in new[] { CharType.char1, CharType.char14, CharType.char15 }) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
+		// b and o are out by the level the fart monster comes at
+		foreach (var c in new[] { CharType.char1, CharType.char14 }) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
 		var cloud = game.fartCloudcontroller.AddFart(new Vector2(5, 3));
 		TestGame.Wait(1);
 		TestGame.Click(cloud.transform.position, Camera.main);
@@ -603,15 +612,6 @@ public class VerbJobTests {
 		HoldTool(cloud.transform, 2);
 		TestGame.Wait(1);
 		Assert.False(cloud);
-
-		var cage = game.fartCageController.AddNewFartCage(new Vector2(6, 3), CitizenDatabase.CitizenType.baker);
-		TestGame.Wait(1);
-		TestGame.Click(cage.transform.position, Camera.main);
-		SpellTheWord();
-		UseTool(cage.transform, 3);
-		TestGame.Wait(2);
-		Assert.False(cage);
-		Assert.Single(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.baker);
 	}
 }
 
@@ -678,7 +678,7 @@ public class MonsterJobTests {
 	}
 
 	[Fact]
-	public void TickleMonsterAndCages_ACitizenIsTickledAndACitizenCagedInASavedTownIsFreedWithItsTool() {
+	public void TickleMonster_TicklesACitizen() {
 		TestTown.Start();
 		var tickled = game.citizenController.AddNewCitizen(new Vector2(5, 2), CitizenDatabase.CitizenType.baker);
 		TestGame.Input("hold M");
@@ -687,27 +687,39 @@ public class MonsterJobTests {
 		TestGame.Input("release M");
 		for (int i = 0; i < 200 && tickled.citizenAnimator.playanimation != CitizenAnimator.playAnimation.tickled; i++) TestGame.Wait(1);
 		Assert.Equal(CitizenAnimator.playAnimation.tickled, tickled.citizenAnimator.playanimation);
+	}
 
-		// cages come only from a saved town: this one is saved with a caged farmer, and continued
+	[Fact]
+	public void Cages_EachCageOfASavedTownFreesItsOneCitizenWithItsTool() {
+		// cages come only from a saved town: this one, at the fart monster's level, is saved (X) with a citizen in
+		// each kind of cage (in the first area a cage is a saw cage, beyond it a hammer cage) and continued
+		TestTown.Start();
+		game.progressionSystem.AddXp(10);
+		TestGame.Wait(12);
 		game.cageController.AddCage(new Vector2(6, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.farmer), true);
+		game.fartCageController.AddNewFartCage(new Vector2(8, 3), CitizenDatabase.CitizenType.boy);
+		game.cageController.AddCage(new Vector2(13, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.baker), true);
 		TestGame.Input("key X");
 		TestGame.Reopen(Scenes.Game);
 		TestGame.Wait(8);
 		TestGame.Input("click 512 256");
 		TestGame.Input("click 448 160");
-		TestGame.Wait(6);
-		var cage = game.cageController.cagesInScene.Single();
-		Assert.DoesNotContain(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.farmer);
-		Unlock(CharType.char1, CharType.char17, CharType.char10);
-		TestGame.Wait(1);
-		MainCameraControls.instance.transform.position = new Vector3(6, 3, -10);
-		TestGame.Click(cage.transform.position, Camera.main);
-		// a saved cage comes back as the saw cage
-		Assert.Equal("saw", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
-		VerbJobTests.SpellTheWord();
-		VerbJobTests.UseTool(cage.transform, 3);
-		TestGame.Wait(2);
-		Assert.False(cage);
-		Assert.Single(game.citizenController.citizenObjectsInScene, c => c.citizenType == CitizenDatabase.CitizenType.farmer);
+		TestGame.Wait(12);
+		Assert.Empty(game.citizenController.citizenObjectsInScene);
+		foreach (var cage in new[] { new[] { "SlimeCage_0", "saw" }, new[] { "FartCage_0", "pop" }, new[] { "Cage_1", "break" } }) {
+			TestGame.ClickAt(cage[0]);
+			TestGame.Wait(2);
+			Assert.Equal(cage[1], string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+			Tutorial.Spell();
+			TestGame.Wait(5);
+			// the tool is worked over the cage from side to side
+			for (int i = 0; i < 8 && TestGame.Look().Any(s => s.name == "VerbTool(Clone)"); i++) {
+				TestGame.Drag(TestGame.Look().First(s => s.name == "VerbTool(Clone)"), TestGame.At(cage[0]) + new Vector2(i % 2 == 0 ? -60 : 60, 0));
+			}
+			TestGame.Wait(3);
+			Assert.DoesNotContain(TestGame.Look(), s => s.name == cage[0]);
+		}
+		Assert.Equal(new[] { CitizenDatabase.CitizenType.farmer, CitizenDatabase.CitizenType.boy, CitizenDatabase.CitizenType.baker },
+			game.citizenController.citizenObjectsInScene.Select(c => c.citizenType));
 	}
 }

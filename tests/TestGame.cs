@@ -96,24 +96,33 @@ public static class TestGame {
 
 // plays a new town's tutorial as a player follows the finger, by what `look` shows
 public static class Tutorial {
-	static bool OnScreen(TestGame.Seen s) { return s.at.x > 0 && s.at.x < 1024 && s.at.y > 400 && s.at.y < 768; }
+	// in the sky, right of the cross promotion's column
+	static bool OnScreen(TestGame.Seen s) { return s.at.x > 64 && s.at.x < 1024 && s.at.y > 400 && s.at.y < 768; }
 
 	// drags sky letters onto the word; as the finger shows, letters go back into the oven until the one asked for is out
 	public static void Spell() {
-		bool recycled = false;
-		for (int i = 0; i < 12; i++) {
+		bool recycled = false, panned = false;
+		for (int i = 0; i < 16; i++) {
 			var question = TestGame.Look().FirstOrDefault(s => s.name == "QuestionLetter(Clone)" && s.sprite.EndsWith(" outline"));
 			if (question == null) return;
-			var letters = TestGame.Look().Where(s => s.name.StartsWith("SkyLetter") && OnScreen(s)).ToList();
-			var letter = letters.FirstOrDefault(s => s.sprite + " outline" == question.sprite);
-			var other = letters.FirstOrDefault(s => s.sprite + " outline" != question.sprite);
-			if (letter == null || (recycled && other != null)) {
-				recycled = letter == null;
-				if (other != null) TestGame.Drag(other, TestGame.At("Oven_0"));
+			var sky = TestGame.Look().Where(s => s.name.StartsWith("SkyLetter") && s.at.y > 400).ToList();
+			var letter = sky.FirstOrDefault(s => s.sprite + " outline" == question.sprite);
+			var other = sky.FirstOrDefault(s => s.sprite + " outline" != question.sprite && OnScreen(s));
+			if (!panned && (letter != null ? !OnScreen(letter) : other == null && sky.Count > 0)) {
+				// the letters float over their oven, off the view: the view is panned to them
+				panned = true;
+				TestGame.Input(string.Format(CultureInfo.InvariantCulture, "drag 300 700 {0} 700", 300 + Math.Max(-600, Math.Min(512 - (letter ?? sky[0]).at.x, 600))));
+				TestGame.Wait(1);
+				continue;
+			}
+			if (letter == null || !OnScreen(letter) || (recycled && other != null)) {
+				recycled = letter == null || !OnScreen(letter);
+				if (other != null) TestGame.Drag(other, TestGame.Look().Where(s => s.name.StartsWith("Oven_")).OrderBy(s => Math.Abs(s.at.x - other.at.x)).First().at);
 				TestGame.Wait(3);
 				continue;
 			}
 			TestGame.Drag(letter, question.at);
+			panned = false;
 			TestGame.Wait(1);
 		}
 	}
