@@ -63,7 +63,6 @@ public class AudioController : MonoBehaviour {
 		}
 	}
 
-	// plays the sounds one after the other
 	public void PlaySoundEffectsInQueue(List<string> names) {
 		StartCoroutine(PlayInQueue(names));
 	}

@@ -15,7 +15,6 @@ public class ConnectStructure : Structure
 	protected bool[] connections = new bool[4];
 	public int numberOfConnections { get; protected set; }
 
-	// takes the tile under it
 	public void SetTiles()
 	{
 		connectedTile = TheGrid.instance.GetTileAtWorldPosition(worldCord);
@@ -78,7 +77,6 @@ public class ConnectStructure : Structure
 	{
 	}
 
-	// lets go of its tile
 	public override void CleanUpStructure()
 	{
 		base.CleanUpStructure();

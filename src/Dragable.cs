@@ -7,7 +7,6 @@ public class Dragable : Interactable {
 	public event Action BeingDraggedEvent;
 	public event Action StopDragEvent;
 
-	// where the touch is in the world
 	public Vector3 draggablePosition { get; private set; }
 
 	protected bool beingDragged;

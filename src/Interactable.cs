@@ -36,7 +36,6 @@ public class Interactable : MonoBehaviour {
 	public const int guiLayer = 5;
 	public const int menuLayer = 8;
 
-	// the camera that shows it
 	public Camera viewCamera {
 		get {
 			return ViewCamera(gameObject.layer);
