@@ -460,14 +460,21 @@ public class TownLifeJobTests {
 		TestGame.Input("key L");
 		TestGame.Input("key L");
 		TestGame.Wait(7);
-		TestGame.Drag(game.buildingController.activeGhostStructure.transform.position, new Vector3(5, 2.5f, 0));
-		ConfirmMenu.instance.ButtonClicked(ConfirmMenu.Status.STATUS_CONFIRM);
-		foreach (var x in new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f })
-			game.roadController.AddRoad(new Vector2(x, x % 1 == 0 ? 1 : 1.25f), game.roadDatabase.GetRoadData(RoadDatabase.RoadType.Road_Dirt));
-		game.roadController.NewConnectorCreated();
-		var citizen = game.citizenController.AddNewCitizen(new Vector2(2, 1), CitizenDatabase.CitizenType.baker);
+		TestGame.Drag(TestGame.Look().First(s => s.name == "BluePrint(Clone)"), (Vector2)Camera.main.WorldToScreenPoint(new Vector3(5, 2.5f, 0)));
+		TestGame.ClickAt("Confirm");
+		// a road is laid with R+1 where the mouse is, and citizens come with P+1
+		foreach (var x in new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f }) {
+			TestGame.Click(new Vector3(x, x % 1 == 0 ? 1 : 1.25f, 0), Camera.main);
+			TestGame.Input("hold R");
+			TestGame.Input("key Alpha1");
+			TestGame.Input("release R");
+		}
+		TestGame.Input("hold P");
+		TestGame.Input("key Alpha1");
+		TestGame.Input("key Alpha1");
+		TestGame.Input("release P");
+		var citizen = game.citizenController.citizenObjectsInScene.Last();
 		// a citizen who wants nothing is picked up and dropped off the roads, and again on a road, and walks on
-		game.citizenController.AddNewCitizen(new Vector2(4, 1), CitizenDatabase.CitizenType.baker);
 		TestGame.Wait(10);
 		foreach (var to in new[] { new Vector3(8, 3, 0), new Vector3(3, 1.5f, 0) }) {
 			var free = game.citizenController.citizenObjectsInScene.First(c => c.wantsItemType == ItemDatabase.Noun.none);
@@ -623,25 +630,36 @@ public class MonsterJobTests {
 	}
 
 	[Fact]
-	public void SlimeMonster_SlimeJoinsOnTheTilesAndTheVacuumCleansIt() {
+	public void SlimeMonster_LaysSlimeThatJoinsOnTheTilesAndTheVacuumCleansIt() {
 		TestTown.Start();
-		var first = game.slimeController.AddNewSlime(new Vector2(5, 2));
-		var second = game.slimeController.AddNewSlime(new Vector2(5.5f, 2.25f));
-		game.slimeController.NewConnectorCreated();
-		Assert.Equal(1, first.numberOfConnections);
+		// the slime monster is let in where the mouse is (M+1), and lays slime where it walks
+		TestGame.Input("click 512 300");
+		TestGame.Input("hold M");
+		TestGame.Input("key Alpha1");
+		TestGame.Input("release M");
+		for (int i = 0; i < 60 && Object.FindObjectsOfType<Slime>().Length == 0; i++) TestGame.Wait(1);
+		Assert.Contains(TestGame.Look(), s => s.name.StartsWith("Slime_"));
+		// slime laid with S on two tiles that share an edge joins into two ends; a tile takes one slime
+		var laid = Object.FindObjectsOfType<Slime>();
+		foreach (var at in new[] { new Vector3(2, 2, 0), new Vector3(2.5f, 2.25f, 0), new Vector3(2, 2, 0) }) {
+			TestGame.Click(at, Camera.main);
+			TestGame.Input("key S");
+		}
+		var added = Object.FindObjectsOfType<Slime>().Except(laid).ToList();
+		Assert.Equal(2, added.Count);
+		var first = added[0];
+		var second = added[1];
 		Assert.Equal("slime end", first.spriteRenderer.sprite.name);
-		Assert.Null(game.slimeController.AddNewSlime(new Vector2(5, 2)));
-		Unlock(CharType.char2, CharType.char11, CharType.char13);
+		Assert.Equal("slime end", second.spriteRenderer.sprite.name);
 		TestGame.Click(first.transform.position, Camera.main);
 		Assert.Equal("clean", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
-		VerbJobTests.SpellTheWord();
+		Tutorial.Spell();
 		TestGame.Wait(3);
 		// the vacuum is dragged from where it appears onto the slime
-		var vacuum = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
-		TestGame.Drag(vacuum.transform.position, first.transform.position + new Vector3(0.5f, 0.5f, 0));
+		TestGame.Drag(TestGame.Look().First(s => s.name == "VerbTool(Clone)"), (Vector2)Camera.main.WorldToScreenPoint(first.transform.position + new Vector3(0.5f, 0.5f, 0)));
 		TestGame.Wait(1);
 		Assert.False(first);
-		Assert.Equal(0, second.numberOfConnections);
+		Assert.Equal("slime single", second.spriteRenderer.sprite.name);
 	}
 
 	[Fact]
