@@ -100,14 +100,6 @@ public class LettersController : ObjectController {
 
 	private float spellWordDefaultHeightOffset = 1.5f;
 
-	private void Update()
-	{
-		if (Input.GetKeyDown(KeyCode.Q))
-		{
-			spellword = Instantiate(spellWordPrefab) as Spellword;
-		}
-	}
-
 	// adds a skyletter and returns it
 	public SkyLetter AddSkyLetter( Vector3 worldPosition, Vector3 spawnPosition, Globals.AreaLevel areaLevel )
 	{

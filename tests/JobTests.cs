@@ -329,6 +329,7 @@ public class ServiceJobTests {
 		VerbJobTests.SpellTheWord();
 		Assert.Contains(AudioController.instance.GetComponents<AudioSource>(), a => a.clip.name == "brød");
 		Assert.DoesNotContain("No sound named", TestGame.log.ToString());
+		Assert.DoesNotContain("Exception", TestGame.log.ToString());
 		TestGame.Input("hold Q");
 		TestGame.Input("key Alpha2");
 		TestGame.Input("release Q");
