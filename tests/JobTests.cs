@@ -559,7 +559,7 @@ public class VerbJobTests {
 	}
 
 	// works the tool over the object, from side to side
-	public static void UseTool(Transform target, int strokes) {
+	static void UseTool(Transform target, int strokes) {
 		var tool = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
 		for (int i = 0; i < strokes; i++) {
 			var side = new Vector3(i % 2 == 0 ? 1 : -1, 0, 0);
