@@ -74,10 +74,7 @@ public class TownJobTests {
 		int citizens = game.citizenController.citizenObjectsInScene.Count, decors = game.decorController.decorInScene.Count;
 		var words = game.wordController.words.Select(w => w.itemType).ToList();
 
-		TestGame.Reopen(Scenes.Game);
-		TestGame.Wait(8);
-		TestGame.Input("click 512 256");
-		TestGame.Input("click 448 160");
+		TestGame.ContinueSaved();
 		TestGame.Wait(6);
 		Assert.False(TutorialController.instance.tutorialRunning);
 		Assert.Equal(coins, CoinController.instance.coins);
@@ -372,10 +369,7 @@ public class ServiceJobTests {
 			Program.server.Dispose();
 			Program.server = new GameServer.Server(file);
 			Program.Start();
-			TestGame.Reopen(Scenes.Game);
-			TestGame.Wait(8);
-			TestGame.Input("click 512 256");
-			TestGame.Input("click 448 160");
+			TestGame.ContinueSaved();
 			TestGame.Wait(4);
 			TestGame.Input("key W");
 			TestGame.Wait(4);
@@ -719,10 +713,7 @@ public class MonsterJobTests {
 		game.fartCageController.AddNewFartCage(new Vector2(8, 3), CitizenDatabase.CitizenType.boy);
 		game.cageController.AddCage(new Vector2(13, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.baker), true);
 		TestGame.Input("key X");
-		TestGame.Reopen(Scenes.Game);
-		TestGame.Wait(8);
-		TestGame.Input("click 512 256");
-		TestGame.Input("click 448 160");
+		TestGame.ContinueSaved();
 		TestGame.Wait(12);
 		Assert.Empty(game.citizenController.citizenObjectsInScene);
 		foreach (var cage in new[] { new[] { "SlimeCage_0", "saw" }, new[] { "FartCage_0", "pop" }, new[] { "Cage_1", "break" } }) {

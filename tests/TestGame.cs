@@ -87,10 +87,21 @@ public static class TestGame {
 	// from the start screen, opens the sign and starts the town of the first save slot
 	public static void StartNewGame() {
 		Open(Scenes.Game);
+		OpenFirstSlot();
+		Wait(6);
+	}
+
+	// the next run of the game, which continues the town saved in the first slot
+	public static void ContinueSaved() {
+		Reopen(Scenes.Game);
+		OpenFirstSlot();
+	}
+
+	// the start screen's sign opens the first slot: a new town, or the one saved there
+	static void OpenFirstSlot() {
 		Wait(8);
 		Input("click 512 256");
 		Input("click 448 160");
-		Wait(6);
 	}
 }
 
