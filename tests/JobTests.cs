@@ -582,7 +582,7 @@ public class VerbJobTests {
 	[Fact]
 	public void Monsters_ArriveWithXpAndGoHome() {
 		TestTown.Start();
-		for (int i = 0; i < 4; i++) game.progressionSystem.AddXp(1);
+		for (int i = 0; i < 4; i++) TestGame.Input("key L");
 		TestGame.Wait(3);
 		var slime = game.monsterController.monstersObjectsInScene.Single(m => m.monsterType == MonsterDatabase.MonsterType.slime);
 		Assert.True(MainCameraControls.instance.lockCamera);
@@ -592,7 +592,7 @@ public class VerbJobTests {
 		Assert.False(MainCameraControls.instance.lockCamera);
 		// the thief, tickle and fart monsters come out of their houses at the next levels
 		foreach (var monster in new[] { "Thief", "Tickle", "Fart" }) {
-			for (int level = game.progressionSystem.GetLevel(); game.progressionSystem.GetLevel() == level; ) game.progressionSystem.AddXp(1);
+			for (int level = game.progressionSystem.GetLevel(); game.progressionSystem.GetLevel() == level; ) TestGame.Input("key L");
 			TestGame.Wait(3);
 			var seen = TestGame.Look();
 			var house = seen.Single(s => s.name == monster + "House");
