@@ -220,6 +220,8 @@ public static partial class Scenes {
 	static GameObject Ghost(string name) {
 		var ghost = Pre(name, typeof(GhostStructure), typeof(GhostStructureSpawner));
 		Sprite(ghost, "ghost");
+		// on the upper GUI, which the tutorial leaves open while a bought tree is placed
+		ghost.GetComponent<Dragable>().position = Interactable.Position.UpperGUI;
 		ghost.AddComponent<BoxCollider2D>();
 		return ghost;
 	}

@@ -399,6 +399,7 @@ public class TutorialController : MonoBehaviour
 		GameController.instance.citizenController.PauseNeedSystem(false);
 		
 		MainGUI.instance.ShowGUI();
+		Interactable.SetAllowedAll();
 		yield return null;
 		if (tutorialFinishedEvent != null)
 		{

@@ -57,6 +57,11 @@ public class JobTests {
 		Assert.DoesNotContain(TestGame.Look(), s => s.name == "Finger");
 		Assert.Equal(2, game.buildingController.buildingsInScene.Count);
 		Assert.True(game.citySignController.inGameSign.gameObject.activeSelf);
+		// the town takes touches: a citizen's bubble gives its word, sky letters spell it and its item is handed over
+		int received = TestGame.log.ToString().Split('\n').Count(l => l.Contains("received item"));
+		TestGame.Wait(10);
+		Tutorial.GiveItem(null);
+		Assert.Equal(received + 1, TestGame.log.ToString().Split('\n').Count(l => l.Contains("received item")));
 	}
 }
 
@@ -231,16 +236,8 @@ public class ProgressJobTests {
 			TestGame.Input("key L");
 			TestGame.Wait(1);
 			if (game.progressionSystem.GetLevel() == level) continue;
-			for (int w = 0; w < 30; w++) {
-				TestGame.Wait(1);
-				foreach (var to in new[] { new Vector2(760, 230), new Vector2(700, 180), new Vector2(300, 200), new Vector2(640, 150), new Vector2(850, 300) }) {
-					var ghost = TestGame.Look().FirstOrDefault(s => s.name == "BluePrint(Clone)");
-					if (ghost == null) break;
-					TestGame.Drag(ghost, to);
-					TestGame.ClickAt("Confirm");
-					TestGame.Wait(1);
-				}
-			}
+			Tutorial.Place("BluePrint(Clone)");
+			TestGame.Wait(20);
 			Assert.False(game.interaction.IsBuildMode());
 		}
 		Assert.Equal(6, game.progressionSystem.GetLevel());

@@ -153,21 +153,24 @@ public static class Tutorial {
 		for (int i = 0; i < 40 && TestGame.Look().All(s => s.name != name); i++) TestGame.Wait(1);
 	}
 
-	// the builder's blueprint goes where it can stand
-	static void PlaceBuilding() {
-		WaitFor("BluePrint(Clone)");
-		foreach (var to in new[] { new Vector2(760, 230), new Vector2(700, 180), new Vector2(300, 200) }) {
-			var ghost = TestGame.Look().FirstOrDefault(s => s.name == "BluePrint(Clone)");
+	// a blueprint is confirmed where it shows; where Confirm refuses it, it is dragged to where it can stand
+	public static void Place(string ghostName) {
+		WaitFor(ghostName);
+		if (TestGame.Look().Any(s => s.name == ghostName)) {
+			TestGame.ClickAt("Confirm");
+			TestGame.Wait(1);
+		}
+		foreach (var to in new[] { new Vector2(760, 230), new Vector2(700, 180), new Vector2(300, 200), new Vector2(640, 150), new Vector2(850, 300) }) {
+			var ghost = TestGame.Look().FirstOrDefault(s => s.name == ghostName);
 			if (ghost == null) break;
 			TestGame.Drag(ghost, to);
 			TestGame.ClickAt("Confirm");
 			TestGame.Wait(1);
 		}
-		TestGame.Wait(12);
 	}
 
 	// the citizen who wants the item is tapped, its word spelled and the item dragged to it
-	static void GiveItem(string item) {
+	public static void GiveItem(string item) {
 		for (int i = 0; i < 20 && TestGame.Look().All(s => s.name != "QuestionLetter(Clone)"); i++) {
 			var citizen = TestGame.Look().FirstOrDefault(s => s.name == "item" && (s.sprite == item || item == null && s.sprite != "wanted item"));
 			if (citizen == null) { TestGame.Wait(1); continue; }
@@ -198,11 +201,12 @@ public static class Tutorial {
 			TestGame.Wait(5);
 			Saw();
 		}
-		PlaceBuilding();
-		TestGame.Wait(12);
+		Place("BluePrint(Clone)");
+		TestGame.Wait(24);
 		for (int i = 0; i < 6 && !TestGame.log.ToString().Contains("received item cat"); i++) GiveItem("cat");
 		TestGame.Wait(10);
-		PlaceBuilding();
+		Place("BluePrint(Clone)");
+		TestGame.Wait(12);
 		// what the citizens want is given, until the tutorial's bird is
 		for (int i = 0; i < 12 && !TestGame.log.ToString().Contains("received item bird"); i++) {
 			TestGame.Wait(6);
@@ -214,8 +218,7 @@ public static class Tutorial {
 		TestGame.ClickAt("ShopButton");
 		TestGame.Wait(3);
 		TestGame.Input("click 512 384");
-		WaitFor("Confirm");
-		TestGame.ClickAt("Confirm");
+		Place("DecorGhost(Clone)");
 		TestGame.Wait(12);
 		WaitFor("CitySign");
 		TestGame.ClickAt("CitySign");
