@@ -47,6 +47,8 @@ public class MainGUI : MonoBehaviour {
 		foreach (AnimatedClickableGUIObject g in guiObjects) {
 			g.ShowGUIObject();
 		}
+		// what a mode that ends goes back to
+		rememberedVisible = guiObjects;
 	}
 
 	public void HideGUI() {

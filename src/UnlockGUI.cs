@@ -218,7 +218,7 @@ public class UnlockGUI : MonoBehaviour
 
     protected void CheckRemainingUnlockObjects()
     {
-        if (unlockObjects != null && unlockObjects.Count >= 1)
+        if (unlockGUIState == UnlockGUIState.inActive && unlockObjects != null && unlockObjects.Count >= 1)
         {
             UnlockGUIState guiState = unlockObjects[0].guiType;
             activeUnlockObjects = new List<UnlockObject>(unlockObjects.FindAll(o => o.guiType == guiState));
@@ -698,7 +698,9 @@ public class UnlockGUI : MonoBehaviour
         
         // disable objects
         roadUnlockObject.ResetObject();
+        roadUnlockObject.SetObjectState(false);
         SetUnlockSpritesState(false, roadBackgroundSprite);
+        CheckRemainingUnlockObjects();
     }
 
     public void SetRoadState(bool state)

@@ -230,22 +230,37 @@ public class ProgressJobTests {
 	[Fact]
 	public void XpAndLevels_EachLevelShowsAllItUnlocksAndItsCitizensComeToTown() {
 		TestTown.Start();
-		// L gives xp up to the lite version's cap; each building's blueprint is placed where it can stand
-		for (int i = 0; i < 30 && game.progressionSystem.GetLevel() < 6; i++) {
+		int cap = game.progressionSystem.maxLevelForLiteVersion;
+		var pictures = new[] { "BuildingUnlock", "RoadUnlock", "LetterUnlock", "ItemUnlock", "CitizenUnlock" };
+		var screens = new System.Collections.Generic.List<string>();
+		// L gives xp up to the lite version's cap; each unlock screen shows in turn, and each building's blueprint is placed
+		for (int i = 0; i < 30 && game.progressionSystem.GetLevel() < cap; i++) {
 			int level = game.progressionSystem.GetLevel();
 			TestGame.Input("key L");
-			TestGame.Wait(1);
 			if (game.progressionSystem.GetLevel() == level) continue;
-			Tutorial.Place("BluePrint(Clone)");
-			TestGame.Wait(20);
+			string shown = (level + 1) + ":";
+			for (int t = 0; t < 120; t++) {
+				var seen = TestGame.Look();
+				var screen = seen.FirstOrDefault(s => s.name.EndsWith("Background") && s.name != "Background");
+				if (screen != null && !shown.EndsWith(screen.name)) shown += " " + screen.name;
+				if (seen.Any(s => s.name == "BluePrint(Clone)")) Tutorial.Place("BluePrint(Clone)");
+				TestGame.Wait(0.25f);
+			}
+			screens.Add(shown);
+			Assert.DoesNotContain(TestGame.Look(), s => pictures.Any(p => s.name.StartsWith(p)));
 			Assert.False(game.interaction.IsBuildMode());
 		}
-		Assert.Equal(6, game.progressionSystem.GetLevel());
+		// as the level data lists them: a building with its letters, words and citizen, the level after its road and decor
+		Assert.Equal(Enumerable.Range(1, cap).Select(l => l + ":" + (l % 2 == 1 ? " BuildingBackground LettersBackground ItemsBackground CitizensBackground" : " RoadBackground LettersBackground")), screens);
+		Assert.Equal(cap, game.progressionSystem.GetLevel());
+		// the GUI the player had is back after the fart monster's visit, and the shop opens
+		Assert.All(new[] { "CoinDisplay", "ShopButton", "BuildMeter" }, name => Assert.Contains(TestGame.Look(), s => s.name == name));
+		TestGame.ClickAt("ShopButton");
+		Assert.True(ShopController.instance.menuOpen);
 		Assert.Equal(new[] { StructureDatabase.StructureType.bakery, StructureDatabase.StructureType.chineseRestaurant, StructureDatabase.StructureType.farm },
 			game.buildingController.buildingsInScene.Select(b => b.structureData.structureType));
 		Assert.Equal(new[] { (CitizenDatabase.CitizenType)0, (CitizenDatabase.CitizenType)1, (CitizenDatabase.CitizenType)2 },
 			game.citizenController.citizenObjectsInScene.Select(c => c.citizenType));
-		Assert.Equal(3, TestGame.log.ToString().Split('\n').Count(l => l == "finished moving letters"));
 		Assert.True(game.letterDatabase.IsCharUnlocked(CharType.char15));
 		Assert.True(game.itemDatabase.GetItem(ItemDatabase.Noun.bird).unlocked);
 		Assert.False(game.pauseGame);
