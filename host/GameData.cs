@@ -138,10 +138,11 @@ public static partial class Scenes {
 		foreach (var s in new[] { "happy", "sad", "pickedup", "fly", "tickled" }) {
 			controller.AddState(s, s, 1f);
 			controller.AddTransition(null, s, s);
-			if (s != "pickedup") controller.AddTransition(s, "walk", "walk");
+			if (s != "pickedup" && s != "fly") controller.AddTransition(s, "walk", "walk");
 		}
 		controller.AddState("dropped", "Dropped", 0.3f);
 		controller.AddTransition("pickedup", "dropped", "walk");
+		controller.AddTransition("fly", "dropped", "walk");
 		controller.AddTransition("dropped", "walk", null);
 		return controller;
 	}

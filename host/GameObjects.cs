@@ -26,7 +26,8 @@ public static partial class Scenes {
 		foreach (var area in Values<Globals.AreaLevel>()) {
 			var spawner = Obj("OvenSpawner " + area, specials.transform, typeof(OvenSpawner)).GetComponent<OvenSpawner>();
 			spawner.areaLevel = area;
-			spawner.transform.position = new Vector3(1 + 10 * (int)area, 4, 4);
+			// its letters come out up to 2 units either side of it, right of the cross promotion's column
+			spawner.transform.position = new Vector3(3 + 10 * (int)area, 4, 4);
 			if (area == Globals.AreaLevel.area0) continue;
 			var icon = Obj("AreaLockIcon " + area, null, typeof(AreaLockIcon));
 			Sprite(icon, "lock");
@@ -51,9 +52,9 @@ public static partial class Scenes {
 
 		// the monsters' houses, in the first area where their arrival is seen
 		var monsters = game.monsterController;
-		monsters.slimeHouse = House<SlimeHouse>("SlimeHouse", new Vector3(3, 4, 4));
-		monsters.tickleHouse = House<TickleHouse>("TickleHouse", new Vector3(5, 4, 4));
-		monsters.thiefHouse = House<ThiefHouse>("ThiefHouse", new Vector3(7, 4, 4));
+		monsters.slimeHouse = House<SlimeHouse>("SlimeHouse", new Vector3(4.5f, 4, 4));
+		monsters.tickleHouse = House<TickleHouse>("TickleHouse", new Vector3(6, 4, 4));
+		monsters.thiefHouse = House<ThiefHouse>("ThiefHouse", new Vector3(7.5f, 4, 4));
 		monsters.fartHouse = House<FartHouse>("FartHouse", new Vector3(9, 4, 4));
 		monsters.slimeMonsterStartPoint = new Vector2(-3, 1);
 		monsters.slimeMonsterAttackPoint = new Vector2(4, 1);

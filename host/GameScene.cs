@@ -83,7 +83,10 @@ public static partial class Scenes {
 		shop.cityDecorParent = Obj("CityDecor", menu.transform);
 		shop.cityDecorParent.transform.localPosition = new Vector3(0, -90, 0);
 		Resources.Register("Controllers/ShopController", shop.gameObject);
-		MainGUI.instance.shopGUI.shoppingBag.menu = menu;
+		var shopGUI = MainGUI.instance.shopGUI;
+		shopGUI.shoppingBag.menu = menu;
+		// the tabs show with the menu, where the GUI camera draws them
+		foreach (var tab in new[] { shopGUI.natureTab, shopGUI.roadsTab, shopGUI.structuresTab, shopGUI.cityDecorTab }) tab.transform.parent = menu.transform;
 		menu.SetActive(false);
 
 		var pathFinding = Obj("PathFindingController", null, typeof(PathFindingController)).GetComponent<PathFindingController>();

@@ -102,15 +102,19 @@ public static class Program {
 		}
 	}
 
-	// sets a public field of a scene object's component, as the inspector does during play
+	// sets a public field of the animation tester, as the inspector does during play in its scene
 	static void Set(string objectName, string fieldName, string value) {
-		foreach (var component in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(c => c.name == objectName)) {
-			var field = component.GetType().GetField(fieldName);
+		foreach (var component in UnityEngine.Object.FindObjectsOfType<CitizenAnimationTester>().Where(c => c.name == objectName)) {
+			var field = component.GetType().GetField(fieldName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
 			if (field == null) continue;
-			field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value, true) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+			try {
+				field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value, true) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+			} catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException) {
+				Debug.LogWarning("No value " + value + " for " + fieldName + " on " + objectName);
+			}
 			return;
 		}
-		Debug.LogWarning("No field " + fieldName + " on " + objectName);
+		Debug.LogWarning("No field " + fieldName + " on " + objectName + (PlayerLoop.loadedScene == Scenes.AnimationTester ? "" : ": set works in the " + Scenes.AnimationTester + " scene"));
 	}
 
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }

@@ -29,9 +29,10 @@ public class ConfirmMenu : MonoBehaviour {
 		HideButtons();
 	}
 
+	// only while something waits for the answer
 	public void ShowButtons() {
-		confirmButton.gameObject.SetActive(true);
-		cancelButton.gameObject.SetActive(true);
+		confirmButton.gameObject.SetActive(PressedButtonEvent != null);
+		cancelButton.gameObject.SetActive(PressedButtonEvent != null);
 	}
 
 	public void HideButtons() {

@@ -22,14 +22,17 @@ public class CrossPromotionScrollController : MonoBehaviour
     }
 
     public CrossPromotionController listParent;
+    private Vector3 startPosition;
 
     private void Start()
     {
         dragable.BeingDraggedEvent += OnDrag;
+        startPosition = transform.position;
     }
 
     private void OnDrag()
     {
+        transform.position = startPosition;
         Vector2 mouseDelta = HelperFunctions.ScreenDistanceToWorldDistance(dragable.GetMouseTouch().deltaPosition, GUICamera.instance.camera);
         listParent.transform.position -= new Vector3(mouseDelta.x * 2f, 0f, 0f);
         listParent.transform.position = new Vector3(Mathf.Clamp(listParent.transform.position.x, listParent.minX, listParent.maxX), listParent.transform.position.y, 0f);

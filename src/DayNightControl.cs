@@ -20,13 +20,6 @@ public class DayNightControl : MonoBehaviour {
 
 	public float timeSpeed = 0.001f;
 
-	// Use this for initialization
-	void Start () {
-		sunMoonPositionDown = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0f, 0.5f), 0).y;
-		sunMoonPositionUp = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0f, 0.95f), 0).y;
-
-	}
-	
 	// Update is called once per frame
 	void Update () {
 		timeOfDay = (timeOfDay + timeSpeed * Time.deltaTime) % 1f;
@@ -43,6 +36,9 @@ public class DayNightControl : MonoBehaviour {
 
 	protected IEnumerator DayNightRoutine(){
 		while ( true ){
+			// the heights of the camera that shows the town now
+			sunMoonPositionDown = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0f, 0.5f), 0).y;
+			sunMoonPositionUp = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0f, 0.95f), 0).y;
 			theSun.transform.localPosition = new Vector3(theSun.transform.localPosition.x, Mathf.Lerp(sunMoonPositionDown, sunMoonPositionUp, sunHeight.Evaluate(timeOfDay)), theSun.transform.localPosition.z);
 			theMoon.transform.localPosition = new Vector3(theMoon.transform.localPosition.x, Mathf.Lerp(sunMoonPositionDown, sunMoonPositionUp, moonHeight.Evaluate(timeOfDay)), theMoon.transform.localPosition.z);
 

@@ -152,7 +152,7 @@ public class EditController : MonoBehaviour {
       } else if(hoverStructure.GetType() == typeof(Building)) {
         Building building = hoverStructure as Building;
         building.DestroyStructure();
-        GameController.instance.buildingController.NewGhostStructure<StructureData>(building.structureData, GhostStructureSpawner.BuildingType.structure, Vector3.zero);
+        GameController.instance.buildingController.NewGhostStructure<StructureData>(building.structureData, GhostStructureSpawner.BuildingType.structure, building.transform.position);
         pickedUpInfo = new PickedUpInfo(building.structureData.sprite, building.purchaseTimeStamp, building.structureData.price);
         ShowDeleteButton(false);
       }

@@ -117,6 +117,7 @@ public class GameController : MonoBehaviour {
 		stateController.SetupStateController ();
 		progressionSystem.SetupProgressionSystem ();
 		SetupObjectControllers ();
+		progressionSystem.unlockedNewAreaEvent += ovenController.CheckOvenProduction;
 		citySignController.Setup ();
 		dayNightControl.StartDayNightRoutine ();
 		monsterController.Setup ();

@@ -94,7 +94,7 @@ public class Interaction : MonoBehaviour {
 			return;
 		}
 		Vector2 worldDelta = HelperFunctions.ScreenDistanceToWorldDistance(screenDelta);
-		cameraControls.transform.position = cameraControls.ConstrainPoint(cameraControls.transform.position - (Vector3)worldDelta);
+		cameraControls.transform.position = cameraControls.ConstrainPoint(cameraControls.transform.position - (Vector3)worldDelta * 2f);
 	}
 
 	// scrolls the camera while something is dragged near the edge of the screen

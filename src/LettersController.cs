@@ -396,14 +396,14 @@ public class LettersController : ObjectController {
 			}
 		}
 
-		int decimalToReturn = UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count);
+		int decimalToReturn = (int)GameController.instance.letterDatabase.allUnlockedletters[UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count)];
 
 		// sometimes you just don't want the letter to be the one you pass, for whatever reason
 		if( disabledLetter != -1 && GameController.instance.letterDatabase.allUnlockedletters.Count > 1)
 		{
 			while(decimalToReturn == disabledLetter)
 			{
-				decimalToReturn = UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count );
+				decimalToReturn = (int)GameController.instance.letterDatabase.allUnlockedletters[UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count )];
 			}
 		}
 

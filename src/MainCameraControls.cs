@@ -256,21 +256,19 @@ public class MainCameraControls : MonoBehaviour
 		get { return levelSize; }
 	}
 	
-	// where the camera's transform may go at the current zoom
+	// where the camera's transform may go at the zoom it is going to
 	protected Rect cameraTransformBounds;
+	protected float targetZoom;
 	
 	public float zoom
 	{
 		get { return camera.orthographicSize; }
-		set
-		{
-			camera.orthographicSize = value;
-			CalculateCameraTransformBounds();
-		}
+		set { camera.orthographicSize = value; }
 	}
 	
 	void Awake()
 	{
+		targetZoom = zoom;
 		SetLevelSize();
 	}
 	
@@ -282,13 +280,15 @@ public class MainCameraControls : MonoBehaviour
 	
 	public void CalculateCameraTransformBounds()
 	{
-		cameraTransformBounds = BoundsForZoomLevel(zoom);
+		cameraTransformBounds = BoundsForZoomLevel(targetZoom);
 	}
 	
+	// in edit mode the centre, where the claws pick, reaches each tile
 	protected Rect BoundsForZoomLevel(float zoomLevel)
 	{
-		float halfWidth = zoomLevel * camera.pixelWidth / camera.pixelHeight;
-		float halfHeight = zoomLevel;
+		bool edit = GameController.instance.interaction.IsEditMode();
+		float halfWidth = edit ? 0 : zoomLevel * camera.pixelWidth / camera.pixelHeight;
+		float halfHeight = edit ? 0 : zoomLevel;
 		float xMin = levelSize.xMin + halfWidth, xMax = levelSize.xMax - halfWidth;
 		float yMin = levelSize.yMin + halfHeight, yMax = levelSize.yMax - halfHeight;
 		if(xMin > xMax)
@@ -304,7 +304,7 @@ public class MainCameraControls : MonoBehaviour
 	
 	public Vector3 ConstrainPoint(Vector3 point)
 	{
-		return ConstrainPointForZoomLevel(point, zoom);
+		return new Vector3(Mathf.Clamp(point.x, cameraTransformBounds.xMin, cameraTransformBounds.xMax), Mathf.Clamp(point.y, cameraTransformBounds.yMin, cameraTransformBounds.yMax), point.z);
 	}
 	
 	public Vector3 ConstrainPointForZoomLevel(Vector3 point, float zoomLevel)
@@ -316,7 +316,7 @@ public class MainCameraControls : MonoBehaviour
 	public void SetStartScreenCameraSettings()
 	{
 		lockCamera = true;
-		zoom = startScreenZoom;
+		zoom = targetZoom = startScreenZoom;
 		transform.position = new Vector3(startScreenPosition.x, startScreenPosition.y, transform.position.z);
 	}
 	
@@ -364,6 +364,8 @@ public class MainCameraControls : MonoBehaviour
 	
 	public void LerpCameraZoomAccesser(float zoomValue, float timeToZoom)
 	{
+		targetZoom = zoomValue;
+		CalculateCameraTransformBounds();
 		cameraPanning.LerpCameraZoomAccesser(zoomValue, timeToZoom);
 	}
 }

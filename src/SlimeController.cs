@@ -45,14 +45,15 @@ public class SlimeController : ConnectController
       return null;
     }
 
-    GameObject newObject = Instantiate(structurePrefab, worldCord, Quaternion.identity) as GameObject;
+    // on the tile's centre, where loading looks it up
+    GridTile gridTile = TheGrid.instance.GetTileAtWorldPosition(worldCord);
+    GameObject newObject = Instantiate(structurePrefab, (Vector2)gridTile.transform.position, Quaternion.identity) as GameObject;
     ManageInstantiatedObject(newObject);
 
     Slime slime = newObject.GetComponent<Slime>();
     slime.StructureBaseSetup();
     slime.SetTiles();
     
-    GridTile gridTile = TheGrid.instance.GetTileAtWorldPosition(worldCord);
     gridTile.connectStructure = slime;
     
     slimeInScene.Add(slime);

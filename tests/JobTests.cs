@@ -57,11 +57,17 @@ public class JobTests {
 		Assert.DoesNotContain(TestGame.Look(), s => s.name == "Finger");
 		Assert.Equal(2, game.buildingController.buildingsInScene.Count);
 		Assert.True(game.citySignController.inGameSign.gameObject.activeSelf);
-		// the town takes touches: a citizen's bubble gives its word, sky letters spell it and its item is handed over
-		int received = TestGame.log.ToString().Split('\n').Count(l => l.Contains("received item"));
+		// the town takes touches: a citizen's bubble gives its word, and a sky letter is dragged
 		TestGame.Wait(10);
-		Tutorial.GiveItem(null);
-		Assert.Equal(received + 1, TestGame.log.ToString().Split('\n').Count(l => l.Contains("received item")));
+		for (int i = 0; i < 30 && TestGame.Look().All(s => s.name != "QuestionLetter(Clone)"); i++) {
+			var bubble = TestGame.Look().FirstOrDefault(s => s.name == "item" && s.sprite != "wanted item");
+			if (bubble != null) TestGame.Input("click " + bubble.at.x + " " + bubble.at.y);
+			TestGame.Wait(1);
+		}
+		Assert.Contains(TestGame.Look(), s => s.name == "QuestionLetter(Clone)");
+		var letter = TestGame.Look().First(s => s.name.StartsWith("SkyLetter") && Tutorial.OnScreen(s));
+		TestGame.Drag(letter, letter.at - new Vector2(0, 100));
+		Assert.Contains(TestGame.Look(), s => s.name == letter.name && Vector2.Distance(s.at, letter.at - new Vector2(0, 100)) < 8);
 	}
 }
 
@@ -72,8 +78,15 @@ public class TownJobTests {
 	public void SavingAndContinuing_ATownSavedAfterItsTutorialIsLoadedBackInItsSlot() {
 		TestGame.StartNewGame();
 		Tutorial.Play();
+		// slime laid with S where the mouse is, off the tiles' centres, two points on some tiles
+		for (int x = 300; x < 760; x += 23) {
+			TestGame.Input("click " + x + " " + (200 + x % 50));
+			TestGame.Input("key S");
+		}
 		TestGame.Input("key M");
 		TestGame.Input("key X");
+		int slime = TestGame.Look().Count(s => s.name.StartsWith("Slime_"));
+		Assert.True(slime > 1);
 		int coins = CoinController.instance.coins, xp = (int)game.progressionSystem.xp;
 		var buildings = game.buildingController.buildingsInScene.Select(b => b.structureData.structureType).ToList();
 		int citizens = game.citizenController.citizenObjectsInScene.Count, decors = game.decorController.decorInScene.Count;
@@ -89,16 +102,29 @@ public class TownJobTests {
 		Assert.Equal(decors, game.decorController.decorInScene.Count);
 		Assert.Equal(citizens, game.citizenController.citizenObjectsInScene.Count);
 		Assert.Equal(words, game.wordController.words.Select(w => w.itemType));
+		Assert.Equal(slime, TestGame.Look().Count(s => s.name.StartsWith("Slime_")));
+		Assert.DoesNotContain("Could add slime", TestGame.log.ToString());
 	}
 
 	[Fact]
-	public void Letters_OvensSendLettersUpIntoTheSky() {
+	public void Letters_OvensBakeTheUnlockedLettersAndEachOpenAreasOvenBakes() {
 		TestTown.Start();
-		TestGame.Wait(12);
-		var letters = game.lettersController.skyLettersInScene;
+		TestGame.LevelUpTo(Globals.AreaLevel.area1);
+		System.Func<bool> area1Bakes = () => game.lettersController.skyLettersInScene.Any(l => l.transform.position.x > game.ovenController.OvenFromArea(Globals.AreaLevel.area1).transform.position.x - 3);
+		TestGame.Wait(30);
+		var unlocked = game.letterDatabase.allUnlockedletters.Select(c => c.ToString()).ToList();
+		Assert.True(unlocked.Count > 4);
+		var letters = TestGame.Look().Where(s => s.name.StartsWith("SkyLetter")).ToList();
 		Assert.True(letters.Count >= game.lettersController.minimumLettersInTheSky);
-		var oven = game.ovenController.OvenFromArea(Globals.AreaLevel.area0);
-		Assert.All(letters, l => Assert.True(l.transform.position.y > oven.transform.position.y));
+		Assert.All(letters, l => Assert.Contains(l.sprite, unlocked));
+		Assert.True(area1Bakes());
+
+		// a town continued with area 1 open bakes there too
+		TestGame.Input("key X");
+		TestGame.ContinueSaved();
+		TestGame.Wait(40);
+		Assert.Equal(Globals.AreaLevel.area1, game.progressionSystem.areaLevel);
+		Assert.True(area1Bakes());
 	}
 
 	[Fact]
@@ -270,11 +296,14 @@ public class ProgressJobTests {
 	public void Areas_OpenAtTheirLevelAndTheLiteVersionStopsAtItsCap() {
 		TestTown.Start();
 		float width = MainCameraControls.instance.levelSize.width;
-		game.progressionSystem.AddXp(10);
-		Assert.Equal(Globals.AreaLevel.area1, game.progressionSystem.areaLevel);
+		TestGame.LevelUpTo(Globals.AreaLevel.area1);
+		Assert.Equal(4, game.progressionSystem.GetLevel());
 		Assert.True(TheGrid.instance.regions[1].unlocked);
 		Assert.True(MainCameraControls.instance.levelSize.width > width);
-		for (int i = 0; i < 20; i++) game.progressionSystem.AddXp(1);
+		// no input passes the lite version's cap
+		TestGame.Input("set GameController maxLevelForLiteVersion 99");
+		Assert.Contains("No field maxLevelForLiteVersion", TestGame.log.ToString());
+		for (int i = 0; i < 20; i++) TestGame.Input("key L");
 		Assert.Equal(game.progressionSystem.maxLevelForLiteVersion, game.progressionSystem.GetLevel());
 	}
 
@@ -299,24 +328,37 @@ public class ProgressJobTests {
 	public void DayAndNight_TheSunAndMoonMoveWithGameTimeAndTheDayComesRound() {
 		TestTown.Start();
 		var day = game.dayNightControl;
-		float sun = TestGame.At("Sun").y, moon = TestGame.At("Moon").y;
-		TestGame.Wait(50);
-		Assert.True(TestGame.At("Sun").y < sun - 100);
-		Assert.True(TestGame.At("Moon").y > moon + 100);
-		Assert.True(day.nightSky.color.a > day.sunRays.color.a);
-		TestGame.Wait(50);
-		Assert.Equal(sun, TestGame.At("Sun").y, 0);
+		// over a day the sun and the moon each come near the top of the screen, and the night sky comes and goes
+		float sun = 0, moon = 0, night = 0, lowestSun = 768;
+		for (int i = 0; i < 100; i++) {
+			var seen = TestGame.Look();
+			var s = seen.Single(x => x.name == "Sun").at.y;
+			var m = seen.Single(x => x.name == "Moon").at.y;
+			Assert.InRange(s, 0, 768);
+			Assert.InRange(m, 0, 768);
+			sun = System.Math.Max(sun, s);
+			moon = System.Math.Max(moon, m);
+			lowestSun = System.Math.Min(lowestSun, s);
+			night = System.Math.Max(night, day.nightSky.color.a - day.sunRays.color.a);
+			TestGame.Wait(1);
+		}
+		Assert.InRange(sun, 680, 768);
+		Assert.InRange(moon, 680, 768);
+		Assert.True(lowestSun < sun - 200);
+		Assert.True(night > 0.9f);
 	}
 
 	[Fact]
-	public void Camera_PansByDragAndStaysInTheLevel() {
+	public void Camera_FollowsTheFingerAndStaysInTheLevel() {
 		TestTown.Start();
+		TestGame.LevelUpTo(Globals.AreaLevel.area1);
 		var camera = MainCameraControls.instance;
-		camera.zoom = camera.minZoom;
-		var start = camera.transform.position;
-		TestGame.Input("drag 800 300 300 300");
-		Assert.True(camera.transform.position.x > start.x);
-		for (int i = 0; i < 5; i++) TestGame.Input("drag 900 300 100 300");
+		TestGame.Input("drag 200 330 900 330");
+		// a drag of 200 pixels moves the town 200 pixels
+		var oven = TestGame.At("Oven_1");
+		TestGame.Input("drag 600 330 400 330");
+		Assert.Equal(oven.x - 200, TestGame.At("Oven_1").x, 0);
+		for (int i = 0; i < 3; i++) TestGame.Input("drag 900 330 200 330");
 		Assert.Equal(camera.levelSize.xMax, camera.transform.position.x + camera.zoom * 4f / 3f, 2);
 	}
 }
@@ -327,12 +369,16 @@ public class ServiceJobTests {
 	[Fact]
 	public void Language_SwitchingReloadsTheStringsLabelsAndWordAudioAndIsKept() {
 		var citizen = PlayJobTests.TownWithHungryCitizen();
+		// the shop's tabs show with the shop
+		Assert.DoesNotContain(TestGame.Look(), s => s.name == "NatureTab");
+		TestGame.ClickAt("ShopButton");
 		Assert.Equal("\"Nature\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
 		TestGame.Input("hold Q");
 		TestGame.Input("key Alpha1");
 		TestGame.Input("release Q");
 		Assert.Equal("brød", Local.STR["bread"]);
 		Assert.Equal("\"Natur\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
+		TestGame.ClickAt("ShopButton");
 		// the word spelled is said in Danish
 		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
 		VerbJobTests.SpellTheWord();
@@ -342,6 +388,7 @@ public class ServiceJobTests {
 		TestGame.Input("hold Q");
 		TestGame.Input("key Alpha2");
 		TestGame.Input("release Q");
+		TestGame.ClickAt("ShopButton");
 		Assert.Equal("\"Nature\"", TestGame.Look().Single(s => s.name == "NatureTabText").sprite);
 		TestGame.Input("hold Q");
 		TestGame.Input("key Alpha1");
@@ -426,13 +473,23 @@ public class ServiceJobTests {
 		Assert.Equal(new[] { "Numbers", "Colours" }, items.Select(i => i.headline));
 		TestGame.ClickAt("CrossPromotionItem(Clone)");
 		Assert.Contains("Goto: store/numbers", TestGame.log.ToString());
+
+		// a list longer than one column scrolls with each drag on it
+		var xml = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "minimo-test-" + System.Guid.NewGuid() + ".xml");
+		System.IO.File.WriteAllText(xml, "<apps>" + string.Concat(Enumerable.Range(0, 6).Select(i =>
+			"<app id=\"app" + i + "\"><link platform=\"LinuxEditor\">store/app" + i + "</link><language la=\"English\"><headline>App " + i + "</headline><description>-</description><icon>app.png</icon></language></app>")) + "</apps>");
+		TestGame.Open(Scenes.Game);
+		list = Object.FindObjectOfType<CrossPromotionController>();
+		list.xmlFileLocation = new System.Uri(xml).AbsoluteUri;
+		TestGame.Wait(2);
+		Assert.Equal(6, list.GetComponentsInChildren<CrossPromotionItem>().Length);
 		float x = list.transform.position.x;
 		var scroll = TestGame.At("Scroll");
-		// two items fill one column: a far drag either way keeps it in its bounds
-		TestGame.Input("drag " + scroll.x + " 200 " + (scroll.x + 900) + " 200");
-		Assert.Equal(x, list.transform.position.x);
-		TestGame.Input("drag " + (scroll.x + 900) + " 200 " + scroll.x + " 200");
-		Assert.Equal(x, list.transform.position.x);
+		TestGame.Input("drag " + scroll.x + " 200 " + (scroll.x + 100) + " 200");
+		Assert.True(list.transform.position.x < x);
+		x = list.transform.position.x;
+		TestGame.Input("drag " + scroll.x + " 200 " + (scroll.x + 100) + " 200");
+		Assert.True(list.transform.position.x < x);
 	}
 
 	[Fact]
@@ -455,6 +512,12 @@ public class ServiceJobTests {
 		var animator = tester.GetComponent<CitizenAnimator>();
 		Assert.True(animator.animator.GetCurrentAnimatorStateInfo(0).IsName("happy"));
 		Assert.Equal(game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.baker).headHappy, animator.headRenderer.sprite);
+		// a value the field can't take is a warning, and the run goes on
+		TestGame.Input("set CitizenAnimationTester playanimation dance");
+		Assert.Contains("No value dance", TestGame.log.ToString());
+		TestGame.Input("set CitizenAnimationTester playanimation sad");
+		TestGame.Wait(0.1f);
+		Assert.True(animator.animator.GetCurrentAnimatorStateInfo(0).IsName("sad"));
 	}
 }
 
@@ -462,36 +525,30 @@ public class TownLifeJobTests {
 	static GameController game { get { return GameController.instance; } }
 
 	[Fact]
-	public void Citizens_WalkOnRoadsAndGetNeeds() {
+	public void Citizens_ArriveWalkRoundWhatIsBuiltGetNeedsAndWalkOnWhereDropped() {
 		TestTown.Start();
+		// the bakery's citizen comes with its level, and P+1 brings another
 		TestGame.Input("key L");
 		TestGame.Input("key L");
-		TestGame.Wait(7);
-		TestGame.Drag(TestGame.Look().First(s => s.name == "BluePrint(Clone)"), (Vector2)Camera.main.WorldToScreenPoint(new Vector3(5, 2.5f, 0)));
-		TestGame.ClickAt("Confirm");
-		// a road is laid with R+1 where the mouse is, and citizens come with P+1
-		foreach (var x in new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f }) {
-			TestGame.Click(new Vector3(x, x % 1 == 0 ? 1 : 1.25f, 0), Camera.main);
-			TestGame.Input("hold R");
-			TestGame.Input("key Alpha1");
-			TestGame.Input("release R");
-		}
+		Tutorial.Place("BluePrint(Clone)");
+		TestGame.Wait(20);
 		TestGame.Input("hold P");
 		TestGame.Input("key Alpha1");
-		TestGame.Input("key Alpha1");
 		TestGame.Input("release P");
-		var citizen = game.citizenController.citizenObjectsInScene.Last();
-		// a citizen who wants nothing is picked up and dropped off the roads, and again on a road, and walks on
-		TestGame.Wait(10);
-		foreach (var to in new[] { new Vector3(8, 3, 0), new Vector3(3, 1.5f, 0) }) {
+		Assert.Equal(2, game.citizenController.citizenObjectsInScene.Count);
+		// a citizen who wants nothing is dropped on the bakery, and let go in the sky, and walks on
+		var bakery = game.buildingController.buildingsInScene[0].transform.position;
+		foreach (var to in new[] { bakery, bakery + new Vector3(0, 5, 0) }) {
 			var free = game.citizenController.citizenObjectsInScene.First(c => c.wantsItemType == ItemDatabase.Noun.none);
 			TestGame.Drag(free.transform.position, to);
-			TestGame.Wait(4);
+			TestGame.Wait(8);
 			var landed = free.transform.position;
-			Assert.True(Vector2.Distance(landed, to) < 3f);
+			Assert.True(TheGrid.instance.GetTileAtWorldPosition(free.scenePosition).isPassable);
 			TestGame.Wait(3);
 			Assert.NotEqual(landed, free.transform.position);
 		}
+		// they walk from tile to tile, where nothing is built, and come to want things
+		var citizen = game.citizenController.citizenObjectsInScene[0];
 		var visited = new System.Collections.Generic.HashSet<GridTile>();
 		for (int i = 0; i < 40; i++) {
 			TestGame.Wait(0.5f);
@@ -499,13 +556,14 @@ public class TownLifeJobTests {
 		}
 		Assert.True(visited.Count > 2);
 		Assert.All(visited, t => Assert.True(t.isPassable));
-		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.wantsItemType == ItemDatabase.Noun.cake);
-
+		Assert.Contains(game.citizenController.citizenObjectsInScene, c => c.wantsItemType != ItemDatabase.Noun.none);
 	}
 
 	[Fact]
 	public void EditMode_AStructureIsPickedUpMovedPlacedAndDeleted() {
 		TestTown.Start();
+		// a bakery on a low row, which the claws reach only in edit mode
+		var bakery = game.buildingController.AddNewBuilding(TheGrid.instance.SnapToUnlockedGrid(new Vector3(5, 1, 0), 1), StructureDatabase.StructureType.bakery, Structure.StructureState.StructureNormal);
 		var center = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(.5f, .5f));
 		game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.blueOakTree, true);
 		TestGame.Input("key E");
@@ -528,8 +586,21 @@ public class TownLifeJobTests {
 		TestGame.Wait(1);
 		Assert.DoesNotContain(game.decorController.decorInScene, d => d.decorData.decorType == DecorDatabase.DecorType.greenBush1);
 		Assert.Null(game.buildingController.activeGhostStructure);
+
+		// the view is moved until the claws are over the bakery, which is picked up and placed again
+		var at = (Vector2)Camera.main.WorldToScreenPoint(bakery.transform.position);
+		TestGame.Input("drag 600 400 " + (600 + 512 - at.x) + " " + (400 + 384 - at.y));
+		TestGame.ClickAt("PickUpButton");
+		Assert.Empty(game.buildingController.buildingsInScene);
+		var blueprint = TestGame.At("BluePrint(Clone)");
+		Assert.InRange(blueprint.x, 0, 1024);
+		Assert.InRange(blueprint.y, 0, 768);
+		TestGame.ClickAt("PlaceButton");
+		TestGame.Wait(1);
+		Assert.Single(game.buildingController.buildingsInScene);
 		TestGame.ClickAt("ExitButton");
 		Assert.False(game.interaction.IsEditMode());
+		Assert.DoesNotContain(TestGame.Look(), s => s.name == "Confirm");
 	}
 }
 
@@ -637,18 +708,25 @@ public class MonsterJobTests {
 	}
 
 	[Fact]
-	public void SlimeMonster_LaysSlimeThatJoinsOnTheTilesAndTheVacuumCleansIt() {
+	public void SlimeMonster_ComesOnTheScreenAndItsSlimeJoinsOnTheTilesAndTheVacuumCleansIt() {
 		TestTown.Start();
-		// the slime monster is let in where the mouse is (M+1), and lays slime where it walks
-		TestGame.Input("click 512 300");
-		TestGame.Input("hold M");
-		TestGame.Input("key Alpha1");
-		TestGame.Input("release M");
-		for (int i = 0; i < 60 && Object.FindObjectsOfType<Slime>().Length == 0; i++) TestGame.Wait(1);
-		Assert.Contains(TestGame.Look(), s => s.name.StartsWith("Slime_"));
-		// slime laid with S on two tiles that share an edge joins into two ends; a tile takes one slime
+		// the slime monster's introduction at level 2 is seen on the screen
+		bool seen = false;
+		while (game.progressionSystem.GetLevel() < 2) {
+			TestGame.Input("key L");
+			if (game.interaction.IsBuildMode()) Tutorial.Place("BluePrint(Clone)");
+		}
+		for (int i = 0; i < 40; i++) {
+			var monster = TestGame.Look().FirstOrDefault(s => s.sprite == "slime monster");
+			if (monster != null) Assert.InRange(monster.at.y, 0, 768);
+			seen |= monster != null && monster.at.x > 0 && monster.at.x < 1024;
+			TestGame.Wait(0.5f);
+		}
+		Assert.True(seen);
+		for (int i = 0; i < 30 && MainCameraControls.instance.lockCamera; i++) TestGame.Wait(1);
+		// slime laid with S on two low tiles that share an edge joins into two ends; a tile takes one slime
 		var laid = Object.FindObjectsOfType<Slime>();
-		foreach (var at in new[] { new Vector3(2, 2, 0), new Vector3(2.5f, 2.25f, 0), new Vector3(2, 2, 0) }) {
+		foreach (var at in new[] { new Vector3(1, 0.5f, 0), new Vector3(1.5f, 0.75f, 0), new Vector3(1, 0.5f, 0) }) {
 			TestGame.Click(at, Camera.main);
 			TestGame.Input("key S");
 		}
@@ -660,10 +738,12 @@ public class MonsterJobTests {
 		Assert.Equal("slime end", second.spriteRenderer.sprite.name);
 		TestGame.Click(first.transform.position, Camera.main);
 		Assert.Equal("clean", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
-		Tutorial.Spell();
-		TestGame.Wait(3);
-		// the vacuum is dragged from where it appears onto the slime
-		TestGame.Drag(TestGame.Look().First(s => s.name == "VerbTool(Clone)"), (Vector2)Camera.main.WorldToScreenPoint(first.transform.position + new Vector3(0.5f, 0.5f, 0)));
+		VerbJobTests.SpellTheWord();
+		// the vacuum is dragged from where it appears onto the slime, both on the screen
+		var vacuum = TestGame.Look().First(s => s.name == "VerbTool(Clone)");
+		var slime = (Vector2)Camera.main.WorldToScreenPoint(first.transform.position);
+		Assert.All(new[] { vacuum.at, slime }, p => Assert.True(p.x > 0 && p.x < 1024 && p.y > 0 && p.y < 768));
+		TestGame.Drag(vacuum, (Vector2)Camera.main.WorldToScreenPoint(first.transform.position + new Vector3(0.5f, 0.5f, 0)));
 		TestGame.Wait(1);
 		Assert.False(first);
 		Assert.Equal("slime single", second.spriteRenderer.sprite.name);

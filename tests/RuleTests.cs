@@ -133,10 +133,11 @@ public class RuleTests {
 	public void Intro_WithTheExpirySwitchOnTheGameStaysInTheIntroThirtyDaysAfterTheBuildDate() {
 		foreach (var built in new[] { System.DateTime.Now.AddDays(-31), System.DateTime.Now }) {
 			TestGame.Open(Scenes.Intro);
-			TestGame.Input("set IntroScreen activateTimeBasedKillswitch true");
-			TestGame.Input("set IntroScreen thisYear " + built.Year);
-			TestGame.Input("set IntroScreen thisMonth " + built.Month);
-			TestGame.Input("set IntroScreen thisDay " + built.Day);
+			var intro = Object.FindObjectOfType<IntroScreen>();
+			intro.activateTimeBasedKillswitch = true;
+			intro.thisYear = built.Year;
+			intro.thisMonth = built.Month;
+			intro.thisDay = built.Day;
 			TestGame.Wait(6);
 			Assert.Equal(built < System.DateTime.Now.AddDays(-30) ? Scenes.Intro : Scenes.Game, PlayerLoop.loadedScene);
 		}

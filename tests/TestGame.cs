@@ -84,6 +84,15 @@ public static class TestGame {
 		Program.Input("wait " + seconds);
 	}
 
+	// L levels up until the area is open, each building's blueprint placed
+	public static void LevelUpTo(Globals.AreaLevel area) {
+		for (int i = 0; i < 8 && GameController.instance.progressionSystem.areaLevel < area; i++) {
+			Input("key L");
+			if (GameController.instance.interaction.IsBuildMode()) Tutorial.Place("BluePrint(Clone)");
+			Wait(20);
+		}
+	}
+
 	// from the start screen, opens the sign and starts the town of the first save slot
 	public static void StartNewGame() {
 		Open(Scenes.Game);
@@ -108,7 +117,7 @@ public static class TestGame {
 // plays a new town's tutorial as a player follows the finger, by what `look` shows
 public static class Tutorial {
 	// in the sky, right of the cross promotion's column
-	static bool OnScreen(TestGame.Seen s) { return s.at.x > 64 && s.at.x < 1024 && s.at.y > 400 && s.at.y < 768; }
+	public static bool OnScreen(TestGame.Seen s) { return s.at.x > 64 && s.at.x < 1024 && s.at.y > 560 && s.at.y < 768; }
 
 	// drags sky letters onto the word; as the finger shows, letters go back into the oven until the one asked for is out
 	public static void Spell() {
@@ -116,13 +125,14 @@ public static class Tutorial {
 		for (int i = 0; i < 16; i++) {
 			var question = TestGame.Look().FirstOrDefault(s => s.name == "QuestionLetter(Clone)" && s.sprite.EndsWith(" outline"));
 			if (question == null) return;
-			var sky = TestGame.Look().Where(s => s.name.StartsWith("SkyLetter") && s.at.y > 400).ToList();
+			var sky = TestGame.Look().Where(s => s.name.StartsWith("SkyLetter") && s.at.y > 560).ToList();
 			var letter = sky.FirstOrDefault(s => s.sprite + " outline" == question.sprite);
 			var other = sky.FirstOrDefault(s => s.sprite + " outline" != question.sprite && OnScreen(s));
 			if (!panned && (letter != null ? !OnScreen(letter) : other == null && sky.Count > 0)) {
 				// the letters float over their oven, off the view: the view is panned to them
 				panned = true;
-				TestGame.Input(string.Format(CultureInfo.InvariantCulture, "drag 300 700 {0} 700", 300 + Math.Max(-600, Math.Min(512 - (letter ?? sky[0]).at.x, 600))));
+				float by = Math.Max(-600, Math.Min(512 - (letter ?? sky[0]).at.x, 600)), from = by < 0 ? 780 : 180;
+				TestGame.Input(string.Format(CultureInfo.InvariantCulture, "drag {0} 700 {1} 700", from, from + by));
 				TestGame.Wait(1);
 				continue;
 			}
@@ -170,7 +180,7 @@ public static class Tutorial {
 	}
 
 	// the citizen who wants the item is tapped, its word spelled and the item dragged to it
-	public static void GiveItem(string item) {
+	static void GiveItem(string item) {
 		for (int i = 0; i < 20 && TestGame.Look().All(s => s.name != "QuestionLetter(Clone)"); i++) {
 			var citizen = TestGame.Look().FirstOrDefault(s => s.name == "item" && (s.sprite == item || item == null && s.sprite != "wanted item"));
 			if (citizen == null) { TestGame.Wait(1); continue; }
