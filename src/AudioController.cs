@@ -16,7 +16,6 @@ public class AudioController : MonoBehaviour {
 
 	public float soundVolume = 1;
 
-	// set in the inspector
 	public List<AudioClip> soundEffects = new List<AudioClip>();
 
 	protected Dictionary<string, AudioSource> playing = new Dictionary<string, AudioSource>();

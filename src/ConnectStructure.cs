@@ -24,7 +24,7 @@ public class ConnectStructure : Structure
 		}
 	}
 
-	// joins its neighbours; the tiles citizens can walk to change with it
+	// joins its neighbours, and the grid's open tiles are counted again
 	public void SetupStructure(GridTile gridTile)
 	{
 		connectedTile = gridTile;

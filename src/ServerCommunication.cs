@@ -24,7 +24,6 @@ public class ServerCommunication : MonoBehaviour {
 
 	public SpectatorInfo spectatorInfo;
 
-	// the game's server
 	public static string serverAddress = "https://api.game-backend.example/api/v1/";
 	
 	public int userID = -1;

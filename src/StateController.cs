@@ -320,9 +320,6 @@ public class StateController : Serializer
 		case StateControllerType.fartCage:
 			RemoveObjectFromSaveState(id, ref gameState.fartCages);
 			break;
-		case StateControllerType.item:
-			// sky items are not saved
-			break;
 		default:
 			Debug.LogWarning("Case not implemented for " + controllerType + " in RemoveObjectFromSaveState");
 			break;

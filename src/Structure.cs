@@ -32,7 +32,6 @@ public class Structure : SceneObject
 		get { return GetComponent<SpriteRenderer>(); }
 	}
 
-	// seconds it takes to build
 	protected virtual float buildTime
 	{
 		get { return 0; }
@@ -116,7 +115,6 @@ public class Structure : SceneObject
 		}
 	}
 
-	// removes it from the town through its controller
 	public virtual void DestroyStructure()
 	{
 	}
