@@ -72,8 +72,9 @@ public class AudioController : MonoBehaviour {
 		}
 	}
 
+	// an unlock without a sound has an empty name
 	protected IEnumerator PlayAndWait(string name) {
-		if (PlaySoundEffectNow(name) == null) {
+		if (name == string.Empty || PlaySoundEffectNow(name) == null) {
 			yield break;
 		}
 		while (IsSoundPlaying(name)) {

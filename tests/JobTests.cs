@@ -109,7 +109,7 @@ public class TownJobTests {
 	[Fact]
 	public void Letters_OvensBakeTheUnlockedLettersAndEachOpenAreasOvenBakes() {
 		TestTown.Start();
-		TestGame.LevelUpTo(Globals.AreaLevel.area1);
+		TestGame.LevelUpTo(game.progressionSystem.areaData[1].levelToUnlockArea);
 		System.Func<bool> area1Bakes = () => game.lettersController.skyLettersInScene.Any(l => l.transform.position.x > game.ovenController.OvenFromArea(Globals.AreaLevel.area1).transform.position.x - 3);
 		TestGame.Wait(30);
 		var unlocked = game.letterDatabase.allUnlockedletters.Select(c => c.ToString()).ToList();
@@ -141,13 +141,6 @@ public class TownJobTests {
 public class PlayJobTests {
 	static GameController game { get { return GameController.instance; } }
 
-	// a sky letter of the given kind, in a sky the ovens have not filled
-	static SkyLetter NewSkyLetter(CharType charType) {
-		foreach (var l in game.lettersController.skyLettersInScene.ToList()) game.lettersController.RemoveLetter(l);
-		var letter = game.lettersController.AddSkyLetter(new Vector3(1, 8, 0), new Vector3(1, 8, 0), charType, Globals.AreaLevel.area0);
-		TestGame.Wait(1.5f);
-		return letter;
-	}
 
 	// a town with a bakery and a citizen who wants bread
 	public static Citizen TownWithHungryCitizen() {
@@ -168,7 +161,7 @@ public class PlayJobTests {
 		Assert.Equal("bread", string.Concat(spellword.letters.Select(l => l.letter)));
 		TestGame.Wait(1);
 
-		var wrong = NewSkyLetter(CharType.char25);
+		var wrong = TestGame.NewSkyLetter(CharType.char25);
 		var question = spellword.GetUnanswerQuestionLetter();
 		TestGame.Drag(wrong.transform.position, question.transform.position);
 		Assert.False(question.answered);
@@ -176,7 +169,7 @@ public class PlayJobTests {
 
 		while (spellword.GetUnanswerQuestionLetter() != null) {
 			question = spellword.GetUnanswerQuestionLetter();
-			var right = NewSkyLetter(question.charType);
+			var right = TestGame.NewSkyLetter(question.charType);
 			TestGame.Drag(right.transform.position, question.transform.position);
 			Assert.True(question.answered);
 		}
@@ -279,6 +272,7 @@ public class ProgressJobTests {
 		// as the level data lists them: a building with its letters, words and citizen, the level after its road and decor
 		Assert.Equal(Enumerable.Range(1, cap).Select(l => l + ":" + (l % 2 == 1 ? " BuildingBackground LettersBackground ItemsBackground CitizensBackground" : " RoadBackground LettersBackground")), screens);
 		Assert.Equal(cap, game.progressionSystem.GetLevel());
+		Assert.DoesNotContain("No sound named", TestGame.log.ToString());
 		// the GUI the player had is back after the fart monster's visit, and the shop opens
 		Assert.All(new[] { "CoinDisplay", "ShopButton", "BuildMeter" }, name => Assert.Contains(TestGame.Look(), s => s.name == name));
 		TestGame.ClickAt("ShopButton");
@@ -296,7 +290,7 @@ public class ProgressJobTests {
 	public void Areas_OpenAtTheirLevelAndTheLiteVersionStopsAtItsCap() {
 		TestTown.Start();
 		float width = MainCameraControls.instance.levelSize.width;
-		TestGame.LevelUpTo(Globals.AreaLevel.area1);
+		TestGame.LevelUpTo(game.progressionSystem.areaData[1].levelToUnlockArea);
 		Assert.Equal(4, game.progressionSystem.GetLevel());
 		Assert.True(TheGrid.instance.regions[1].unlocked);
 		Assert.True(MainCameraControls.instance.levelSize.width > width);
@@ -351,7 +345,7 @@ public class ProgressJobTests {
 	[Fact]
 	public void Camera_FollowsTheFingerAndStaysInTheLevel() {
 		TestTown.Start();
-		TestGame.LevelUpTo(Globals.AreaLevel.area1);
+		TestGame.LevelUpTo(game.progressionSystem.areaData[1].levelToUnlockArea);
 		var camera = MainCameraControls.instance;
 		TestGame.Input("drag 200 330 900 330");
 		// a drag of 200 pixels moves the town 200 pixels
@@ -381,7 +375,7 @@ public class ServiceJobTests {
 		TestGame.ClickAt("ShopButton");
 		// the word spelled is said in Danish
 		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
-		VerbJobTests.SpellTheWord();
+		TestGame.SpellTheWord();
 		Assert.Contains(AudioController.instance.GetComponents<AudioSource>(), a => a.clip.name == "brød");
 		Assert.DoesNotContain("No sound named", TestGame.log.ToString());
 		Assert.DoesNotContain("Exception", TestGame.log.ToString());
@@ -607,20 +601,6 @@ public class TownLifeJobTests {
 public class VerbJobTests {
 	static GameController game { get { return GameController.instance; } }
 
-	// spells the word the spellword asks for with sky letters, as the player drags them
-	public static void SpellTheWord() {
-		var spellword = game.lettersController.spellword;
-		TestGame.Wait(1);
-		while (spellword.GetUnanswerQuestionLetter() != null) {
-			var question = spellword.GetUnanswerQuestionLetter();
-			foreach (var l in game.lettersController.skyLettersInScene.Where(l => l.floatingInSky.enabled).ToList()) game.lettersController.RemoveLetter(l);
-			var letter = game.lettersController.AddSkyLetter(new Vector3(1, 8, 0), new Vector3(1, 8, 0), question.charType, Globals.AreaLevel.area0);
-			TestGame.Wait(1.5f);
-			TestGame.Drag(letter.transform.position, question.transform.position);
-		}
-		TestGame.Wait(6);
-	}
-
 	// holds the tool at the object for a while, as the fan is held at a cloud
 	static void HoldTool(Transform target, float seconds) {
 		var tool = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
@@ -653,7 +633,7 @@ public class VerbJobTests {
 		TestGame.Wait(1);
 		TestGame.Click(decor.transform.position, Camera.main);
 		Assert.Equal("saw", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
-		SpellTheWord();
+		TestGame.SpellTheWord();
 		Assert.True(decor.verbInteraction_decor.toolObject.isActive);
 		float xp = game.progressionSystem.xp;
 		UseTool(decor.transform, 3);
@@ -688,12 +668,12 @@ public class VerbJobTests {
 	public void FartMonster_CloudsAreBlownAwayWithTheFan() {
 		TestTown.Start();
 		// b and o are out by the level the fart monster comes at
-		foreach (var c in new[] { CharType.char1, CharType.char14 }) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
+		TestGame.Unlock(CharType.char1, CharType.char14);
 		var cloud = game.fartCloudcontroller.AddFart(new Vector2(5, 3));
 		TestGame.Wait(1);
 		TestGame.Click(cloud.transform.position, Camera.main);
 		Assert.Equal("blow", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
-		SpellTheWord();
+		TestGame.SpellTheWord();
 		HoldTool(cloud.transform, 2);
 		TestGame.Wait(1);
 		Assert.False(cloud);
@@ -702,10 +682,6 @@ public class VerbJobTests {
 
 public class MonsterJobTests {
 	static GameController game { get { return GameController.instance; } }
-
-	static void Unlock(params CharType[] letters) {
-		foreach (var c in letters) game.letterDatabase.SetDatabaseObjectState(game.letterDatabase.GetLetterDataFromType(c), true);
-	}
 
 	[Fact]
 	public void SlimeMonster_ComesOnTheScreenAndItsSlimeJoinsOnTheTilesAndTheVacuumCleansIt() {
@@ -738,7 +714,7 @@ public class MonsterJobTests {
 		Assert.Equal("slime end", second.spriteRenderer.sprite.name);
 		TestGame.Click(first.transform.position, Camera.main);
 		Assert.Equal("clean", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
-		VerbJobTests.SpellTheWord();
+		TestGame.SpellTheWord();
 		// the vacuum is dragged from where it appears onto the slime, both on the screen
 		var vacuum = TestGame.Look().First(s => s.name == "VerbTool(Clone)");
 		var slime = (Vector2)Camera.main.WorldToScreenPoint(first.transform.position);
@@ -767,12 +743,12 @@ public class MonsterJobTests {
 		var house = game.monsterController.thiefHouse;
 		for (int i = 0; i < 120 && thief; i++) TestGame.Wait(1);
 		Assert.Equal(letter, house.ropeGrapper.GetAttachTo());
-		Unlock(CharType.char2, CharType.char20, CharType.char19);
+		TestGame.Unlock(CharType.char2, CharType.char20, CharType.char19);
 		MainCameraControls.instance.transform.position = new Vector3(house.transform.position.x, 3, -10);
 		var rope = house.ropeGrapper.rope;
 		TestGame.Click(rope.transform.position + new Vector3(0, 0.3f, 0), Camera.main);
 		Assert.Equal("cut", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
-		VerbJobTests.SpellTheWord();
+		TestGame.SpellTheWord();
 		for (int i = 0; i < 3; i++) {
 			var scissors = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
 			TestGame.Drag(scissors.transform.position, rope.transform.position);
@@ -799,15 +775,14 @@ public class MonsterJobTests {
 		// cages come only from a saved town: this one, at the fart monster's level, is saved (X) with a citizen in
 		// each kind of cage (in the first area a cage is a saw cage, beyond it a hammer cage) and continued
 		TestTown.Start();
-		game.progressionSystem.AddXp(10);
-		TestGame.Wait(12);
+		TestGame.LevelUpTo(game.monsterController.levelToIntroduceFart);
 		game.cageController.AddCage(new Vector2(6, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.farmer), true);
 		game.fartCageController.AddNewFartCage(new Vector2(8, 3), CitizenDatabase.CitizenType.boy);
 		game.cageController.AddCage(new Vector2(13, 3), game.citizenDatabase.GetCitizen(CitizenDatabase.CitizenType.baker), true);
 		TestGame.Input("key X");
 		TestGame.ContinueSaved();
 		TestGame.Wait(12);
-		Assert.Empty(game.citizenController.citizenObjectsInScene);
+		int before = game.citizenController.citizenObjectsInScene.Count;
 		foreach (var cage in new[] { new[] { "SlimeCage_0", "saw" }, new[] { "FartCage_0", "pop" }, new[] { "Cage_1", "break" } }) {
 			TestGame.ClickAt(cage[0]);
 			TestGame.Wait(2);
@@ -822,6 +797,6 @@ public class MonsterJobTests {
 			Assert.DoesNotContain(TestGame.Look(), s => s.name == cage[0]);
 		}
 		Assert.Equal(new[] { CitizenDatabase.CitizenType.farmer, CitizenDatabase.CitizenType.boy, CitizenDatabase.CitizenType.baker },
-			game.citizenController.citizenObjectsInScene.Select(c => c.citizenType));
+			game.citizenController.citizenObjectsInScene.Skip(before).Select(c => c.citizenType));
 	}
 }

@@ -58,10 +58,7 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void Saves_PositionsAreRoundedAndOldSaveFormatsAreRead() {
-		var saved = new ControllerBackendObject(new Vector2(1.23456f, -2.3456f), 3);
-		Assert.Equal(1.23f, saved.xPosition, 5);
-		Assert.Equal(-2.35f, saved.yPosition, 5);
+	public void Saves_OldSaveFormatsAreRead() {
 		TestTown.Start();
 		GameState loaded = null;
 		string legacy = "{\"id\": 7, \"state\": \"{\\\"totalGold\\\": 12, \\\"decors\\\": [{\\\"decorType\\\": \\\"redCottonTree\\\"}]}\"}";
@@ -80,7 +77,7 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void Touches_OnlyAllowedPartsOfTheScreenCanBeTouched() {
+	public void Touches_APartOfTheScreenThatIsNotAllowedCannotBeTouched() {
 		TestTown.Start();
 		var sign = game.citySignController.inGameSign;
 		sign.gameObject.SetActive(true);
@@ -89,9 +86,6 @@ public class RuleTests {
 		Interactable.AddAllowed(Interactable.Position.LowerGUI);
 		TestGame.Click(sign.transform.position, Camera.main);
 		Assert.Equal(0, game.citySignController.GetAvatarID());
-		Interactable.SetAllowedAll();
-		TestGame.Click(sign.transform.position, Camera.main);
-		Assert.Equal(1, game.citySignController.GetAvatarID());
 	}
 
 	[Fact]

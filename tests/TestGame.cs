@@ -17,7 +17,6 @@ public static class TestGame {
 		log = new StringWriter();
 		Console.SetOut(log);
 		UnityEngine.Random.InitState(0);
-		if (Program.server == null) Program.server = new GameServer.Server();
 		Program.Start();
 		PlayerLoop.LoadScene(scene);
 	}
@@ -84,9 +83,34 @@ public static class TestGame {
 		Program.Input("wait " + seconds);
 	}
 
-	// L levels up until the area is open, each building's blueprint placed
-	public static void LevelUpTo(Globals.AreaLevel area) {
-		for (int i = 0; i < 8 && GameController.instance.progressionSystem.areaLevel < area; i++) {
+	// a sky letter of that kind, the only one floating in the sky
+	public static SkyLetter NewSkyLetter(CharType charType) {
+		var letters = GameController.instance.lettersController;
+		foreach (var l in letters.skyLettersInScene.Where(l => l.floatingInSky.enabled).ToList()) letters.RemoveLetter(l);
+		var letter = letters.AddSkyLetter(new Vector3(3, 8, 0), new Vector3(3, 8, 0), charType, Globals.AreaLevel.area0);
+		Wait(1.5f);
+		return letter;
+	}
+
+	// spells the word the spellword asks for with sky letters, as the player drags them
+	public static void SpellTheWord() {
+		var spellword = GameController.instance.lettersController.spellword;
+		Wait(1);
+		while (spellword.GetUnanswerQuestionLetter() != null) {
+			var question = spellword.GetUnanswerQuestionLetter();
+			Drag(NewSkyLetter(question.charType).transform.position, question.transform.position);
+		}
+		Wait(6);
+	}
+
+	// letters a town has by the level a test plays at
+	public static void Unlock(params CharType[] letters) {
+		foreach (var c in letters) GameController.instance.letterDatabase.SetDatabaseObjectState(GameController.instance.letterDatabase.GetLetterDataFromType(c), true);
+	}
+
+	// L levels up to the level, each building's blueprint placed
+	public static void LevelUpTo(int level) {
+		for (int i = 0; i < 12 && GameController.instance.progressionSystem.GetLevel() < level; i++) {
 			Input("key L");
 			if (GameController.instance.interaction.IsBuildMode()) Tutorial.Place("BluePrint(Clone)");
 			Wait(20);
