@@ -64,7 +64,8 @@ public static partial class Scenes {
 		exitPrefab.AddComponent<BoxCollider2D>();
 		exitPrefab.GetComponent<Clickable>().position = Interactable.Position.LowerGUI;
 		exitPrefab.layer = Interactable.guiLayer;
-		exitPrefab.transform.position = guiOrigin + new Vector3(6, -4, 0);
+		// where the build meter stands, hidden while a verb is done: clear of the tool, which comes out beside what it works on
+		exitPrefab.transform.position = guiOrigin + new Vector3(-6, 5, 0);
 		game.verbumDatabase.exitButton = exitPrefab;
 
 		// what each level opens: an area the level before its first building; a building with its letters, words

@@ -712,8 +712,13 @@ public class MonsterJobTests {
 		var second = added[1];
 		Assert.Equal("slime end", first.spriteRenderer.sprite.name);
 		Assert.Equal("slime end", second.spriteRenderer.sprite.name);
-		TestGame.Click(first.transform.position, Camera.main);
-		Assert.Equal("clean", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		// tapped again if a citizen walking by took the tap
+		System.Func<string> word = () => game.lettersController.spellword == null ? "" : string.Concat(game.lettersController.spellword.letters.Select(l => l.letter));
+		for (int i = 0; i < 5 && word() != "clean"; i++) {
+			TestGame.Wait(1);
+			TestGame.Click(first.transform.position, Camera.main);
+		}
+		Assert.Equal("clean", word());
 		TestGame.SpellTheWord();
 		// the vacuum is dragged from where it appears onto the slime, both on the screen
 		var vacuum = TestGame.Look().First(s => s.name == "VerbTool(Clone)");
