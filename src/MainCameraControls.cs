@@ -304,12 +304,16 @@ public class MainCameraControls : MonoBehaviour
 	
 	public Vector3 ConstrainPoint(Vector3 point)
 	{
-		return new Vector3(Mathf.Clamp(point.x, cameraTransformBounds.xMin, cameraTransformBounds.xMax), Mathf.Clamp(point.y, cameraTransformBounds.yMin, cameraTransformBounds.yMax), point.z);
+		return ConstrainPointToBounds(point, cameraTransformBounds);
 	}
 	
 	public Vector3 ConstrainPointForZoomLevel(Vector3 point, float zoomLevel)
 	{
-		Rect bounds = BoundsForZoomLevel(zoomLevel);
+		return ConstrainPointToBounds(point, BoundsForZoomLevel(zoomLevel));
+	}
+	
+	protected Vector3 ConstrainPointToBounds(Vector3 point, Rect bounds)
+	{
 		return new Vector3(Mathf.Clamp(point.x, bounds.xMin, bounds.xMax), Mathf.Clamp(point.y, bounds.yMin, bounds.yMax), point.z);
 	}
 	
