@@ -332,12 +332,13 @@ public class MonsterController : CreatureController
 
         yield return new WaitForSeconds(5);
         m.ConstructNewPath(slimeMonsterStartPoint);
-        while (HelperFunctions.IsWorldPointOnScreen(m.scenePosition - new Vector2(1f, 0)))
+        while (m && HelperFunctions.IsWorldPointOnScreen(m.scenePosition - new Vector2(1f, 0)))
         {
             yield return null;
         }
 
-        RemoveMonster(m);
+        if (m)
+            RemoveMonster(m);
 
         yield return new WaitForSeconds(1);
 

@@ -30,6 +30,7 @@ public class Spellword : MoveScaleAbleObject {
 	}
 	public void InitCitizenItem(ItemData item, int lettersToSpell, Transform parentStructure, Citizen citizen){
 		if(GameController.instance.interaction.IsBuildMode()){
+			Destroy(gameObject);
 			return;
 		}
 		SetupScaleAbleObject();
@@ -62,6 +63,7 @@ public class Spellword : MoveScaleAbleObject {
 	}
 	public void InitVerb(VerbumData verbum, int lettersToSpell, Transform parentStructure, float offset){
 		if(GameController.instance.interaction.IsBuildMode()){
+			Destroy(gameObject);
 			return;
 		}
 		SetupScaleAbleObject();

@@ -43,6 +43,10 @@ public class Unlock_Sprite : MoveScaleAbleObject {
 		transform.localPosition = setupPosition;
 		transform.localRotation = Quaternion.identity;
 		transform.localScale = originalScale;
+		// a slot that the next screen does not fill shows nothing
+		foreach (SpriteRenderer part in GetComponentsInChildren<SpriteRenderer>()) {
+			part.sprite = null;
+		}
 	}
 
 	// spins the given degrees while it moves

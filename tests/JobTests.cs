@@ -252,20 +252,28 @@ public class ProgressJobTests {
 		int cap = game.progressionSystem.maxLevelForLiteVersion;
 		var pictures = new[] { "BuildingUnlock", "RoadUnlock", "LetterUnlock", "ItemUnlock", "CitizenUnlock" };
 		var screens = new System.Collections.Generic.List<string>();
+		// the letters, words and decor that a level lists, by the names of their pictures
+		System.Func<int, string[]> listed = l => game.progressionSystem.areaData.SelectMany(a => a.levelUpBuildingData).SelectMany(b =>
+			b.levelLetters.Where(d => d.levelToUnlock == l).Select(d => d.charType.ToString())
+			.Concat(b.levelWords.Where(d => d.levelToUnlock == l).Select(d => d.itemType.ToString()))
+			.Concat(b.levelDecor.Where(d => d.levelToUnlock == l).Select(d => d.decorType.ToString()))).OrderBy(n => n).ToArray();
 		// L gives xp up to the lite version's cap; each unlock screen shows in turn, and each building's blueprint is placed
 		for (int i = 0; i < 30 && game.progressionSystem.GetLevel() < cap; i++) {
 			int level = game.progressionSystem.GetLevel();
 			TestGame.Input("key L");
 			if (game.progressionSystem.GetLevel() == level) continue;
 			string shown = (level + 1) + ":";
+			var pictured = new System.Collections.Generic.SortedSet<string>();
 			for (int t = 0; t < 120; t++) {
 				var seen = TestGame.Look();
 				var screen = seen.FirstOrDefault(s => s.name.EndsWith("Background") && s.name != "Background");
 				if (screen != null && !shown.EndsWith(screen.name)) shown += " " + screen.name;
+				pictured.UnionWith(seen.Where(s => s.name.StartsWith("LetterUnlock") || s.name.StartsWith("ItemUnlock")).Select(s => s.sprite));
 				if (seen.Any(s => s.name == "BluePrint(Clone)")) Tutorial.Place("BluePrint(Clone)");
 				TestGame.Wait(0.25f);
 			}
 			screens.Add(shown);
+			Assert.Equal(listed(level + 1), pictured);
 			Assert.DoesNotContain(TestGame.Look(), s => pictures.Any(p => s.name.StartsWith(p)));
 			Assert.False(game.interaction.IsBuildMode());
 		}

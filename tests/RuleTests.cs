@@ -124,6 +124,54 @@ public class RuleTests {
 	static TheGrid grid { get { return TheGrid.instance; } }
 
 	[Fact]
+	public void Words_NoWordOpensWhileABlueprintWaitsAndTheSameTapsOpenOneAfterIt() {
+		var citizen = PlayJobTests.TownWithHungryCitizen();
+		var tree = game.decorController.AddNewDecor(new Vector2(7, 3), DecorDatabase.DecorType.greenPineTree, true);
+		System.Func<string> word = () => game.lettersController.spellword == null ? "" : string.Concat(game.lettersController.spellword.letters.Select(l => l.letter));
+		while (game.progressionSystem.GetLevel() == 0) TestGame.Input("key L");
+		TestGame.Wait(8);
+		Assert.True(game.interaction.IsBuildMode());
+		foreach (var tapped in new Component[] { citizen.itemClickable, tree }) {
+			TestGame.Click(tapped.transform.position, Camera.main);
+			TestGame.Wait(1);
+			Assert.Equal("", word());
+		}
+		Assert.Empty(Object.FindObjectsOfType<Spellword>());
+		Tutorial.Place("BluePrint(Clone)");
+		TestGame.Wait(20);
+		citizen.wantsItemType = ItemDatabase.Noun.bread;
+		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
+		Assert.Equal("bread", word());
+		TestGame.Click(tree.transform.position, Camera.main);
+		Assert.Equal("saw", word());
+		Assert.DoesNotContain("Exception", TestGame.log.ToString());
+	}
+
+	[Fact]
+	public void Monsters_TheSlimeMonstersIntroductionEndsWhenItHasGoneHomeOnTheScreen() {
+		var citizen = PlayJobTests.TownWithHungryCitizen();
+		while (game.progressionSystem.GetLevel() < game.monsterController.levelToIntroduceSlime) {
+			TestGame.Input("key L");
+			if (game.interaction.IsBuildMode()) Tutorial.Place("BluePrint(Clone)");
+		}
+		// it is sent home, as a draw of its ability may do, while it walks back off the screen
+		SlimeMonster monster = null;
+		for (int i = 0; i < 400 && (monster == null || monster.targetPos != game.monsterController.slimeMonsterStartPoint); i++) {
+			monster = Object.FindObjectOfType<SlimeMonster>();
+			TestGame.Wait(0.1f);
+		}
+		monster.GoHome();
+		for (int i = 0; i < 60 && monster; i++) TestGame.Wait(1);
+		TestGame.Wait(2);
+		Assert.False(monster);
+		Assert.False(MainCameraControls.instance.lockCamera);
+		Assert.Contains(TestGame.Look(), s => s.name == "ShopButton");
+		citizen.wantsItemType = ItemDatabase.Noun.bread;
+		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
+		Assert.NotNull(game.lettersController.spellword);
+	}
+
+	[Fact]
 	public void Intro_WithTheExpirySwitchOnTheGameStaysInTheIntroThirtyDaysAfterTheBuildDate() {
 		foreach (var built in new[] { System.DateTime.Now.AddDays(-31), System.DateTime.Now }) {
 			TestGame.Open(Scenes.Intro);
