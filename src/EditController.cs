@@ -152,7 +152,7 @@ public class EditController : MonoBehaviour {
       } else if(hoverStructure.GetType() == typeof(Building)) {
         Building building = hoverStructure as Building;
         building.DestroyStructure();
-        GameController.instance.buildingController.NewGhostStructure<StructureData>(building.structureData, GhostStructureSpawner.BuildingType.structure, building.transform.position);
+        GameController.instance.buildingController.NewGhostStructure<StructureData>(building.structureData, GhostStructureSpawner.BuildingType.structure, building.transform.position + new Vector3(0, 0.5f, 0));
         pickedUpInfo = new PickedUpInfo(building.structureData.sprite, building.purchaseTimeStamp, building.structureData.price);
         ShowDeleteButton(false);
       }

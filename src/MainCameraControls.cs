@@ -275,6 +275,8 @@ public class MainCameraControls : MonoBehaviour
 	public void SetLevelSize()
 	{
 		levelSize = HelperFunctions.GetAvailableGridSize();
+		// the grid's height is a count of rows: the level is the town's rows with the sky the letters float in, as the widest zoom shows them
+		levelSize.height = 2 * maxZoom;
 		CalculateCameraTransformBounds();
 	}
 	

@@ -362,6 +362,14 @@ public class ProgressJobTests {
 		Assert.Equal(oven.x - 200, TestGame.At("Oven_1").x, 0);
 		for (int i = 0; i < 3; i++) TestGame.Input("drag 900 330 200 330");
 		Assert.Equal(camera.levelSize.xMax, camera.transform.position.x + camera.zoom * 4f / 3f, 2);
+		// far drags up and down, at the zoom the town is played at, leave its rows and the sky letters on the screen
+		foreach (var drag in new[] { "drag 512 450 512 50", "drag 512 50 512 450" }) {
+			for (int i = 0; i < 3; i++) TestGame.Input(drag);
+			var seen = TestGame.Look();
+			Assert.InRange(seen.Single(s => s.name == "Oven_1").at.y, 0, 768);
+			Assert.InRange(Camera.main.WorldToScreenPoint(TheGrid.instance.transform.position).y, -1, 768);
+			Assert.Contains(seen, s => s.name.StartsWith("SkyLetter") && s.at.y > 560 && s.at.y < 768);
+		}
 	}
 }
 
@@ -567,7 +575,7 @@ public class TownLifeJobTests {
 		// a bakery on a low row, which the claws reach only in edit mode
 		var bakery = game.buildingController.AddNewBuilding(TheGrid.instance.SnapToUnlockedGrid(new Vector3(5, 1, 0), 1), StructureDatabase.StructureType.bakery, Structure.StructureState.StructureNormal);
 		var center = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(.5f, .5f));
-		game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.blueOakTree, true);
+		var bought = game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.blueOakTree, true).purchaseTimeStamp;
 		TestGame.Input("key E");
 		TestGame.Wait(2);
 		Assert.True(game.interaction.IsEditMode());
@@ -579,6 +587,9 @@ public class TownLifeJobTests {
 		TestGame.Wait(1);
 		var moved = game.decorController.decorInScene.Single(d => d.decorData.decorType == DecorDatabase.DecorType.blueOakTree);
 		Assert.True(moved.transform.position.x > center.x + 0.5f);
+		// what is moved stands built where it is put, and keeps the time it was bought at
+		Assert.Equal(Structure.StructureState.StructureNormal, moved.state);
+		Assert.Equal(bought, moved.purchaseTimeStamp);
 
 		// a bush where the tree stood is picked up and deleted
 		game.decorController.AddNewDecor(TheGrid.instance.SnapToGrid(center), DecorDatabase.DecorType.greenBush1, true);
@@ -597,6 +608,12 @@ public class TownLifeJobTests {
 		var blueprint = TestGame.At("BluePrint(Clone)");
 		Assert.InRange(blueprint.x, 0, 1024);
 		Assert.InRange(blueprint.y, 0, 768);
+		TestGame.ClickAt("PlaceButton");
+		Assert.DoesNotContain(TestGame.Look(), s => s.name == "HourGlass");
+		Assert.Equal(bakery.purchaseTimeStamp, game.stateController.gameState.buildings.Single().purchaseTimeStamp);
+		// and is picked up again at once
+		TestGame.ClickAt("PickUpButton");
+		Assert.Empty(game.buildingController.buildingsInScene);
 		TestGame.ClickAt("PlaceButton");
 		TestGame.Wait(1);
 		Assert.Single(game.buildingController.buildingsInScene);
