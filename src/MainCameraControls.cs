@@ -275,7 +275,7 @@ public class MainCameraControls : MonoBehaviour
 	public void SetLevelSize()
 	{
 		levelSize = HelperFunctions.GetAvailableGridSize();
-		// the grid's height is a count of rows: the level is the town's rows with the sky the letters float in, as the widest zoom shows them
+		// the grid's height counts rows: the level is the town with the sky its letters float in, as the widest zoom shows it
 		levelSize.height = 2 * maxZoom;
 		CalculateCameraTransformBounds();
 	}

@@ -158,7 +158,7 @@ public class PlayJobTests {
 		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
 		var spellword = game.lettersController.spellword;
 		Assert.NotNull(spellword);
-		Assert.Equal("bread", string.Concat(spellword.letters.Select(l => l.letter)));
+		Assert.Equal("bread", TestGame.Word());
 		TestGame.Wait(1);
 
 		var wrong = TestGame.NewSkyLetter(CharType.char25);
@@ -657,7 +657,7 @@ public class VerbJobTests {
 		var decor = game.decorController.AddNewDecor(new Vector2(5, 3), DecorDatabase.DecorType.greenPineTree, true);
 		TestGame.Wait(1);
 		TestGame.Click(decor.transform.position, Camera.main);
-		Assert.Equal("saw", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		Assert.Equal("saw", TestGame.Word());
 		TestGame.SpellTheWord();
 		Assert.True(decor.verbInteraction_decor.toolObject.isActive);
 		float xp = game.progressionSystem.xp;
@@ -697,7 +697,7 @@ public class VerbJobTests {
 		var cloud = game.fartCloudcontroller.AddFart(new Vector2(5, 3));
 		TestGame.Wait(1);
 		TestGame.Click(cloud.transform.position, Camera.main);
-		Assert.Equal("blow", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		Assert.Equal("blow", TestGame.Word());
 		TestGame.SpellTheWord();
 		HoldTool(cloud.transform, 2);
 		TestGame.Wait(1);
@@ -738,12 +738,11 @@ public class MonsterJobTests {
 		Assert.Equal("slime end", first.spriteRenderer.sprite.name);
 		Assert.Equal("slime end", second.spriteRenderer.sprite.name);
 		// tapped again if a citizen walking by took the tap
-		System.Func<string> word = () => game.lettersController.spellword == null ? "" : string.Concat(game.lettersController.spellword.letters.Select(l => l.letter));
-		for (int i = 0; i < 5 && word() != "clean"; i++) {
+		for (int i = 0; i < 5 && TestGame.Word() != "clean"; i++) {
 			TestGame.Wait(1);
 			TestGame.Click(first.transform.position, Camera.main);
 		}
-		Assert.Equal("clean", word());
+		Assert.Equal("clean", TestGame.Word());
 		TestGame.SpellTheWord();
 		// the vacuum is dragged from where it appears onto the slime, both on the screen
 		var vacuum = TestGame.Look().First(s => s.name == "VerbTool(Clone)");
@@ -777,7 +776,7 @@ public class MonsterJobTests {
 		MainCameraControls.instance.transform.position = new Vector3(house.transform.position.x, 3, -10);
 		var rope = house.ropeGrapper.rope;
 		TestGame.Click(rope.transform.position + new Vector3(0, 0.3f, 0), Camera.main);
-		Assert.Equal("cut", string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+		Assert.Equal("cut", TestGame.Word());
 		TestGame.SpellTheWord();
 		for (int i = 0; i < 3; i++) {
 			var scissors = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
@@ -816,7 +815,7 @@ public class MonsterJobTests {
 		foreach (var cage in new[] { new[] { "SlimeCage_0", "saw" }, new[] { "FartCage_0", "pop" }, new[] { "Cage_1", "break" } }) {
 			TestGame.ClickAt(cage[0]);
 			TestGame.Wait(2);
-			Assert.Equal(cage[1], string.Concat(game.lettersController.spellword.letters.Select(l => l.letter)));
+			Assert.Equal(cage[1], TestGame.Word());
 			Tutorial.Spell();
 			TestGame.Wait(5);
 			// the tool is worked over the cage from side to side

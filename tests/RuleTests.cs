@@ -127,23 +127,22 @@ public class RuleTests {
 	public void Words_NoWordOpensWhileABlueprintWaitsAndTheSameTapsOpenOneAfterIt() {
 		var citizen = PlayJobTests.TownWithHungryCitizen();
 		var tree = game.decorController.AddNewDecor(new Vector2(7, 3), DecorDatabase.DecorType.greenPineTree, true);
-		System.Func<string> word = () => game.lettersController.spellword == null ? "" : string.Concat(game.lettersController.spellword.letters.Select(l => l.letter));
 		while (game.progressionSystem.GetLevel() == 0) TestGame.Input("key L");
 		TestGame.Wait(8);
 		Assert.True(game.interaction.IsBuildMode());
 		foreach (var tapped in new Component[] { citizen.itemClickable, tree }) {
 			TestGame.Click(tapped.transform.position, Camera.main);
 			TestGame.Wait(1);
-			Assert.Equal("", word());
+			Assert.Equal("", TestGame.Word());
 		}
 		Assert.Empty(Object.FindObjectsOfType<Spellword>());
 		Tutorial.Place("BluePrint(Clone)");
 		TestGame.Wait(20);
 		citizen.wantsItemType = ItemDatabase.Noun.bread;
 		TestGame.Click(citizen.itemClickable.transform.position, Camera.main);
-		Assert.Equal("bread", word());
+		Assert.Equal("bread", TestGame.Word());
 		TestGame.Click(tree.transform.position, Camera.main);
-		Assert.Equal("saw", word());
+		Assert.Equal("saw", TestGame.Word());
 		Assert.DoesNotContain("Exception", TestGame.log.ToString());
 	}
 

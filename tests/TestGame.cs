@@ -103,6 +103,12 @@ public static class TestGame {
 		Wait(6);
 	}
 
+	// the word the open spellword asks for; empty while none is open
+	public static string Word() {
+		var spellword = GameController.instance.lettersController.spellword;
+		return spellword == null ? "" : string.Concat(spellword.letters.Select(l => l.letter));
+	}
+
 	// letters a town has by the level a test plays at
 	public static void Unlock(params CharType[] letters) {
 		foreach (var c in letters) GameController.instance.letterDatabase.SetDatabaseObjectState(GameController.instance.letterDatabase.GetLetterDataFromType(c), true);
