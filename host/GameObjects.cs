@@ -372,12 +372,12 @@ public static partial class Scenes {
 		spectator.gameObject.SetActive(false);
 	}
 
-	// the promotion list is read from the XML shipped with the game
+	// the promotion list is read from the XML shipped with the game, where a build keeps it as a file
 	static void BuildCrossPromotion() {
 		var list = Obj("CrossPromotion", null, typeof(CrossPromotionController)).GetComponent<CrossPromotionController>();
 		list.gameObject.layer = Interactable.guiLayer;
 		list.transform.position = guiOrigin + new Vector3(-7.5f, 0.5f, 0);
-		list.xmlFileLocation = new Uri(Path.Combine(Application.dataPath, "Resources", "CrossPromotion", "CrossPromotion.xml")).AbsoluteUri;
+		list.xmlFileLocation = new Uri(Path.Combine(Application.streamingAssetsPath, "CrossPromotion", "CrossPromotion.xml")).AbsoluteUri;
 		list.thisAppId = "minimo";
 		list.currentLanguage = "English";
 		list.defaultLanguage = "English";

@@ -16,7 +16,11 @@ public static class Program {
 		PlayerLoop.LoadScene(args.Length > 0 ? args[0] : Scenes.First);
 		string line;
 		while ((line = Console.In.ReadLine()) != null) {
-			Input(line);
+			try {
+				Input(line);
+			} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is OverflowException) {
+				Debug.LogWarning("Bad input: " + line + " (" + e.Message + ")");
+			}
 		}
 		PlayerLoop.Quit();
 		server.Dispose();

@@ -19,6 +19,7 @@ namespace UnityEngine {
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static string dataPath = Directory.GetCurrentDirectory();
+		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static bool isLoadingLevel { get { return PlayerLoop.isLoading; } }
 
 		public static SystemLanguage systemLanguage {
