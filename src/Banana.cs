@@ -15,6 +15,7 @@ public class Banana : MonoBehaviour
 
 	public void OnInteract(MouseTouchState mouseTouchState,ref bool used)
 	{
+		GetComponent<Clickable>().interAct-=OnInteract;
 		StartCoroutine( GoToXpBar() );
 		used = true;
 	}

@@ -85,7 +85,7 @@ public class BubbleBounce : MonoBehaviour
 		
 		// finally go to the original scale
 		randomBounce = Random.Range( lowerRandomLimit, upperRandomLimit )/10;
-		newScale = realScale - new Vector2( randomBounce, randomBounce );
+		newScale = realScale;
 		
 		endTime = Time.time + newBounceTime;
 

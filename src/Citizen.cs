@@ -270,6 +270,8 @@ public class Citizen : Creature
 
     public void EndDrag()
     {
+        if (!beingDragged)
+            return;
         position = new Vector2(transform.position.x, transform.position.y);
         StopAllCoroutines();
         if (TheGrid.instance.GetTileAtWorldPosition(scenePosition) == null || !TheGrid.instance.GetTileAtWorldPosition(scenePosition).isPassable)
@@ -332,6 +334,8 @@ public class Citizen : Creature
 
     public void DuringDrag()
     {
+        if (!beingDragged)
+            return;
         transform.position = dragable.draggablePosition + new Vector3(0, -1);
     }
 

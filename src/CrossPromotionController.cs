@@ -105,7 +105,7 @@ public class CrossPromotionController : MonoBehaviour
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
             xmlDocument.LoadXml(xmlString);
-            XmlNode firstChild = xmlDocument.FirstChild;
+            XmlNode firstChild = xmlDocument.DocumentElement;
 
             foreach (XmlNode app in firstChild.ChildNodes)
             {
@@ -149,6 +149,10 @@ public class CrossPromotionController : MonoBehaviour
                         Debug.Log(headline + ", " + description + ", " + icon);
                     }
                 }
+            }
+            if (onSuccess != null)
+            {
+                onSuccess();
             }
         }
         catch (Exception e)

@@ -53,6 +53,7 @@ public class CrossPromotionItem : MonoBehaviour
         {
             if (Time.time - startTime > timeout)
             {
+                SetupChildren();
                 yield break;
             }
             yield return null;

@@ -231,6 +231,7 @@ public class DecorBackendObject : StructureBackendObject
 		: base(structureState, position, identifier, DateTime.Now)
 	{
 		this.decorType = decorType;
+		this.placedByPlayer = placedByPlayer;
 	}
 	
 	public DecorBackendObject(Decor decor) 

@@ -85,14 +85,14 @@ public class FacebookImagePoster : MonoBehaviour
 			wait = true;
 			string[] permissions = new string[]{ "publish_actions" };
 			FacebookCombo.loginWithPublishPermissions( permissions );
-			FacebookManager.sessionOpenedEvent += ()=>
+			System.Action opened = ()=>
 			{
 				wait = false;
 				isLoggedIn = true;
 				
 				Debug.Log( "Login success" );
 			};
-			FacebookManager.loginFailedEvent += ( error )=>
+			System.Action<P31Error> failed = ( error )=>
 			{
 				wait = false;
 				isLoggedIn = false;
@@ -102,11 +102,15 @@ public class FacebookImagePoster : MonoBehaviour
 				}
 				Debug.Log( "Login fail" );
 			};
+			FacebookManager.sessionOpenedEvent += opened;
+			FacebookManager.loginFailedEvent += failed;
 			
 			while( wait )
 			{
 				yield return null;
 			}
+			FacebookManager.sessionOpenedEvent -= opened;
+			FacebookManager.loginFailedEvent -= failed;
 			
 			Debug.Log( "Log in done" );
 		}

@@ -152,6 +152,7 @@ public class GameController : MonoBehaviour {
 		if (!state) {
 			Mixpanel.SuperProperties ["FirstTimePlaying"] = false;
 			SessionStartMixPanel (true);
+			sessionStartTime = DateTime.Now;
 		} else {
 			stateController.SaveGameState (true);
 			SessionEndMixPanel ();

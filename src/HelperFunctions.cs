@@ -31,7 +31,7 @@ public static class HelperFunctions {
 	}
 	
 	public static Vector3 ScreenPointToWorldPosition(Vector2 screenPoint, float depth, Camera camera){
-		return NormalizedScreenPointToWorldPosition( ScreenPointToNormalizedScreenPoint(screenPoint), depth, camera);
+		return NormalizedScreenPointToWorldPosition( new Vector2(screenPoint.x / camera.pixelWidth, screenPoint.y / camera.pixelHeight), depth, camera);
 	}
 	public static Vector3 ScreenPointToWorldPosition(Vector2 screenPoint, float depth = 0) {
 		return NormalizedScreenPointToWorldPosition( ScreenPointToNormalizedScreenPoint(screenPoint), depth );
@@ -41,7 +41,7 @@ public static class HelperFunctions {
 	}
 	public static Vector3 NormalizedScreenPointToWorldPosition(Vector2 screenPoint, float depth, Camera camera) {
 		float yTwo = ((screenPoint.y * 2) - 1) * camera.orthographicSize + camera.transform.position.y;
-		float xTwo = ((screenPoint.x * 2) - 1) * camera.orthographicSize * (camera.pixelWidth / camera.pixelHeight) + camera.transform.position.x;
+		float xTwo = ((screenPoint.x * 2) - 1) * camera.orthographicSize * ((float)camera.pixelWidth / camera.pixelHeight) + camera.transform.position.x;
 		
 		return new Vector3(xTwo, yTwo, depth);
 	}
@@ -57,7 +57,7 @@ public static class HelperFunctions {
 	}
 	public static Vector2 NormalizedScreenDistanceToWorldDistance(Vector2 distance, Camera camera){
 		float y = distance.y * camera.orthographicSize;
-		float x = distance.x * camera.orthographicSize * (camera.pixelWidth / camera.pixelHeight);
+		float x = distance.x * camera.orthographicSize * ((float)camera.pixelWidth / camera.pixelHeight);
 		
 		return new Vector2(x, y);
 	}
@@ -177,7 +177,7 @@ public static class HelperFunctions {
 	
 	public static Vector3 GetNearestPositionWithInCameraWithMargin(Vector3 position, float margin, Camera camera){
 		
-		Vector3 returnPosition = Vector3.zero;
+		Vector3 returnPosition = position;
 		
 		if (!IsPositionWithinCamera_Xaxis(position, camera)){
 			Vector2 normalizedMarginPoint;

@@ -128,14 +128,17 @@ public class ItemController : ObjectController
 
         for (int i = 0; i < availableItemTypes.Count; i++)
         {
-            itemsFound = allSkyItems.FindAll(s => (s.item.itemType).Equals(availableItemTypes[i]));
-            if (itemsFound.Count >= numberOfSkyItemsForCombine)
+            foreach (SkyItem.SkyItemTier tier in System.Enum.GetValues(typeof(SkyItem.SkyItemTier)))
             {
-                List<SkyItem> itemsToCombine = new List<SkyItem>(itemsFound.GetRange(0, numberOfSkyItemsForCombine));
-                RemoveSkyItem(itemsToCombine, false);
-                CombineSkyItems(ref itemsToCombine);
+                itemsFound = allSkyItems.FindAll(s => (s.item.itemType).Equals(availableItemTypes[i]) && s.skyItemTier == tier);
+                if (itemsFound.Count >= numberOfSkyItemsForCombine)
+                {
+                    List<SkyItem> itemsToCombine = new List<SkyItem>(itemsFound.GetRange(0, numberOfSkyItemsForCombine));
+                    RemoveSkyItem(itemsToCombine, false);
+                    CombineSkyItems(ref itemsToCombine);
+                }
+                itemsFound.Clear();
             }
-            itemsFound.Clear();
         }
     }
     protected void CombineSkyItems(ref List<SkyItem> items)
@@ -146,8 +149,7 @@ public class ItemController : ObjectController
     }
     protected void AddCombinedSkyItem(SkyItemContainer sic)
     {
-        SkyItem addedSkyItem = AddNewSkyItem(sic);
-        addedSkyItem.SetSkyTier((SkyItem.SkyItemTier)((int)sic.skyItemTier + 1));
+        AddSkyItem(sic.itemData, sic.goToTransform, sic.citizen, (SkyItem.SkyItemTier)((int)sic.skyItemTier + 1));
     }
     protected List<ItemDatabase.Noun> GetItemTypesInList(List<SkyItem> skyItems)
     {

@@ -51,7 +51,7 @@ public class Local
 			localizedStrings = new Dictionary<string, string>();
 		}
 		
-		string[] lines = stringTable.text.Split(new char[]{'\n', '\r'});
+		string[] lines = stringTable.text.Split(new string[]{"\r\n", "\n", "\r"}, System.StringSplitOptions.None);
 		for(int i = 0; i < lines.Length; i++)
 		{
 			var line = lines[i];
@@ -80,12 +80,12 @@ public class Local
 				}
 				else
 				{
-					Debug.LogWarning(string.Format("{0} - Duplicate key {1} on line {2} in {3}. A key must be unique", language, substrings[0], i, stringTable.name));
+					Debug.LogWarning(string.Format("{0} - Duplicate key {1} on line {2} in {3}. A key must be unique", language, substrings[0], i + 1, stringTable.name));
 				}
 			}
 			else
 			{
-				Debug.LogWarning(string.Format("{0} - No ':' found in {1} on line {2} in {3}", language, stringTable.name, i, stringTable.name));
+				Debug.LogWarning(string.Format("{0} - No ':' found in {1} on line {2} in {3}", language, stringTable.name, i + 1, stringTable.name));
 				continue;
 			}
 		}

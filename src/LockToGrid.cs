@@ -52,7 +52,7 @@ public class LockToGrid : MonoBehaviour
 		{
 			foreach (GridTile neighbour in tile.surrounding)
 			{
-				if (neighbour.isFree == GridTile.BlockedType.IsFree)
+				if (neighbour.isFree == GridTile.BlockedType.IsFree || neighbour.isFree == GridTile.BlockedType.LockedByNeighbor)
 				{
 					neighbour.isFree = GridTile.BlockedType.LockedByNeighbor;
 					neighbourTiles.Add(neighbour);
@@ -74,7 +74,7 @@ public class LockToGrid : MonoBehaviour
 		}
 		foreach (GridTile tile in neighbourTiles)
 		{
-			if (tile.isFree == GridTile.BlockedType.LockedByNeighbor)
+			if (tile.isFree == GridTile.BlockedType.LockedByNeighbor && !tile.surrounding.Exists(t => t.lockToGrid != null))
 			{
 				tile.isFree = GridTile.BlockedType.IsFree;
 			}

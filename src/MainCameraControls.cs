@@ -73,7 +73,7 @@ public class CameraPanning : MoveableObject
 				nextPosition,
 				timeToMove));
 			
-			currentPosition = positions[i];
+			currentPosition = nextPosition;
 			
 			yield return null;
 		}

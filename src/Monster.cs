@@ -243,6 +243,8 @@ public abstract class Monster : Creature
             
             StartCoroutine( DoMonsterFling(flingVector, flingTime));
         }
+        else if(!flinging)
+            dragging = false;
     }
 
     protected virtual void StartMonsterFling ()

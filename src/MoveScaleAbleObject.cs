@@ -47,7 +47,6 @@ public class MoveScaleAbleObject : MoveableObject {
 	}
 
 	IEnumerator RotateRoutine(Quaternion from, Quaternion to, float time) {
-		Vector3 start = from.eulerAngles, end = to.eulerAngles;
-		return OverTime(time, t => transform.rotation = Quaternion.Euler(Vector3.Lerp(start, end, t)));
+		return OverTime(time, t => transform.rotation = Quaternion.Lerp(from, to, t));
 	}
 }

@@ -192,8 +192,8 @@ public class PathFindingController : MonoBehaviour {
         Vector2 currentNodePosition = currentTile.transform.position;
         Vector2 goalNodePosition = goalTile.transform.position;
 
-        float distanceX = (Mathf.Abs(currentNodePosition.x) - Mathf.Abs(goalNodePosition.x)) / TheGrid.instance.gridTileWidth;
-        float distanceY = (Mathf.Abs(currentNodePosition.y) - Mathf.Abs(goalNodePosition.y)) / TheGrid.instance.gridTileHeight;
+        float distanceX = (currentNodePosition.x - goalNodePosition.x) / TheGrid.instance.gridTileWidth;
+        float distanceY = (currentNodePosition.y - goalNodePosition.y) / TheGrid.instance.gridTileHeight;
 
         return new Vector2(Mathf.Abs(distanceX), Mathf.Abs(distanceY));
     }

@@ -176,7 +176,8 @@ public class ProgressionSystem : Serializer
 	}
 
 	public bool EnoughLevelForAreaLevel(Globals.AreaLevel areaLevel) {
-		return areaData.Find(a => a.areaLevel == areaLevel).levelToUnlockArea <= GetLevel() ? true : false;
+		AreaData area = areaData.Find(a => a.areaLevel == areaLevel);
+		return area != null && area.levelToUnlockArea <= GetLevel() ? true : false;
 	}
 
 	public bool EnoughLevelForCurrentAreaLevel () {

@@ -84,9 +84,12 @@ public class StateController : Serializer
 		GameController.instance.wordController.LearningPoolUpdated -= SetGameStateUpdateLearningPool;
 	}
 
+	protected Coroutine saveThread;
 	public void SaveThreadAccesser()
 	{
-		StartCoroutine(SaveThread());
+		if (saveThread != null)
+			StopCoroutine(saveThread);
+		saveThread = StartCoroutine(SaveThread());
 	}
 	
 	protected IEnumerator SaveThread()

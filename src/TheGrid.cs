@@ -173,7 +173,7 @@ public class TheGrid : MonoBehaviour
 				grid[i,j].region = regions[currentRegionIndex];
 			}
 
-			if(gridAccum <= i)
+			if(gridAccum <= i + 1 && currentRegionIndex < regions.Count-1)
 			{
 				currentRegionIndex ++;
 				gridAccum += regions[currentRegionIndex].width;
@@ -411,7 +411,7 @@ public class TheGrid : MonoBehaviour
 
         if (gridCoords.x < 0)
         {
-            offsetX = 1 - gridCoords.x;
+            offsetX = 0 - gridCoords.x;
         }
         else if (gridCoords.x > availableGridWidth - 1)
         {
@@ -420,7 +420,7 @@ public class TheGrid : MonoBehaviour
 
         if (gridCoords.y < 0)
         {
-            offsetZ = 1 - gridCoords.y;
+            offsetZ = 0 - gridCoords.y;
         }
         else if (gridCoords.y > gridHeight - 1)
         {

@@ -264,7 +264,8 @@ public class ThiefMonster : Monster
 			yield return new WaitForSeconds(.5f);
 			
 			
-			ropeGrapper.SetAttachTo(target.transform);
+			if(target != null)
+				ropeGrapper.SetAttachTo(target.transform);
 
 			
 			yield return new WaitForSeconds(.5f);

@@ -176,7 +176,7 @@ public class TickleMonster : Monster
 		
 		while(animator.GetCurrentAnimatorStateInfo(0).IsTag("Idle"))
 		{
-			if(AudioController.instance.IsSoundPlaying("Tickle Monster Idle")  && renderer.isVisible)
+			if(!AudioController.instance.IsSoundPlaying("Tickle Monster Idle")  && renderer.isVisible)
 			{				
 				AudioController.instance.PlaySoundEffectNow("Tickle Monster Idle", soundLevel);
 			}

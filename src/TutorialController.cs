@@ -349,6 +349,7 @@ public class TutorialController : MonoBehaviour
 		tree.hourGlass.TimerEvent += this.BuildingTimerFinished;
 	
         yield return StartCoroutine(WaitRoutine());		
+		tree.hourGlass.TimerEvent -= this.BuildingTimerFinished;
 		
 		finger.EnableFinger();
 		finger.SetObjectState(true);

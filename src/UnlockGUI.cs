@@ -429,6 +429,7 @@ public class UnlockGUI : MonoBehaviour
             buildingUnlockObject.ScaleObjectUp();
             SetBuildingState(true);
 
+            StopAllCoroutines();
             StartCoroutine(ShowScreenTimer());
             return true;
         }
@@ -676,6 +677,7 @@ public class UnlockGUI : MonoBehaviour
             roadUnlockObject.ScaleObjectUp();
             SetRoadState(true);
 
+            StopAllCoroutines();
             StartCoroutine(ShowScreenTimer());
             return true;
         }
@@ -772,7 +774,7 @@ public class UnlockObjectCitizen : UnlockObject
     }
 
     public UnlockObjectCitizen(CitizenData _citizenData, Vector3 moveToPosition, UnlockGUI.UnlockGUIState guiType,
-                               string audioClipName) : base(_citizenData.headNormal, moveToPosition, guiType)
+                               string audioClipName) : base(_citizenData.headNormal, moveToPosition, guiType, audioClipName)
     {
         citizenData = _citizenData;
     }

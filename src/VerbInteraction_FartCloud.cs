@@ -87,6 +87,7 @@ public class VerbInteraction_FartCloud : VerbInteraction {
         //apply the particle changes to the Particle System
         particleSystem1.SetParticles(particles, particles.Length);
 		
+		particles = new ParticleSystem.Particle[particleSystem2.particleCount];
 		particleSystem2.GetParticles(particles);
  
         for (int i = 0; i < particles.Length; i++) {

@@ -8,7 +8,8 @@ public class Verb_Tool_Fan : Verb_toolObject {
 		isDragging = true;
 		
 		
-		StartCoroutine( DoFan() );
+		StopCoroutine( "DoFan" );
+		StartCoroutine( "DoFan" );
 	}
 	
 	bool isDragging = false;

@@ -181,6 +181,7 @@ public class WordController : Serializer {
 					nounList.Remove(need);
 					if (nounList.Count == 0) {
 						Debug.LogError("None of the words in the learning pool is available to the player at the moment");
+						need = GameController.instance.buildingController.GetAvailableItems()[UnityEngine.Random.Range(0, GameController.instance.buildingController.GetAvailableItems().Count)];
 						break;
 					}
 					need = nounList[UnityEngine.Random.Range(0, nounList.Count)];

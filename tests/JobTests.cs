@@ -103,6 +103,7 @@ public class TownJobTests {
 		Assert.Equal(citizens, game.citizenController.citizenObjectsInScene.Count);
 		Assert.Equal(words, game.wordController.words.Select(w => w.itemType));
 		Assert.Equal(slime, TestGame.Look().Count(s => s.name.StartsWith("Slime_")));
+		Assert.Equal(slime, game.stateController.gameState.slime.Count);
 		Assert.DoesNotContain("Could add slime", TestGame.log.ToString());
 	}
 
@@ -190,6 +191,12 @@ public class PlayJobTests {
 		Assert.True(CoinController.instance.coins > 0);
 		Assert.True(game.progressionSystem.xp > xp);
 		Assert.DoesNotContain(item, game.itemController.skyItemsInScene);
+
+		// three of a kind make one of the next tier, which does not merge with the lower tier (cakes from the O key)
+		for (int i = 0; i < 5; i++) TestGame.Input("key O");
+		TestGame.Wait(5);
+		Assert.Equal(new[] { SkyItem.SkyItemTier.tier1, SkyItem.SkyItemTier.tier1, SkyItem.SkyItemTier.tier2 },
+			game.itemController.skyItemsInScene.Where(i => i.item.itemType == ItemDatabase.Noun.cake).Select(i => i.skyItemTier).OrderBy(t => t));
 	}
 
 	[Fact]
@@ -725,9 +732,12 @@ public class MonsterJobTests {
 		}
 		Assert.True(seen);
 		for (int i = 0; i < 30 && MainCameraControls.instance.lockCamera; i++) TestGame.Wait(1);
-		// slime laid with S on two low tiles that share an edge joins into two ends; a tile takes one slime
+		TestGame.Wait(3);
+		// slime laid with S on two low tiles that share an edge, clear of the monster's slime, joins into two ends; a tile takes one slime
 		var laid = Object.FindObjectsOfType<Slime>();
-		foreach (var at in new[] { new Vector3(1, 0.5f, 0), new Vector3(1.5f, 0.75f, 0), new Vector3(1, 0.5f, 0) }) {
+		System.Func<Vector3, bool> free = p => TheGrid.instance.GetTileAtWorldPosition(p).isFree == GridTile.BlockedType.IsFree && laid.All(l => Vector2.Distance(l.transform.position, p) > 1.5f);
+		var spot = Enumerable.Range(1, 8).Select(x => new Vector3(x, 0.5f, 0)).First(p => free(p) && free(p + new Vector3(0.5f, 0.25f, 0)));
+		foreach (var at in new[] { spot, spot + new Vector3(0.5f, 0.25f, 0), spot }) {
 			TestGame.Click(at, Camera.main);
 			TestGame.Input("key S");
 		}

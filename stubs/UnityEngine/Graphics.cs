@@ -151,9 +151,9 @@ namespace UnityEngine {
 			}
 		}
 
-		public float pixelWidth { get { return Screen.width; } }
-		public float pixelHeight { get { return Screen.height; } }
-		public float aspect { get { return pixelWidth / pixelHeight; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
 		internal Bounds ViewBounds {
 			get {
