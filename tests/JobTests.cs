@@ -491,9 +491,9 @@ public class ServiceJobTests {
 		TestGame.ClickAt("CrossPromotionItem(Clone)");
 		Assert.Contains("Goto: store/numbers", TestGame.log.ToString());
 
-		// a list longer than one column scrolls with each drag on it
+		// a list that begins with an XML declaration is read, and one longer than a column scrolls with each drag on it
 		var xml = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "minimo-test-" + System.Guid.NewGuid() + ".xml");
-		System.IO.File.WriteAllText(xml, "<apps>" + string.Concat(Enumerable.Range(0, 6).Select(i =>
+		System.IO.File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<apps>" + string.Concat(Enumerable.Range(0, 6).Select(i =>
 			"<app id=\"app" + i + "\"><link platform=\"LinuxEditor\">store/app" + i + "</link><language la=\"English\"><headline>App " + i + "</headline><description>-</description><icon>app.png</icon></language></app>")) + "</apps>");
 		TestGame.Open(Scenes.Game);
 		list = Object.FindObjectOfType<CrossPromotionController>();
