@@ -36,8 +36,7 @@ public class BuildingItem : MonoBehaviour {
 	//[World size of the sprite (sprite size times scale)]
 	public Vector3 meshBoundsInWorldUnits{
 		get{
-			Vector3 v = new Vector3(spriteRenderer.sprite.bounds.size.x * transform.localScale.x, spriteRenderer.sprite.bounds.size.y * transform.localScale.y, spriteRenderer.sprite.bounds.size.z);
-			return v;
+			return new Vector3(spriteRenderer.sprite.bounds.size.x * transform.localScale.x, spriteRenderer.sprite.bounds.size.y * transform.localScale.y, spriteRenderer.sprite.bounds.size.z);
 		}
 	}
 	

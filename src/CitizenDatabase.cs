@@ -51,7 +51,7 @@ public class CitizenDatabase : Database {
     }
 
     public CitizenData GetCitizen(CitizenType type) {
-        var citizenData = default(CitizenData);
+        CitizenData citizenData = null;
         foreach (var citizen in citizens) {
             if (citizen.citizenType == type) {
                 citizenData = citizen;

@@ -37,11 +37,9 @@ public class ControllerBackendObject {
 	// full constructor
 	public ControllerBackendObject( UnityEngine.Vector2 position, int identifier, System.DateTime purchaseTimeStamp )
 	{
-		float roundedX = UnityEngine.Mathf.Round(position.x * 100.0f)/100.0f;
-		this.xPosition = roundedX;
+		this.xPosition = UnityEngine.Mathf.Round(position.x * 100.0f)/100.0f;
 
-		float roundedY = UnityEngine.Mathf.Round(position.y * 100.0f)/100.0f;
-		this.yPosition = roundedY;
+		this.yPosition = UnityEngine.Mathf.Round(position.y * 100.0f)/100.0f;
 
 		this.identifier = identifier;
 		this.purchaseTimeStamp = purchaseTimeStamp.ToUniversalTime();

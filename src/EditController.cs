@@ -169,8 +169,7 @@ public class EditController : MonoBehaviour {
 	}
 	
 	private void OnPlaceButton(MouseTouchState mouseTouchState, ref bool used) {
-		var pickedUp = pickedUpInfo;
-		if (pickedUp != null
+		if (pickedUpInfo != null
         && GameController.instance.buildingController.activeGhostStructure.CanPlace()) {
 			ConfirmMenu.instance.ButtonClicked(ConfirmMenu.Status.STATUS_CONFIRM);
       pickedUpInfo = null;

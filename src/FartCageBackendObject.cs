@@ -20,7 +20,7 @@ public class FartCageBackendObject : ControllerBackendObject
     {
         this.citizenType = cbo.citizenType;
     }
-    public FartCageBackendObject(FartCage fartCage) : base((Vector2)fartCage.transform.position, fartCage.identifier)
+    public FartCageBackendObject(FartCage fartCage) : base(fartCage.transform.position, fartCage.identifier)
     {
         this.citizenType = fartCage.citizenInCageData.citizenType;
     }

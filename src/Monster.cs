@@ -288,7 +288,7 @@ public abstract class Monster : Creature
             t += Time.deltaTime;
         }
         
-        transform.position = (Vector3)targetPosition;
+        transform.position = targetPosition;
         position = targetPosition;
         
         DoneMonsterFling();

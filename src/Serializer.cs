@@ -15,13 +15,11 @@ public abstract class Serializer : MonoBehaviour {
 	#region Serialize & Deserialize
 	protected T DeSerializeObject<T>(string input) where T : new() {
 		input = CompatibilityChecker(input);
-		T output = (T)JsonReader.Deserialize<T>(input);
-		return output;
+		return JsonReader.Deserialize<T>(input);
 	}
 
 	protected T[] DeSerializeObjectArray<T>(string input) where T : new () {
-		T[] output = (T[])JsonReader.Deserialize<T[]>(input);
-		return output;
+		return JsonReader.Deserialize<T[]>(input);
 	}
 
 	protected List<T> DeSerializeObjectList<T>(string input) where T : new () {
@@ -34,8 +32,7 @@ public abstract class Serializer : MonoBehaviour {
 	}
 	
 	protected string SerializeObject<T>(T input) where T : new() {
-		string output = (string)JsonWriter.Serialize(input);
-		return output;
+		return JsonWriter.Serialize(input);
 	}
 
 	protected string SerializeObjectList<T>(List<T> input) where T : new() {
@@ -43,8 +40,7 @@ public abstract class Serializer : MonoBehaviour {
 	}
 	
 	protected string SerializeObjectArray<T>(T[] input) where T : new() {
-		string output = (string)JsonWriter.Serialize(input);
-		return output;
+		return JsonWriter.Serialize(input);
 	}
 	#endregion
 

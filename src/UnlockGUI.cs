@@ -117,19 +117,19 @@ public class UnlockGUI : MonoBehaviour
 
     protected void SubscribeToUnlockSprites()
     {
-        buildingUnlockObject.endMoveRoutineEvent += new Action(FinishedMovingBuildingUnlock);
-        roadUnlockObject.endMoveRoutineEvent += new Action(FinishedMovingRoadUnlock);
-        lettersUnlockSprites[0].endMoveRoutineEvent += new Action(FinishedMovingLettersUnlock);
-        itemUnlockSprites[0].endMoveRoutineEvent += new Action(FinishedMovingItemsUnlock);
-        citizenUnlockSprites[0].endMoveRoutineEvent += new Action(FinishedMovingCitizensUnlock);
+        buildingUnlockObject.endMoveRoutineEvent += FinishedMovingBuildingUnlock;
+        roadUnlockObject.endMoveRoutineEvent += FinishedMovingRoadUnlock;
+        lettersUnlockSprites[0].endMoveRoutineEvent += FinishedMovingLettersUnlock;
+        itemUnlockSprites[0].endMoveRoutineEvent += FinishedMovingItemsUnlock;
+        citizenUnlockSprites[0].endMoveRoutineEvent += FinishedMovingCitizensUnlock;
     }
     protected void UnSubscribeToUnlockSprites()
     {
-        buildingUnlockObject.endMoveRoutineEvent -= new Action(FinishedMovingBuildingUnlock);
-        roadUnlockObject.endMoveRoutineEvent -= new Action(FinishedMovingRoadUnlock);
-        lettersUnlockSprites[0].endMoveRoutineEvent -= new Action(FinishedMovingLettersUnlock);
-        itemUnlockSprites[0].endMoveRoutineEvent -= new Action(FinishedMovingItemsUnlock);
-        citizenUnlockSprites[0].endMoveRoutineEvent -= new Action(FinishedMovingCitizensUnlock);
+        buildingUnlockObject.endMoveRoutineEvent -= FinishedMovingBuildingUnlock;
+        roadUnlockObject.endMoveRoutineEvent -= FinishedMovingRoadUnlock;
+        lettersUnlockSprites[0].endMoveRoutineEvent -= FinishedMovingLettersUnlock;
+        itemUnlockSprites[0].endMoveRoutineEvent -= FinishedMovingItemsUnlock;
+        citizenUnlockSprites[0].endMoveRoutineEvent -= FinishedMovingCitizensUnlock;
     }
 
     #region General Functions
@@ -171,7 +171,7 @@ public class UnlockGUI : MonoBehaviour
                 break;
 
             case UnlockGUIState.roadActive:
-                MoveRoadToPosition((Vector2) MainGUI.instance.shopButton.transform.position);
+                MoveRoadToPosition(MainGUI.instance.shopButton.transform.position);
                 MainGUI.instance.ResetUnlockObjects();
 				GameController.instance.PauseGame(false);
                 StopParticles();
