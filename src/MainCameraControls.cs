@@ -251,10 +251,6 @@ public class MainCameraControls : MonoBehaviour
 	
 	// the part of the town that is open, in world units
 	public Rect levelSize;
-	public Rect lvlSize
-	{
-		get { return levelSize; }
-	}
 	
 	// where the camera's transform may go at the zoom it is going to
 	protected Rect cameraTransformBounds;

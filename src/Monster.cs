@@ -299,7 +299,7 @@ public abstract class Monster : Creature
         dragging = false;
         flinging = false;
 
-        if(!MainCameraControls.instance.lvlSize.Contains(position))
+        if(!MainCameraControls.instance.levelSize.Contains(position))
         {
             GameController.instance.monsterController.RemoveMonster(this);
         }
