@@ -44,14 +44,14 @@ public class CageController : ObjectController {
 	}
 
 	public Cage AddCage (Vector2 worldCord, CitizenData citizenData, bool shouldAddToBackend) {
-		GameObject prefab = null;
+		GameObject newObject = null;
 		if (worldCord.x < 10f) {
-			prefab = Instantiate (slimeCagePrefab, worldCord, Quaternion.identity) as GameObject;
+			newObject = Instantiate (slimeCagePrefab, worldCord, Quaternion.identity) as GameObject;
 		} else {
-			prefab = Instantiate (cagePrefab, worldCord, Quaternion.identity) as GameObject;
+			newObject = Instantiate (cagePrefab, worldCord, Quaternion.identity) as GameObject;
 		}
-		ManageInstantiatedObject (prefab);
-		Cage cage = prefab.GetComponent<Cage> ();
+		ManageInstantiatedObject (newObject);
+		Cage cage = newObject.GetComponent<Cage> ();
 		cage.SetupCage (citizenData);
 
 		cagesInScene.Add (cage);

@@ -88,9 +88,9 @@ public class CitizenController :CreatureController {
 	}
 
 	public bool CheckCitizenItemCollision (Transform transform, ItemDatabase.Noun itemType) {
-		Citizen mugshotScript = CheckCreatureItemHoverCollision<Citizen> (transform, itemType, ref _citizenObjectsInScene);
-		if (mugshotScript != null) {
-			if (mugshotScript.ReceiveItem (itemType)) {
+		Citizen citizen = CheckCreatureItemHoverCollision<Citizen> (transform, itemType, ref _citizenObjectsInScene);
+		if (citizen != null) {
+			if (citizen.ReceiveItem (itemType)) {
 				return true;
 			}
 		}

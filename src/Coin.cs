@@ -137,8 +137,8 @@ public class Coin : MonoBehaviour {
 			yield return null;
 		}
 		
-		bool foo = false;
-		PickUp(new MouseTouchState(), ref foo);
+		bool notUsed = false;
+		PickUp(new MouseTouchState(), ref notUsed);
 		
 		yield return null;
 	}

@@ -120,22 +120,22 @@ public class DecorController : ObjectController
 		// Instantiate decor 
 		GameObject decor = Instantiate(decorPrefab, new Vector3(worldCord.x, worldCord.y, worldCord.y), Quaternion.identity) as GameObject;
 		ManageInstantiatedObject(decor);
-		Decor structureCont = decor.GetComponent<Decor>();
-		structureCont.purchaseTimeStamp = purchaseTimeStamp.ToUniversalTime();
-		structureCont.SetupDecor(decorData, placedByPlayer);
-		structureCont.StructureBaseSetup();
-		structureCont.SetInitialState(structureState);
+		Decor newDecor = decor.GetComponent<Decor>();
+		newDecor.purchaseTimeStamp = purchaseTimeStamp.ToUniversalTime();
+		newDecor.SetupDecor(decorData, placedByPlayer);
+		newDecor.StructureBaseSetup();
+		newDecor.SetInitialState(structureState);
 		
 		// Add decor to backend
 		if(saveToBackend)
 		{
-			GameController.instance.stateController.AddObjectToSaveState(new DecorBackendObject(structureCont), controllerType);
+			GameController.instance.stateController.AddObjectToSaveState(new DecorBackendObject(newDecor), controllerType);
 		}
 
 		// Add decor to scene
-		decorInScene.Add(structureCont);
+		decorInScene.Add(newDecor);
 		
-		return structureCont;
+		return newDecor;
 	}
 
 	#endregion

@@ -66,9 +66,9 @@ public static class HelperFunctions {
 		return NormalizedScreenRectToWorldRect(screenRect, MainCameraControls.instance.camera);
 	}
 	public static Rect NormalizedScreenRectToWorldRect(Rect screenRect, Camera camera){
-		Vector2 maxPoint = NormalizedScreenPointToWorldPosition(new Vector2(screenRect.xMin, screenRect.yMin), 0, camera);
-		Vector2 minPoint = NormalizedScreenPointToWorldPosition(new Vector2(screenRect.xMax, screenRect.yMax), 0, camera);
-		return new Rect(maxPoint.x, maxPoint.y, minPoint.x - maxPoint.x, minPoint.y - maxPoint.y);
+		Vector2 minPoint = NormalizedScreenPointToWorldPosition(new Vector2(screenRect.xMin, screenRect.yMin), 0, camera);
+		Vector2 maxPoint = NormalizedScreenPointToWorldPosition(new Vector2(screenRect.xMax, screenRect.yMax), 0, camera);
+		return new Rect(minPoint.x, minPoint.y, maxPoint.x - minPoint.x, maxPoint.y - minPoint.y);
 	}
 	
 	public static Vector3 WorldPositionFromCameraToCamera(Vector2 worldPoint, Camera fromCamera, Camera toCamera){

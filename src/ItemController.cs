@@ -57,7 +57,7 @@ public class ItemController : ObjectController
         }
     }
 
-    #region HasSelected Resources
+    #region Reset
     public override void ResetController()
     {
         foreach (SkyItem skyItem in new List<SkyItem>(skyItemsInScene))

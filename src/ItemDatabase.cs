@@ -198,9 +198,9 @@ public class ItemDatabase : Database {
         List<ItemBackendDatabaseObject> backendObjects = new List<ItemBackendDatabaseObject>();
         backendObjects = input as List<ItemBackendDatabaseObject>;
         for(int i = 0; i < backendObjects.Count; i++) {
-            ItemData ItemData = items.Find(j => j.itemType == backendObjects[i].itemType);
-            if(ItemData != null) {
-                ItemData.UpdateValues(backendObjects[i]);
+            ItemData itemData = items.Find(j => j.itemType == backendObjects[i].itemType);
+            if(itemData != null) {
+                itemData.UpdateValues(backendObjects[i]);
             }
         }
     }

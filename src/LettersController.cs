@@ -396,18 +396,18 @@ public class LettersController : ObjectController {
 			}
 		}
 
-		int decimalToReturn = (int)GameController.instance.letterDatabase.allUnlockedletters[UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count)];
+		int letterToReturn = (int)GameController.instance.letterDatabase.allUnlockedletters[UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count)];
 
 		// sometimes you just don't want the letter to be the one you pass, for whatever reason
 		if( disabledLetter != -1 && GameController.instance.letterDatabase.allUnlockedletters.Count > 1)
 		{
-			while(decimalToReturn == disabledLetter)
+			while(letterToReturn == disabledLetter)
 			{
-				decimalToReturn = (int)GameController.instance.letterDatabase.allUnlockedletters[UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count )];
+				letterToReturn = (int)GameController.instance.letterDatabase.allUnlockedletters[UnityEngine.Random.Range(0, GameController.instance.letterDatabase.allUnlockedletters.Count )];
 			}
 		}
 
-		return decimalToReturn;
+		return letterToReturn;
 	}
 	
 	// forces the removal of the spellword

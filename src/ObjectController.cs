@@ -49,8 +49,8 @@ public class ObjectController : MonoBehaviour
 	// gives the gameobject a unique name by appending the objectCounter to the <gameObject>(Clone) name
 	protected string GetGameObjectName(GameObject go)
 	{
-		int charCount = go.name.IndexOf("(Clone)");
-		string nameLocal = go.name.Remove(charCount,7);
+		int cloneIndex = go.name.IndexOf("(Clone)");
+		string nameLocal = go.name.Remove(cloneIndex,7);
 		
 		// set the name
 		string uniqueGameObjectName = string.Format("{0}_{1}",nameLocal,objectCounter);

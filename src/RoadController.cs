@@ -20,8 +20,8 @@ public class RoadController : ConnectController
   
   void StartConstructing(RoadData roadData)
   {
-    Vector3 fivePosition = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0.5f, 0.4f), -1, MainCameraControls.instance.camera); 
-    GameObject go = Instantiate(roadGhostPrefab, fivePosition, Quaternion.identity) as GameObject;
+    Vector3 spawnPosition = HelperFunctions.NormalizedScreenPointToWorldPosition(new Vector2(0.5f, 0.4f), -1, MainCameraControls.instance.camera); 
+    GameObject go = Instantiate(roadGhostPrefab, spawnPosition, Quaternion.identity) as GameObject;
     go.GetComponentInChildren<GhostStructureSpawner>().SetupGhostStructure(roadData, GhostStructureSpawner.BuildingType.road);
   }
 

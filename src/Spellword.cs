@@ -186,9 +186,9 @@ public class Spellword : MoveScaleAbleObject {
 		MainCameraControls.instance.lockCamera = true;
 		yield return new WaitForSeconds(0.5f);
 		if(spellwordType == SpellwordType.noun){
-			string englishName = item.GetLocalizedName();
-			englishName = englishName.ToLower();
-			yield return AudioController.instance.StartCoroutine( AudioController.instance.SpellwordRoutine(englishName, letters) );
+			string localizedName = item.GetLocalizedName();
+			localizedName = localizedName.ToLower();
+			yield return AudioController.instance.StartCoroutine( AudioController.instance.SpellwordRoutine(localizedName, letters) );
 		}
 
 		Vector3 startPosition = transform.position;

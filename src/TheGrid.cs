@@ -407,7 +407,7 @@ public class TheGrid : MonoBehaviour
         Vector2 gridCoords = WorldToGrid(worldPosition);
 
         float offsetX = 0;
-        float offsetZ = 0;
+        float offsetY = 0;
 
         if (gridCoords.x < 0)
         {
@@ -420,14 +420,14 @@ public class TheGrid : MonoBehaviour
 
         if (gridCoords.y < 0)
         {
-            offsetZ = 0 - gridCoords.y;
+            offsetY = 0 - gridCoords.y;
         }
         else if (gridCoords.y > gridHeight - 1)
         {
-            offsetZ = (gridHeight - 1) - gridCoords.y;
+            offsetY = (gridHeight - 1) - gridCoords.y;
         }
 
-        Vector2 newGridCoords = new Vector2(gridCoords.x + offsetX, gridCoords.y + offsetZ);
+        Vector2 newGridCoords = new Vector2(gridCoords.x + offsetX, gridCoords.y + offsetY);
 
         GridTile gridTile = GetTileAt(newGridCoords);
 
