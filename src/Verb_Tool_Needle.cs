@@ -18,7 +18,7 @@ public class Verb_Tool_Needle : Verb_toolObject {
 	protected override void CheckToolInput ()
 	{
 		float angleRadians = Mathf.Atan2(transform.position.y-affectedTransform.position.y,transform.position.x-affectedTransform.position.x);
-		float angleDegree = angleRadians * 180/Mathf.PI;
+		float angleDegree = angleRadians * Mathf.Rad2Deg;
 		transform.localRotation = Quaternion.Euler( 0f, 0f, angleDegree + 45f );
 		
 		float distance = Vector2.Distance( transform.position, affectedTransform.position );
