@@ -1,4 +1,4 @@
-// One test for each job the game offers (shared/jobs.md), through the game's own code as the host joins it.
+// One test for each job the game offers, through the game's own code as the host joins it.
 using System.Linq;
 using UnityEngine;
 using Xunit;
