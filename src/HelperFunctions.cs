@@ -40,10 +40,10 @@ public static class HelperFunctions {
 		return NormalizedScreenPointToWorldPosition(screenPoint, depth, MainCameraControls.instance.camera);
 	}
 	public static Vector3 NormalizedScreenPointToWorldPosition(Vector2 screenPoint, float depth, Camera camera) {
-		float yTwo = ((screenPoint.y * 2) - 1) * camera.orthographicSize + camera.transform.position.y;
-		float xTwo = ((screenPoint.x * 2) - 1) * camera.orthographicSize * ((float)camera.pixelWidth / camera.pixelHeight) + camera.transform.position.x;
+		float y = ((screenPoint.y * 2) - 1) * camera.orthographicSize + camera.transform.position.y;
+		float x = ((screenPoint.x * 2) - 1) * camera.orthographicSize * ((float)camera.pixelWidth / camera.pixelHeight) + camera.transform.position.x;
 		
-		return new Vector3(xTwo, yTwo, depth);
+		return new Vector3(x, y, depth);
 	}
 	
 	public static Vector2 ScreenDistanceToWorldDistance(Vector2 distance){
