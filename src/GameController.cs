@@ -222,13 +222,13 @@ public class GameController : MonoBehaviour {
 		editorController.DestroyEditorObjects ();
 		progressionSystem.SetUpFromSaveFile (gameState.xp);
 		CoinController.instance.SetCoins (gameState.totalGold);
+		slimeController.SetupListOfBackendObjects (gameState.slime);
 		decorController.SetupListOfBackendObjects (gameState.decors);
 		buildingController.SetupListOfBackendObjects (gameState.buildings);
 		cageController.SetupListOfBackendObjects (gameState.cages);
 		fartCageController.SetupListOfBackendObjects (gameState.fartCages);
 		citizenController.SetupListOfBackendObjects (gameState.citizen);
 		roadController.SetupListOfBackendObjects (gameState.roads);
-		slimeController.SetupListOfBackendObjects (gameState.slime);
 		fartCloudcontroller.SetupListOfBackendObjects (gameState.fartClouds);
 		MainCameraControls.instance.SetLevelSize ();
 		MainCameraControls.instance.LerpCameraToPositionAccesser (new Vector2 (gameState.cameraPositionX, gameState.cameraPositionY), true, 0f);

@@ -762,6 +762,26 @@ public class MonsterJobTests {
 		TestGame.Wait(1);
 		Assert.False(first);
 		Assert.Equal("slime single", second.spriteRenderer.sprite.name);
+
+		// a tree bought and placed next to the slime left does not keep it from coming back in the continued town
+		TestGame.ClickAt("ExitButton(Clone)");
+		TestGame.Wait(3);
+		TestGame.Input("key M");
+		TestGame.ClickAt("ShopButton");
+		TestGame.ClickAt("NatureTab");
+		TestGame.Input("click 512 384");
+		var ghost = TestGame.Look().First(s => s.name == "DecorGhost(Clone)");
+		var nextTo = second.transform.position + new Vector3(1, 0, 0);
+		TestGame.Drag(ghost, Camera.main.WorldToScreenPoint(nextTo));
+		TestGame.ClickAt("Confirm");
+		TestGame.Wait(1);
+		Assert.Contains(game.decorController.decorInScene, d => Vector2.Distance(d.transform.position, nextTo) < 0.1f);
+		Vector2 left = second.transform.position;
+		TestGame.Input("key X");
+		TestGame.ContinueSaved();
+		TestGame.Wait(6);
+		Assert.NotNull(game.slimeController.GetSlimeFromWorldCords(left));
+		Assert.DoesNotContain("Could add slime", TestGame.log.ToString());
 	}
 
 	[Fact]
