@@ -85,10 +85,11 @@ public static class Program {
 				var from = new Vector3(F(words[1]), F(words[2]), 0);
 				var to = new Vector3(F(words[3]), F(words[4]), 0);
 				UnityEngine.Input.mousePosition = from;
+				int moves = words.Length > 5 ? (int)Math.Ceiling(F(words[5]) / Time.deltaTime) : 10;
 				UnityEngine.Input.SetMouseButton(0, true);
 				Frames(1);
-				for (int i = 1; i <= 10; i++) {
-					UnityEngine.Input.mousePosition = Vector3.Lerp(from, to, i / 10f);
+				for (int i = 1; i <= moves; i++) {
+					UnityEngine.Input.mousePosition = Vector3.Lerp(from, to, i / (float)moves);
 					Frames(1);
 				}
 				UnityEngine.Input.SetMouseButton(0, false);

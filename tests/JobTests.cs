@@ -633,20 +633,6 @@ public class TownLifeJobTests {
 public class VerbJobTests {
 	static GameController game { get { return GameController.instance; } }
 
-	// holds the tool at the object for a while, as the fan is held at a cloud
-	static void HoldTool(Transform target, float seconds) {
-		var tool = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
-		UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(tool.transform.position);
-		UnityEngine.Input.SetMouseButton(0, true);
-		Program.Frames(1);
-		for (float t = 0; t < seconds; t += Time.deltaTime) {
-			UnityEngine.Input.mousePosition = Camera.main.WorldToScreenPoint(target.position + new Vector3(1 + Mathf.Sin(t * 10) * 0.1f, 0, 0));
-			Program.Frames(1);
-		}
-		UnityEngine.Input.SetMouseButton(0, false);
-		Program.Frames(1);
-	}
-
 	// works the tool over the object, from side to side
 	static void UseTool(Transform target, int strokes) {
 		var tool = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
@@ -706,7 +692,12 @@ public class VerbJobTests {
 		TestGame.Click(cloud.transform.position, Camera.main);
 		Assert.Equal("blow", TestGame.Word());
 		TestGame.SpellTheWord();
-		HoldTool(cloud.transform, 2);
+		// a short stroke over the cloud leaves it; the fan has to be moved over it for a second
+		var fan = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
+		TestGame.Drag(fan.transform.position, cloud.transform.position + new Vector3(1, 0, 0));
+		TestGame.Wait(1);
+		Assert.True(cloud);
+		TestGame.Drag(fan.transform.position, cloud.transform.position - new Vector3(1, 0, 0), 1);
 		TestGame.Wait(1);
 		Assert.False(cloud);
 	}

@@ -30,11 +30,11 @@ public static class TestGame {
 		PlayerLoop.LoadScene(scene);
 	}
 
-	// drags with the mouse from one point of the town to another
-	public static void Drag(Vector3 from, Vector3 to) {
+	// drags with the mouse from one point of the town to another, over ten frames or over the seconds given
+	public static void Drag(Vector3 from, Vector3 to, float seconds = 0) {
 		var a = Camera.main.WorldToScreenPoint(from);
 		var b = Camera.main.WorldToScreenPoint(to);
-		Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
+		Input(string.Format(System.Globalization.CultureInfo.InvariantCulture, seconds > 0 ? "drag {0} {1} {2} {3} {4}" : "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y, seconds));
 	}
 
 	public static void Click(Vector3 world, Camera camera) {
