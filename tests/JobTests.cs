@@ -694,10 +694,10 @@ public class VerbJobTests {
 		TestGame.SpellTheWord();
 		// a short stroke over the cloud leaves it; the fan has to be moved over it for a second
 		var fan = Object.FindObjectsOfType<Verb_toolObject>().Single(t => t.isActive);
-		TestGame.Drag(fan.transform.position, cloud.transform.position + new Vector3(1, 0, 0));
+		TestGame.Drag(fan.transform.position, cloud.transform.position - new Vector3(1, 0, 0));
 		TestGame.Wait(1);
 		Assert.True(cloud);
-		TestGame.Drag(fan.transform.position, cloud.transform.position - new Vector3(1, 0, 0), 1);
+		TestGame.Drag(fan.transform.position, cloud.transform.position + new Vector3(1, 0, 0), 1);
 		TestGame.Wait(1);
 		Assert.False(cloud);
 	}
